@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses only the base Enemy behaviour.
+/// </summary>
+public class ExplodingBarrel : Enemy {
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HideAllChildrenOnLowEndPlatforms : MonoBehaviour
+{
+	void Awake ()
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Fires one standard round, then a single hitscan shot.
+/// </summary>
+public class M16 : Weapon {
+
+	public override void FireRound() {
+		
+		base.FireRound();
+
+		SingleShot();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Sniper : Weapon {
+
+	public override void FireRound() {
+		
+		base.FireRound();
+
+        HitAllInRange(true);
+	}
+}
