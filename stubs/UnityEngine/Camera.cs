@@ -1,0 +1,422 @@
+// Stand-in for the Unity engine (UnityEngine): Camera, GeometryUtility, CameraClearFlags. Plain: nothing is drawn;
+// the projections are computed from the camera's transform (it looks down its +Z), its field of view or
+// orthographic size and the screen size (physics answered from collider bounds only, no physics engine).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>What a camera clears its view to before drawing (stored only).</summary>
+	public enum CameraClearFlags
+	{
+		Skybox = 1,
+		Color = 2,
+		SolidColor = 2,
+		Depth = 3,
+		Nothing = 4
+	}
+
+	/// <summary>
+	/// A view into the scene. Screen points have their origin at the bottom-left of the screen, in pixels;
+	/// viewport points run 0..1 over the camera's rect; the z of a screen or viewport point is the distance
+	/// along the camera's view direction.
+	/// </summary>
+	public class Camera : Behaviour
+	{
+		private float m_FieldOfView = 60f;
+		private bool m_Orthographic;
+		private float m_OrthographicSize = 5f;
+		private float m_NearClipPlane = 0.3f;
+		private float m_FarClipPlane = 1000f;
+		private float m_Aspect;
+		private bool m_AspectSet;
+		private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+
+		/// <summary>Vertical field of view in degrees (perspective cameras).</summary>
+		public float fieldOfView
+		{
+			get { return m_FieldOfView; }
+			set { m_FieldOfView = value; }
+		}
+
+		public bool orthographic
+		{
+			get { return m_Orthographic; }
+			set { m_Orthographic = value; }
+		}
+
+		/// <summary>Half the view's height in world units (orthographic cameras).</summary>
+		public float orthographicSize
+		{
+			get { return m_OrthographicSize; }
+			set { m_OrthographicSize = value; }
+		}
+
+		public float nearClipPlane
+		{
+			get { return m_NearClipPlane; }
+			set { m_NearClipPlane = value; }
+		}
+
+		public float farClipPlane
+		{
+			get { return m_FarClipPlane; }
+			set { m_FarClipPlane = value; }
+		}
+
+		/// <summary>Width over height: the pixel rect's unless set.</summary>
+		public float aspect
+		{
+			get
+			{
+				if (m_AspectSet)
+				{
+					return m_Aspect;
+				}
+				float h = pixelHeight;
+				return h > 0f ? pixelWidth / h : 1f;
+			}
+			set
+			{
+				m_Aspect = value;
+				m_AspectSet = true;
+			}
+		}
+
+		/// <summary>Goes back to the aspect of the pixel rect.</summary>
+		public void ResetAspect()
+		{
+			m_AspectSet = false;
+		}
+
+		/// <summary>Drawing order among cameras (stored only).</summary>
+		public float depth { get; set; }
+
+		/// <summary>Layers the camera draws (stored only).</summary>
+		public int cullingMask { get; set; } = -1;
+
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+
+		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0.02f);
+
+		public TransparencySortMode transparencySortMode { get; set; } = TransparencySortMode.Default;
+
+		/// <summary>The part of the screen the camera draws into, 0..1.</summary>
+		public Rect rect
+		{
+			get { return m_Rect; }
+			set { m_Rect = value; }
+		}
+
+		/// <summary>The part of the screen the camera draws into, in pixels.</summary>
+		public Rect pixelRect
+		{
+			get
+			{
+				float w = Screen.width;
+				float h = Screen.height;
+				return new Rect(m_Rect.x * w, m_Rect.y * h, m_Rect.width * w, m_Rect.height * h);
+			}
+			set
+			{
+				float w = Screen.width;
+				float h = Screen.height;
+				m_Rect = new Rect(w > 0f ? value.x / w : 0f, h > 0f ? value.y / h : 0f, w > 0f ? value.width / w : 0f, h > 0f ? value.height / h : 0f);
+			}
+		}
+
+		public int pixelWidth
+		{
+			get { return (int)Math.Round(m_Rect.width * Screen.width); }
+		}
+
+		public int pixelHeight
+		{
+			get { return (int)Math.Round(m_Rect.height * Screen.height); }
+		}
+
+		/// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera cam in (Camera[])FindObjectsOfType(typeof(Camera)))
+				{
+					if (cam.enabled && cam.gameObject.CompareTag("MainCamera"))
+					{
+						return cam;
+					}
+				}
+				return null;
+			}
+		}
+
+		/// <summary>The enabled cameras on active objects.</summary>
+		public static Camera[] allCameras
+		{
+			get
+			{
+				List<Camera> list = new List<Camera>();
+				foreach (Camera cam in (Camera[])FindObjectsOfType(typeof(Camera)))
+				{
+					if (cam.enabled)
+					{
+						list.Add(cam);
+					}
+				}
+				return list.ToArray();
+			}
+		}
+
+		/// <summary>Clip space from camera space (OpenGL style: camera space looks down -z).</summary>
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (m_Orthographic)
+				{
+					float halfW = m_OrthographicSize * aspect;
+					return Matrix4x4.Ortho(-halfW, halfW, -m_OrthographicSize, m_OrthographicSize, m_NearClipPlane, m_FarClipPlane);
+				}
+				return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane);
+			}
+		}
+
+		/// <summary>Camera space from world space: the inverse of the camera's position and rotation, z negated.</summary>
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get
+			{
+				Matrix4x4 view = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
+				view.m20 = -view.m20;
+				view.m21 = -view.m21;
+				view.m22 = -view.m22;
+				view.m23 = -view.m23;
+				return view;
+			}
+		}
+
+		/// <summary>World space from camera space.</summary>
+		public Matrix4x4 cameraToWorldMatrix
+		{
+			get { return worldToCameraMatrix.inverse; }
+		}
+
+		/// <summary>The camera's forward-looking local frame: x right, y up, z the view distance.</summary>
+		private Vector3 ToViewSpace(Vector3 world)
+		{
+			return Quaternion.Inverse(transform.rotation) * (world - transform.position);
+		}
+
+		private Vector3 FromViewSpace(Vector3 view)
+		{
+			return transform.position + transform.rotation * view;
+		}
+
+		// Half the view's width and height at distance 1 (perspective) or in world units (orthographic).
+		private void HalfExtents(out float halfW, out float halfH)
+		{
+			if (m_Orthographic)
+			{
+				halfH = m_OrthographicSize;
+			}
+			else
+			{
+				halfH = (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad * 0.5f);
+			}
+			halfW = halfH * aspect;
+		}
+
+		/// <summary>Viewport point (0..1 over the rect, z = view distance) of a world point.</summary>
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 v = ToViewSpace(position);
+			float halfW, halfH;
+			HalfExtents(out halfW, out halfH);
+			float nx, ny;
+			if (m_Orthographic)
+			{
+				nx = v.x / halfW;
+				ny = v.y / halfH;
+			}
+			else
+			{
+				float z = v.z;
+				if (Math.Abs(z) < 1e-7f)
+				{
+					z = z < 0f ? -1e-7f : 1e-7f;
+				}
+				nx = v.x / (z * halfW);
+				ny = v.y / (z * halfH);
+			}
+			return new Vector3((nx + 1f) * 0.5f, (ny + 1f) * 0.5f, v.z);
+		}
+
+		/// <summary>World point of a viewport point whose z is the distance along the view.</summary>
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float halfW, halfH;
+			HalfExtents(out halfW, out halfH);
+			float nx = position.x * 2f - 1f;
+			float ny = position.y * 2f - 1f;
+			Vector3 v;
+			if (m_Orthographic)
+			{
+				v = new Vector3(nx * halfW, ny * halfH, position.z);
+			}
+			else
+			{
+				v = new Vector3(nx * halfW * position.z, ny * halfH * position.z, position.z);
+			}
+			return FromViewSpace(v);
+		}
+
+		/// <summary>Screen point (pixels from the bottom-left, z = view distance) of a world point.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			return ViewportToScreenPoint(WorldToViewportPoint(position));
+		}
+
+		/// <summary>World point of a screen point whose z is the distance along the view.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return ViewportToWorldPoint(ScreenToViewportPoint(position));
+		}
+
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.width != 0f ? (position.x - r.x) / r.width : 0f, r.height != 0f ? (position.y - r.y) / r.height : 0f, position.z);
+		}
+
+		public Vector3 ViewportToScreenPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+		}
+
+		/// <summary>The ray from the near plane through a viewport point.</summary>
+		public Ray ViewportPointToRay(Vector3 position)
+		{
+			Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
+			if (m_Orthographic)
+			{
+				return new Ray(origin, transform.rotation * Vector3.forward);
+			}
+			return new Ray(origin, origin - transform.position);
+		}
+
+		/// <summary>The ray from the near plane through a screen point.</summary>
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return ViewportPointToRay(ScreenToViewportPoint(position));
+		}
+
+		/// <summary>The six planes bounding the view, normals inward: left, right, bottom, top, near, far.</summary>
+		internal Plane[] FrustumPlanes()
+		{
+			Vector3 p = transform.position;
+			Quaternion rot = transform.rotation;
+			Vector3 forward = rot * Vector3.forward;
+			Vector3 right = rot * Vector3.right;
+			Vector3 up = rot * Vector3.up;
+			float halfW, halfH;
+			HalfExtents(out halfW, out halfH);
+			Plane[] planes = new Plane[6];
+			if (m_Orthographic)
+			{
+				planes[0] = new Plane(right, p - right * halfW);
+				planes[1] = new Plane(-right, p + right * halfW);
+				planes[2] = new Plane(up, p - up * halfH);
+				planes[3] = new Plane(-up, p + up * halfH);
+			}
+			else
+			{
+				planes[0] = new Plane(rot * new Vector3(1f, 0f, halfW), p);
+				planes[1] = new Plane(rot * new Vector3(-1f, 0f, halfW), p);
+				planes[2] = new Plane(rot * new Vector3(0f, 1f, halfH), p);
+				planes[3] = new Plane(rot * new Vector3(0f, -1f, halfH), p);
+			}
+			planes[4] = new Plane(forward, p + forward * m_NearClipPlane);
+			planes[5] = new Plane(-forward, p + forward * m_FarClipPlane);
+			return planes;
+		}
+
+		/// <summary>For Renderer.isVisible: whether any enabled camera on an active object has the box in its view.</summary>
+		internal static bool IsVisible(Bounds bounds)
+		{
+			foreach (Camera cam in (Camera[])FindObjectsOfType(typeof(Camera)))
+			{
+				if (cam.enabled && GeometryUtility.TestPlanesAABB(cam.FrustumPlanes(), bounds))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+
+	/// <summary>Frustum tests.</summary>
+	public static class GeometryUtility
+	{
+		/// <summary>The camera's six frustum planes (left, right, bottom, top, near, far), normals pointing inward.</summary>
+		public static Plane[] CalculateFrustumPlanes(Camera camera)
+		{
+			if (camera == null)
+			{
+				throw new ArgumentNullException("camera");
+			}
+			return camera.FrustumPlanes();
+		}
+
+		/// <summary>The planes of a world-to-clip matrix (projection * worldToCamera), normals pointing inward.</summary>
+		public static Plane[] CalculateFrustumPlanes(Matrix4x4 worldToProjectionMatrix)
+		{
+			Vector4 r0 = worldToProjectionMatrix.GetRow(0);
+			Vector4 r1 = worldToProjectionMatrix.GetRow(1);
+			Vector4 r2 = worldToProjectionMatrix.GetRow(2);
+			Vector4 r3 = worldToProjectionMatrix.GetRow(3);
+			return new Plane[]
+			{
+				FromRow(r3 + r0),
+				FromRow(r3 - r0),
+				FromRow(r3 + r1),
+				FromRow(r3 - r1),
+				FromRow(r3 + r2),
+				FromRow(r3 - r2)
+			};
+		}
+
+		private static Plane FromRow(Vector4 row)
+		{
+			Vector3 n = new Vector3(row.x, row.y, row.z);
+			float len = n.magnitude;
+			if (len <= 0f)
+			{
+				return new Plane(Vector3.up, 0f);
+			}
+			return new Plane(n, row.w / len);
+		}
+
+		/// <summary>True when the box is inside or crosses every plane (not wholly behind any of them).</summary>
+		public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
+		{
+			if (planes == null)
+			{
+				throw new ArgumentNullException("planes");
+			}
+			Vector3 c = bounds.center;
+			Vector3 e = bounds.extents;
+			foreach (Plane plane in planes)
+			{
+				Vector3 n = plane.normal;
+				float reach = Math.Abs(n.x) * e.x + Math.Abs(n.y) * e.y + Math.Abs(n.z) * e.z;
+				if (plane.GetDistanceToPoint(c) + reach < 0f)
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+	}
+}

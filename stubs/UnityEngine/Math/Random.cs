@@ -1,0 +1,105 @@
+// Stand-in for the Unity engine's math types (UnityEngine.Random). Plain: a seeded pseudo-random generator.
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>Pseudo-random numbers from one shared, seedable generator.</summary>
+	public static class Random
+	{
+		private static int currentSeed = Environment.TickCount;
+		private static System.Random generator = new System.Random(currentSeed);
+
+		/// <summary>Setting the seed restarts the sequence, so the same seed gives the same numbers.</summary>
+		public static int seed
+		{
+			get { return currentSeed; }
+			set
+			{
+				currentSeed = value;
+				generator = new System.Random(value);
+			}
+		}
+
+		public static void InitState(int newSeed)
+		{
+			seed = newSeed;
+		}
+
+		/// <summary>A number in 0..1 (both ends included).</summary>
+		public static float value
+		{
+			get { return (float)(generator.Next(0x1000001) / (double)0x1000000); }
+		}
+
+		/// <summary>A float in min..max (both ends included).</summary>
+		public static float Range(float min, float max)
+		{
+			return min + (max - min) * value;
+		}
+
+		/// <summary>An int from min up to but not including max (min when they are equal; in (max, min] when max &lt; min).</summary>
+		public static int Range(int min, int max)
+		{
+			if (max > min)
+			{
+				return (int)(min + generator.NextInt64((long)max - min));
+			}
+			if (max < min)
+			{
+				return (int)(min - generator.NextInt64((long)min - max));
+			}
+			return min;
+		}
+
+		/// <summary>A point inside (or on) the circle of radius 1.</summary>
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				double angle = generator.NextDouble() * Math.PI * 2.0;
+				double radius = Math.Sqrt(value);
+				return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
+			}
+		}
+
+		/// <summary>A point on the sphere of radius 1.</summary>
+		public static Vector3 onUnitSphere
+		{
+			get
+			{
+				double z = generator.NextDouble() * 2.0 - 1.0;
+				double angle = generator.NextDouble() * Math.PI * 2.0;
+				double r = Math.Sqrt(1.0 - z * z);
+				return new Vector3((float)(Math.Cos(angle) * r), (float)(Math.Sin(angle) * r), (float)z);
+			}
+		}
+
+		/// <summary>A point inside (or on) the sphere of radius 1.</summary>
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
+			}
+		}
+
+		/// <summary>A random rotation, evenly spread.</summary>
+		public static Quaternion rotationUniform
+		{
+			get
+			{
+				double u1 = generator.NextDouble();
+				double u2 = generator.NextDouble() * Math.PI * 2.0;
+				double u3 = generator.NextDouble() * Math.PI * 2.0;
+				double a = Math.Sqrt(1.0 - u1);
+				double b = Math.Sqrt(u1);
+				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
+			}
+		}
+
+		public static Quaternion rotation
+		{
+			get { return rotationUniform; }
+		}
+	}
+}
