@@ -102,6 +102,10 @@ namespace UnityEngine
 			{
 				go.destroyed = true;
 			}
+			foreach (Component c in Scene.Components.ToArray())
+			{
+				c.destroyed = true;
+			}
 			Scene.Clear();
 			Scripts.Clear();
 			Coroutines.Clear();
