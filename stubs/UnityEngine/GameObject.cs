@@ -511,32 +511,55 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		/// <summary>Destroys the tree now: OnDisable and OnDestroy to its scripts, children first.</summary>
+		/// <summary>Destroys the tree now: OnDisable to its scripts, then OnDestroy, parents before children.</summary>
 		internal void DestroyTree()
 		{
 			if (destroyed)
 			{
 				return;
 			}
-			foreach (Transform child in ownTransform.Children)
+			List<GameObject> tree = new List<GameObject>();
+			CollectTree(tree);
+			foreach (GameObject go in tree)
 			{
-				child.gameObject.DestroyTree();
-			}
-			for (int i = components.Count - 1; i >= 0; i--)
-			{
-				if (i < components.Count && !(components[i] is Transform))
+				foreach (Component c in go.components.ToArray())
 				{
-					DestroyComponent(components[i]);
+					if (c is MonoBehaviour mb && mb.enableSent && !mb.destroyed)
+					{
+						mb.enableSent = false;
+						Messages.Call(mb, "OnDisable");
+					}
+				}
+			}
+			foreach (GameObject go in tree)
+			{
+				foreach (Component c in go.components.ToArray())
+				{
+					if (!(c is Transform))
+					{
+						go.DestroyComponent(c);
+					}
 				}
 			}
 			if (ownTransform.parent != null)
 			{
 				ownTransform.Detach();
 			}
-			destroyed = true;
-			ownTransform.destroyed = true;
-			Scene.Unregister(this);
-			Scene.Unregister(ownTransform);
+			foreach (GameObject go in tree)
+			{
+				go.destroyed = true;
+				go.ownTransform.destroyed = true;
+				Scene.Unregister(go);
+			}
+		}
+
+		private void CollectTree(List<GameObject> tree)
+		{
+			tree.Add(this);
+			foreach (Transform child in ownTransform.Children)
+			{
+				child.gameObject.CollectTree(tree);
+			}
 		}
 
 		internal void DestroyComponent(Component c)
