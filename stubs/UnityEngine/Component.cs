@@ -259,6 +259,12 @@ namespace UnityEngine
 			get { return isEnabled; }
 		}
 
+		/// <summary>Instantiate's copy of the enabled flag, before the copy gets any message.</summary>
+		internal void SetEnabledSilently(bool value)
+		{
+			isEnabled = value;
+		}
+
 		public bool isActiveAndEnabled
 		{
 			get { return isEnabled && owner != null && owner.activeInHierarchy; }

@@ -245,6 +245,10 @@ namespace UnityEngine
 				{
 					CopySerializedFields(pair.Key, pair.Value, remap);
 				}
+				if (pair.Key is Behaviour behaviour)
+				{
+					((Behaviour)pair.Value).SetEnabledSilently(behaviour.enabled);
+				}
 			}
 			copyRoot.name = sourceRoot.name + "(Clone)";
 			if (position.HasValue)

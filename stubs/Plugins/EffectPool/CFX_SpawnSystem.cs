@@ -1,5 +1,6 @@
 // Stand-in for the particle-effect spawn pool plug-in (CFX_SpawnSystem): a pool of copies of effect prefabs.
-// The first spawn of a prefab instantiates a copy; later spawns reuse a copy that has been set inactive.
+// The first spawn of a prefab instantiates a copy; later spawns reuse a copy that has been set inactive
+// or whose particles have all finished playing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,7 +29,7 @@ public static class CFX_SpawnSystem
 			pool.Add(prefab, copies);
 		}
 		copies.RemoveAll(c => !c);
-		GameObject copy = copies.Find(c => !c.activeSelf);
+		GameObject copy = copies.Find(c => !c.activeSelf || HasFinished(c));
 		if (copy != null)
 		{
 			copy.transform.position = position;
@@ -62,6 +63,13 @@ public static class CFX_SpawnSystem
 	}
 
 	/// <summary>Forgets prefabs that were destroyed (scene objects used as prefabs), with their copies.</summary>
+	/// <summary>An effect is done once it has particle systems and none is playing.</summary>
+	private static bool HasFinished(GameObject copy)
+	{
+		ParticleSystem[] systems = copy.GetComponentsInChildren<ParticleSystem>();
+		return systems.Length > 0 && System.Array.TrueForAll(systems, p => !p.isPlaying);
+	}
+
 	private static void DropDestroyedPrefabs()
 	{
 		List<GameObject> gone = null;
