@@ -276,13 +276,12 @@ public class PrimaryMenu : MonoBehaviour
         }
         else
         {
-            // With no completed stats, going forward from Engagement skips Stats straight to
-            // Store.
-            if ( currPage == PageTypes.Engagement && direction > 0 )
+            // With no completed stats, Stats is skipped both ways between Engagement and Store.
+            if ( (currPage == PageTypes.Engagement && direction > 0) || (currPage == PageTypes.Store && direction < 0) )
             {
                 if ( GameStats.instance == null || GameStats.instance.StatsComplete == false )
                 {
-                    direction++;
+                    direction *= 2;
                 }
             }
             // Leaving Stats with a changed rank flags newly unlocked store items before the Store

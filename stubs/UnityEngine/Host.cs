@@ -95,9 +95,16 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Clears the scene, time, pending loads and logs (between tests).</summary>
+		/// <summary>Clears the scene (its scripts get OnDisable and OnDestroy), time, pending loads and logs (between tests).</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in Scene.Objects.ToArray())
+			{
+				if (!go.destroyed && go.transform.parent == null)
+				{
+					go.DestroyTree();
+				}
+			}
 			foreach (GameObject go in Scene.Objects.ToArray())
 			{
 				go.destroyed = true;

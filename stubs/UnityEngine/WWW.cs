@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): WWW. Fetches an http(s) URL with HttpClient in the background,
-// or reads a file:// URL; a coroutine waits on it with `yield return www` while isDone is false.
+// or reads a file:// URL (at once, a local read); a coroutine waits on it with `yield return www` while isDone is false.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -37,7 +37,7 @@ namespace UnityEngine
 			}
 			else if (uri.IsFile)
 			{
-				Task.Run(() => ReadFile(uri.LocalPath));
+				ReadFile(uri.LocalPath);
 			}
 			else
 			{
