@@ -38,6 +38,7 @@ namespace UnityEngine
 		/// <summary>Every URL that OpenURL was given.</summary>
 		public static readonly List<string> openedURLs = new List<string>();
 
+		/// <summary>The last level loaded on its own; an additive load leaves it as it was.</summary>
 		public static string loadedLevelName { get; private set; } = string.Empty;
 
 		public static int loadedLevel { get; private set; }
@@ -133,8 +134,11 @@ namespace UnityEngine
 				}
 				Time.levelLoadTime = Time.time;
 			}
-			loadedLevelName = name;
-			loadedLevel = Math.Max(0, Array.IndexOf(levelNames, name));
+			if (!additive)
+			{
+				loadedLevelName = name;
+				loadedLevel = Math.Max(0, Array.IndexOf(levelNames, name));
+			}
 			Debug.Log("Application: level \"" + name + "\" loaded" + (additive ? " additively" : string.Empty));
 			if (LevelLoadRequested != null)
 			{
