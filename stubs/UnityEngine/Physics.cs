@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Collider, BoxCollider, SphereCollider, CapsuleCollider,
+// Stand-in for the Unity engine (UnityEngine): Collider, BoxCollider, SphereCollider,
 // CharacterController, Rigidbody, RaycastHit, Physics. Plain: physics answered from collider bounds only, no physics
 // engine. Queries test the world-space bounding boxes of enabled colliders on active objects; rigidbodies store
 // their values; a CharacterController is stopped by the boxes of solid colliders; trigger enter/exit messages come
@@ -192,67 +192,6 @@ namespace UnityEngine
 			Vector3 s = AbsScale(t);
 			float r = Math.Abs(m_Radius) * Math.Max(s.x, Math.Max(s.y, s.z));
 			return new Bounds(t.TransformPoint(m_Center), new Vector3(r, r, r) * 2f);
-		}
-	}
-
-	/// <summary>A capsule along a local axis (direction 0 = X, 1 = Y, 2 = Z).</summary>
-	public class CapsuleCollider : Collider
-	{
-		private Vector3 m_Center = Vector3.zero;
-		private float m_Radius = 0.5f;
-		private float m_Height = 2f;
-		private int m_Direction = 1;
-
-		public Vector3 center
-		{
-			get { return m_Center; }
-			set { m_Center = value; }
-		}
-
-		public float radius
-		{
-			get { return m_Radius; }
-			set { m_Radius = value; }
-		}
-
-		public float height
-		{
-			get { return m_Height; }
-			set { m_Height = value; }
-		}
-
-		public int direction
-		{
-			get { return m_Direction; }
-			set { m_Direction = value; }
-		}
-
-		internal override Bounds ComputeBounds(Transform t)
-		{
-			Vector3 s = AbsScale(t);
-			int axis = m_Direction < 0 || m_Direction > 2 ? 1 : m_Direction;
-			float across = 0f;
-			for (int i = 0; i < 3; i++)
-			{
-				if (i != axis)
-				{
-					across = Math.Max(across, s[i]);
-				}
-			}
-			float r = Math.Abs(m_Radius) * across;
-			float halfLength = Math.Max(Math.Abs(m_Height) * s[axis] * 0.5f, r);
-			Vector3 half = new Vector3(r, r, r);
-			half[axis] = halfLength;
-			// The half size is already in world units: the box is oriented by the rotation only.
-			Quaternion rot = t.rotation;
-			Vector3 ax = rot * new Vector3(half.x, 0f, 0f);
-			Vector3 ay = rot * new Vector3(0f, half.y, 0f);
-			Vector3 az = rot * new Vector3(0f, 0f, half.z);
-			Vector3 ext = new Vector3(
-				Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
-				Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
-				Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-			return new Bounds(t.TransformPoint(m_Center), ext * 2f);
 		}
 	}
 
