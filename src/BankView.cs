@@ -5,8 +5,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The real-money bank: one PurchaseBtn row per store-enabled Bank item, priced by the app store
-/// through IAPManager. A tap buys the row's pack through IAPManager.BuyItem; IAPManager reports
-/// back through the static Instance, which is the bank view last opened.
+/// through IAPManager. A tap buys the row's pack through IAPManager.BuyItem (a nut pack with bonds);
+/// IAPManager reports back through the static Instance, which is the bank view last opened.
 /// </summary>
 public class BankView : MonoBehaviour
 {
@@ -157,6 +157,10 @@ public class BankView : MonoBehaviour
 			{
 				PrimaryMenu.Instance.DonationCompleted();
 			}
+			if(AdManager.Instance)
+			{
+				AdManager.Instance.DisableAds();
+			}
 			return;
 		}
 		
@@ -208,9 +212,34 @@ public class BankView : MonoBehaviour
 		{
 			if(purchaseBtn.menuBtn == menuBtn)
 			{
-				IAPManager.Instance.BuyItem(purchaseBtn.PurchaseType);
+				if(GetCurrencyType(purchaseBtn.PurchaseType) == CurrencyTypes.Soft)
+				{
+					BuyNutsWithBonds(purchaseBtn.PurchaseType);
+				}
+				else
+				{
+					IAPManager.Instance.BuyItem(purchaseBtn.PurchaseType);
+				}
 				break;
 			}
+		}
+	}
+	
+	/// <summary>
+	/// Nut packs are bought with bonds, not through the app store: the pack's price is taken in bonds and its
+	/// nuts credited; with too few bonds nothing changes and the purchase-failed dialog shows.
+	/// </summary>
+	void BuyNutsWithBonds(string nutsType)
+	{
+		InventoryItem item = GlobalStorage.Instance.InventoryMaster.GetGroupByType(InventoryGroupTypes.Bank).GetItemByType(InventoryItem.GetTypeFromString(nutsType));
+		if(PlayerStats.Instance.TotalHardCurrency >= item.Price)
+		{
+			PlayerStats.Instance.IncTotalHardCurrency(-(int)item.Price, false);
+			OnPurchase(nutsType);
+		}
+		else
+		{
+			StartCoroutine(PurchaseFailedPopup());
 		}
 	}
 	

@@ -103,9 +103,9 @@ public class InventoryLoader
 				
 				if(group.GroupType == InventoryGroupTypes.Bank)
 				{
-					// In the bank group, types starting with "Nuts" are soft currency; every other
+					// In the bank group, types starting with "nuts" are soft currency; every other
 					// bank item goes to IAPManager as a real-money item.
-					isCurrency = item.Type.ToString().StartsWith("Nuts");
+					isCurrency = item.Type.ToString().StartsWith("nuts");
 					
 					if(!isCurrency)
 					{

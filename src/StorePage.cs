@@ -223,11 +223,12 @@ public class StorePage : MenuPage {
 	}
 	
 	/// <summary>
-	/// Returns to the primary view, parks every sub-view off screen and restores the character to
-	/// its equipped gear with no preview weapon.
+	/// Empties the list (so the bank, thank-you and leaderboard views select no stale row), returns to
+	/// the primary view, parks every sub-view off screen and restores the character to its equipped
+	/// gear with no preview weapon.
 	/// </summary>
 	void CloseListView() {
-		listController.ResetList();
+		listController.PopulateListItems(new List<object>());
 		
 		primaryView.transform.SetLocalPositionX(0f);
 		listView.transform.SetLocalPositionX(offScreenX);

@@ -1,6 +1,7 @@
-// Stand-in for the Google Play billing plug-in: GoogleIAB, the calls to the billing service. Plain: there is no
-// store and nothing is paid, so nothing is owned and every purchase fails, unless a test approves one with
-// ApproveNextPurchaseForTest. Each call is logged ("GoogleIAB: ...") and kept in GoogleIAB.calls.
+// Stand-in for the Google Play billing plug-in: GoogleIAB, the calls to the billing service. Plain: the store
+// lists only the products a test lists (ListProductForTest) and nothing is paid, so nothing is owned and every
+// purchase fails, unless a test approves one with ApproveNextPurchaseForTest. Each call is logged
+// ("GoogleIAB: ...") and kept in GoogleIAB.calls.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,6 +24,9 @@ public static class GoogleIAB
 	/// <summary>Products whose next purchase a test approved.</summary>
 	private static readonly List<string> approved = new List<string>();
 
+	/// <summary>Products a test listed in the store, with their display prices.</summary>
+	private static readonly Dictionary<string, string> listed = new Dictionary<string, string>();
+
 	/// <summary>Binds the billing service, keeping the key as given; raises billingSupportedEvent.</summary>
 	public static void init(string publicKey)
 	{
@@ -39,7 +43,7 @@ public static class GoogleIAB
 		Log("unbindService");
 	}
 
-	/// <summary>Raises queryInventorySucceededEvent with the owned products and no store details.</summary>
+	/// <summary>Raises queryInventorySucceededEvent with the owned products and the store details of the listed ones asked for.</summary>
 	public static void queryInventory(string[] skus)
 	{
 		Log("queryInventory [" + string.Join(", ", skus ?? new string[0]) + "]");
@@ -53,7 +57,15 @@ public static class GoogleIAB
 		{
 			purchases.Add(new GooglePurchase(sku, GooglePurchase.GooglePurchaseState.Purchased));
 		}
-		GoogleIABManager.RaiseQueryInventorySucceeded(purchases, new List<GoogleSkuInfo>());
+		List<GoogleSkuInfo> details = new List<GoogleSkuInfo>();
+		foreach (string sku in skus ?? new string[0])
+		{
+			if (listed.TryGetValue(sku, out string price))
+			{
+				details.Add(new GoogleSkuInfo(sku, price));
+			}
+		}
+		GoogleIABManager.RaiseQueryInventorySucceeded(purchases, details);
 	}
 
 	/// <summary>Raises purchaseFailedEvent; only a purchase a test approved succeeds (purchaseSucceededEvent).</summary>
@@ -102,6 +114,21 @@ public static class GoogleIAB
 	{
 		approved.Add(sku);
 		Log("test approved the next purchase of " + sku);
+	}
+
+	/// <summary>
+	/// For tests only (the game never calls it): the store lists this product at that display price (e.g. "$0.99"),
+	/// so queryInventory reports its details; a null price takes it off the list.
+	/// </summary>
+	public static void ListProductForTest(string sku, string price)
+	{
+		if (price == null)
+		{
+			listed.Remove(sku);
+			return;
+		}
+		listed[sku] = price;
+		Log("test listed " + sku + " at " + price);
 	}
 
 	private static void Log(string line)

@@ -1,5 +1,5 @@
-// Stand-in for the Google Play billing plug-in: GoogleSkuInfo, a product's store details. The stand-in has no
-// store, so it never reports any.
+// Stand-in for the Google Play billing plug-in: GoogleSkuInfo, a product's store details. The stand-in reports
+// them only for the products a test listed (GoogleIAB.ListProductForTest).
 /// <summary>A product's store details: its id and its price as the store shows it.</summary>
 public class GoogleSkuInfo
 {
