@@ -20,7 +20,7 @@ public class InputManager : MonoBehaviour {
     public float maxTimeDownToJump = 0.1f;
     private float leftFingerDownTime = 0f;
 
-	private bool useTouchControlsOnly = false;
+	private bool useTouchControlsOnly = true;
 
     /// <summary>
     /// keep track of if a button is being touched so we can ignore swipes

@@ -199,6 +199,14 @@ namespace UnityEngine
 
 		private static void EndOfFrame()
 		{
+			DestroyDue();
+			Application.RunPendingLoad();
+			// What a loaded level's Awake destroyed (a duplicate singleton) is gone before the next frame, as in Unity.
+			DestroyDue();
+		}
+
+		private static void DestroyDue()
+		{
 			foreach (PendingDestroy d in destroys.ToArray())
 			{
 				if (d.dueTime <= Time.time)
@@ -207,7 +215,6 @@ namespace UnityEngine
 					Object.DestroyNow(d.target);
 				}
 			}
-			Application.RunPendingLoad();
 		}
 	}
 
