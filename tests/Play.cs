@@ -15,7 +15,7 @@ public static class Play
 	public static void Fresh()
 	{
 		Host.Reset();
-		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-data"));
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-data-" + Environment.ProcessId));
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
 		Screen.SetSize(1280, 720);

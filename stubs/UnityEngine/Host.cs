@@ -95,7 +95,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Clears the scene (its scripts get OnDisable and OnDestroy), time, pending loads and logs (between tests).</summary>
+		/// <summary>Clears the scene (its scripts get OnDisable and OnDestroy), time, pending loads and logs, and seeds Random alike (between tests).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in Scene.Objects.ToArray())
@@ -120,6 +120,7 @@ namespace UnityEngine
 			destroys.Clear();
 			fixedAccumulator = 0f;
 			Time.Reset();
+			Random.InitState(1);
 			Application.ResetState();
 			Input.ResetInput();
 			Physics.ResetState();

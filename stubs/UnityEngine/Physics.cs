@@ -2,7 +2,7 @@
 // CharacterController, Rigidbody, RaycastHit, Physics. Plain: physics answered from collider bounds only, no physics
 // engine. Queries test the world-space bounding boxes of enabled colliders on active objects; rigidbodies store
 // their values; a CharacterController is stopped by the boxes of solid colliders; trigger enter/exit messages come
-// from boxes starting or ceasing to overlap at each fixed step.
+// from boxes starting or ceasing to overlap at each fixed step (except layer pairs the collision matrix keeps apart).
 using System;
 using System.Collections.Generic;
 
@@ -1046,6 +1046,10 @@ namespace UnityEngine
 					{
 						continue;
 					}
+					if (LayersIgnored(ci.gameObject.layer, cj.gameObject.layer))
+					{
+						continue;
+					}
 					if (!Overlap(boxes[i], boxes[j]))
 					{
 						continue;
@@ -1101,6 +1105,35 @@ namespace UnityEngine
 					Send(second, "OnTriggerEnter", first);
 				}
 			}
+		}
+
+		// Layer pairs whose colliders never meet (the project's collision matrix), from
+		// Resources/ProjectSettings/LayerCollisions.txt ("name,name" a line), read once.
+		private static HashSet<int> ignoredLayerPairs;
+
+		private static bool LayersIgnored(int a, int b)
+		{
+			if (ignoredLayerPairs == null)
+			{
+				HashSet<int> pairs = new HashSet<int>();
+				string path = System.IO.Path.Combine(Resources.RootFolder, "ProjectSettings", "LayerCollisions.txt");
+				if (System.IO.File.Exists(path))
+				{
+					foreach (string line in System.IO.File.ReadAllLines(path))
+					{
+						string[] names = line.Split(',');
+						if (names.Length == 2)
+						{
+							int x = LayerMask.NameToLayer(names[0].Trim());
+							int y = LayerMask.NameToLayer(names[1].Trim());
+							pairs.Add(x * 32 + y);
+							pairs.Add(y * 32 + x);
+						}
+					}
+				}
+				ignoredLayerPairs = pairs;
+			}
+			return ignoredLayerPairs.Contains(a * 32 + b);
 		}
 
 		/// <summary>For Host.Reset: forgets the overlapping pairs (no exit messages) and restores gravity.</summary>

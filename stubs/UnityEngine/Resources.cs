@@ -378,7 +378,7 @@ namespace UnityEngine
 			Transform t = go.transform;
 			if (parent != null)
 			{
-				t.parent = parent;
+				t.SetParent(parent, false);
 			}
 			JsonElement value;
 			if (element.TryGetProperty("tag", out value) && value.ValueKind == JsonValueKind.String)
