@@ -253,4 +253,29 @@ public class RunProgressTests
 		Assert.Single(Object.FindObjectsOfType(typeof(PrimaryController)));
 		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
 	}
+
+	[Fact]
+	public void LevelUpsRaiseTheDifficultyOfTheChunksBuiltAfterThem()
+	{
+		GameScene s = GameScene.Running(GameScene.Veteran);
+		GeneralData data = GlobalStorage.Instance.GeneralData;
+		// Kill rewards of a ChopperNano, given as Enemy gives them, until the level is the first of difficulty 3.
+		float reward = ((GameObject)Resources.Load("Prefabs/Enemies/ChopperNano")).GetComponent<Enemy>().levelReward;
+		while (data.GetTotalDifficultyFromLvl(s.stats.ProgressLevel) < 3)
+		{
+			s.stats.UpdateNextLevelProgressAmount(reward, false);
+		}
+		Assert.Equal(data.lvlsPerDifficultyZone1[0] + data.lvlsPerDifficultyZone1[1] + 1, s.stats.ProgressLevel);
+		Play.Seconds(1.5f);
+		Assert.Equal("LVL " + s.stats.ProgressLevel, s.ui.levelTextMesh.text);
+		// The start chunk ends at x 91, a difficulty 1 chunk was built after it, the next one comes at x 141: of
+		// difficulty 3 or, one time in four, 2. Each difficulty's chunk in world 1 holds a prefab no other holds.
+		string[] marker = { "ExplodingBarrel", "DeathPit", "Gorilla" };
+		System.Func<int> built = () => System.Array.FindIndex(marker, name => Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
+			.Any(t => t.name == name && t.parent != null && t.parent.name == name + "Pool" && t.position.x > 191f)) + 1;
+		Assert.True(Play.Until(() => built() > 0, 20f));
+		Assert.InRange(built(), 2, 3);
+		Assert.False(s.IsDead);
+		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
+	}
 }
