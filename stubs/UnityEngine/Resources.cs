@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Resources, TextAsset, ScriptableObject. Plain: assets are read
-// from the files under <AppContext.BaseDirectory>/Resources/ (or the folder UNITY_RESOURCES_PATH names):
+// from the files under <AppContext.BaseDirectory>/Resources/:
 // .xml/.txt/.json files become TextAssets, .prefab.json files become prefab templates (see the contract).
 using System;
 using System.Collections;
@@ -25,18 +25,10 @@ namespace UnityEngine
 		// Prefab files that failed to parse (logged once; they load as null).
 		static readonly HashSet<string> broken = new HashSet<string>(StringComparer.Ordinal);
 
-		/// <summary>The folder assets are read from: UNITY_RESOURCES_PATH, or Resources/ next to the program.</summary>
-		public static string RootFolder
+		/// <summary>The folder assets are read from: Resources/ next to the program.</summary>
+		internal static string RootFolder
 		{
-			get
-			{
-				string path = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
-				if (string.IsNullOrEmpty(path))
-				{
-					path = Path.Combine(AppContext.BaseDirectory, "Resources");
-				}
-				return path;
-			}
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
 		/// <summary>The asset at path (a prefab template or a TextAsset), or null.</summary>
