@@ -38,7 +38,7 @@ public static class GeneralUtils
 	/// </summary>
 	public static void RemoveCloneFromName(GameObject go)
 	{
-		go.name = go.name.Replace("(Clone)", string.Empty);
+		ResourceLoader.RemoveCloneFromName(go);
 	}
 
 	/// <summary>

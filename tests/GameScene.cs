@@ -112,10 +112,9 @@ public class GameScene
 	}
 
 	/// <summary>
-	/// A fresh start (no save) with the "PrimaryGame" scene loaded as the menus load it and started; the setup
-	/// before the load (save data, gear) runs first.
+	/// A fresh start (no save), with the run's static switches as a new process has them.
 	/// </summary>
-	public static GameScene Load(Action beforeLoad = null)
+	public static void Fresh()
 	{
 		Play.Fresh();
 		PrimaryController.playAllManualUpdates = true;
@@ -123,6 +122,15 @@ public class GameScene
 		NutsManager.areDiamonds = false;
 		NutsManager.areMagnetic = false;
 		RankPointManager.currentRankMultiplier = RankPointManager.defaultRankMultiplier;
+	}
+
+	/// <summary>
+	/// A fresh start (no save) with the "PrimaryGame" scene loaded as the menus load it and started; the setup
+	/// before the load (save data, gear) runs first.
+	/// </summary>
+	public static GameScene Load(Action beforeLoad = null)
+	{
+		Fresh();
 		if (beforeLoad != null)
 		{
 			beforeLoad();

@@ -99,17 +99,6 @@ public class MenuTests
 		return s.PrimaryMenu.currPage == page && s.PrimaryMenu.pages[(int)page].gameObject.activeSelf;
 	}
 
-	static void Click(MenusScene s, Component button)
-	{
-		Assert.True(button.gameObject.activeInHierarchy, button.name + " is showing");
-		Play.Click(s.MenuCam, button);
-	}
-
-	static void NoErrors()
-	{
-		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
-	}
-
 	// Job 1 ---------------------------------------------------------------------------------------------------
 
 	[Fact]
@@ -131,7 +120,7 @@ public class MenuTests
 		Assert.False(gear.Activated);
 		Assert.Equal(0, SaveData.GetInventoryQuantity(gear));
 		Assert.False(s.StorePage.activeGearTimeRemaining.timeRemainingTextMesh.gameObject.activeSelf);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	public static IEnumerable<object[]> FirstPages()
@@ -172,7 +161,7 @@ public class MenuTests
 		}
 		Assert.True(s.PrimaryMenu.donateBtn.gameObject.activeSelf);
 		Assert.False(s.PrimaryMenu.thankYouBtn.gameObject.activeSelf);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -186,7 +175,7 @@ public class MenuTests
 		Assert.Contains("22", s.StorePage.activeGearTimeRemaining.timeRemainingTextMesh.text);
 		Gear worn = (Gear)UnityEngine.Object.FindObjectOfType(typeof(Gear));
 		Assert.StartsWith("SlideKick", worn.name);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 2 ---------------------------------------------------------------------------------------------------
@@ -197,41 +186,41 @@ public class MenuTests
 		MenusScene s = Enter(() => Streak(1, 1));
 		Assert.True(Open(s, PrimaryMenu.PageTypes.Engagement));
 
-		Click(s, s.EngagementScreen.nextBtn);
+		s.Click(s.EngagementScreen.nextBtn);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Store), 2f));
 		Assert.False(s.StatsPage.gameObject.activeSelf);
 		Assert.False(s.EngagementScreen.gameObject.activeSelf);
 
-		Click(s, s.StorePage.nextBtn);
+		s.Click(s.StorePage.nextBtn);
 		Assert.True(Play.Until(() => !s.PrimaryMenu.gameObject.activeSelf, 2f));
 		Assert.Equal(new[] { "PrimaryGame additive" }, loads);
 		Assert.Same(s.PrimaryMenu, game.primaryMenu);
 		Assert.False(s.MenuCam.gameObject.activeSelf);
 		Assert.Equal(PrimaryMenu.PageTypes.Game, s.PrimaryMenu.currPage);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
 	public void PreviousGoesBackAndSkipsStatsUnlessARunIsWaiting()
 	{
 		MenusScene s = Enter(() => Streak(1, 1));
-		Click(s, s.EngagementScreen.nextBtn);
+		s.Click(s.EngagementScreen.nextBtn);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Store), 2f));
-		Click(s, s.StorePage.prevBtn);
+		s.Click(s.StorePage.prevBtn);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Engagement), 2f), "back over Stats, open " + s.PrimaryMenu.currPage);
 		Assert.False(s.StatsPage.gameObject.activeSelf);
-		NoErrors();
+		Play.NoErrors();
 
 		s = Enter(() =>
 		{
 			Streak(1, 1);
 			FinishedRun(10, 2, 0, Enemy.EnemyTypes.Gorilla, 0);
 		});
-		Click(s, s.EngagementScreen.nextBtn);
+		s.Click(s.EngagementScreen.nextBtn);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Stats), 2f));
-		Click(s, s.StatsPage.prevBtn);
+		s.Click(s.StatsPage.prevBtn);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Engagement), 2f));
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Theory]
@@ -244,11 +233,11 @@ public class MenuTests
 			Application.platform = platform;
 			SaveData.SetNumOfTimesUntilShowRating(50);
 		});
-		Click(s, s.PrimaryMenu.homeBtn);
+		s.Click(s.PrimaryMenu.homeBtn);
 		Play.Seconds(0.2f);
 		Assert.Equal(new[] { loader, Scenes.TITLE_SCREEN }, loads);
 		Assert.False(s.PrimaryMenu);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 3 ---------------------------------------------------------------------------------------------------
@@ -261,7 +250,7 @@ public class MenuTests
 		Assert.False(s.Days[2].collectedTextMesh.gameObject.activeSelf);
 		Assert.Equal("300", s.Days[2].rewardValueTextMesh.text);
 
-		Click(s, s.Days[2].collectBtn);
+		s.Click(s.Days[2].collectBtn);
 
 		Assert.Equal(300, PlayerStats.Instance.TotalNuts);
 		Assert.Equal(3, SaveData.GetNumOfDaysInARowDailyRewardsStreak());
@@ -270,7 +259,7 @@ public class MenuTests
 		Assert.Single(NotificationPlugin.calls);
 		Assert.Contains("24", NotificationPlugin.calls[0]);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Store), 2f));
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -282,7 +271,7 @@ public class MenuTests
 		Assert.True(s.Days[6].hardCurrencyIcon.activeSelf);
 		int bonds = PlayerStats.Instance.TotalHardCurrency;
 
-		Click(s, s.Days[6].collectBtn);
+		s.Click(s.Days[6].collectBtn);
 		Assert.Equal(bonds + 5, PlayerStats.Instance.TotalHardCurrency);
 		Assert.Equal(0, PlayerStats.Instance.TotalNuts);
 		Assert.Equal(7, SaveData.GetNumOfDaysInARowDailyRewardsStreak());
@@ -292,7 +281,7 @@ public class MenuTests
 		Assert.True(s.Days[0].collectBtn.gameObject.activeSelf, "day 1 again");
 		Assert.Equal(0, SaveData.GetNumOfDaysInARowDailyRewardsStreak());
 		Assert.Equal(DateTime.Now.Date, SaveData.GetTimeStartDailyRewardsStreak().Date);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 4 ---------------------------------------------------------------------------------------------------
@@ -331,10 +320,10 @@ public class MenuTests
 		Assert.Equal(2, SaveData.GetTotalEnemyKillsAtCurrentKillRank(Enemy.EnemyTypes.TankBot));
 		Assert.Equal(0, SaveData.GetEnemyKillRank(Enemy.EnemyTypes.Gorilla));
 
-		Click(s, s.StatsPage.continueBtn);
+		s.Click(s.StatsPage.continueBtn);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Store), 2f));
 		Assert.Single(PlayHaven.PlayHavenContentRequester.calls, c => c.Contains("statsscreenclosed"));
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -347,7 +336,7 @@ public class MenuTests
 			FinishedRun(90, 2, 10, Enemy.EnemyTypes.Gorilla, 3);
 		});
 		HashSet<string> heard = new HashSet<string>();
-		Click(s, s.StatsPage.skipStatsFanfareBtn);
+		s.Click(s.StatsPage.skipStatsFanfareBtn);
 		Assert.Equal(TimeManager.FAST_MENU_TIME_SCALE, Time.timeScale);
 		Assert.False(s.StatsPage.skipStatsFanfareBtn.gameObject.activeSelf);
 		Assert.True(Play.Until(() =>
@@ -366,7 +355,7 @@ public class MenuTests
 		Assert.DoesNotContain("nutsBarFilling", heard);
 		Assert.DoesNotContain("newBestSound", heard);
 		Assert.Contains("robotBarAppear", heard);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -392,7 +381,7 @@ public class MenuTests
 		Assert.Equal(4, SaveData.GetEnemyKillRank(Enemy.EnemyTypes.ChopperMini));
 		Assert.False(s.RobotBars[(int)Enemy.EnemyTypes.ChopperMini].rewardSplat.activeSelf);
 		Assert.Equal(2, LocalyticsAndroid.calls.FindAll(c => c.Contains("Kill Challenge Complete")).Count);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 5 ---------------------------------------------------------------------------------------------------
@@ -403,16 +392,16 @@ public class MenuTests
 		MenusScene s = Enter(() => Streak(2, 2));
 		tk2dTextMesh nuts = s.RankCurrencyDisplay.softCurrencyCountTextMesh;
 		Assert.Equal("0", nuts.text);
-		Click(s, s.Days[2].collectBtn);
+		s.Click(s.Days[2].collectBtn);
 		Assert.InRange(int.Parse(nuts.text), 1, 299);
 		Assert.True(Play.Until(() => nuts.text == "300", 3f));
 
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Store), 2f));
 		Assert.NotEqual(0f, s.BankView.transform.localPosition.x);
-		Click(s, s.RankCurrencyDisplay.openBankBtn);
+		s.Click(s.RankCurrencyDisplay.openBankBtn);
 		Assert.Equal(0f, s.BankView.transform.localPosition.x);
 		Assert.Same(s.BankView, BankView.Instance);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -425,14 +414,14 @@ public class MenuTests
 			FinishedRun(0, 1, 750, Enemy.EnemyTypes.Gorilla, 0);
 		});
 		Assert.EndsWith(": 1", s.RankCurrencyDisplay.rankTextMesh.text);
-		Click(s, s.RankCurrencyDisplay.openBankBtn);
+		s.Click(s.RankCurrencyDisplay.openBankBtn);
 		Assert.Equal(string.Empty, s.StorePage.categoryTopBar.titleTextMesh.text);
 		Assert.True(Open(s, PrimaryMenu.PageTypes.Stats));
 
 		Assert.True(Play.Until(() => s.StatsPage.continueBtn.gameObject.activeSelf, 40f));
 		Assert.EndsWith(": 2", s.RankCurrencyDisplay.rankTextMesh.text);
 		Assert.Equal(0.25f, s.RankCurrencyDisplay.progressBarTransform.localScale.x, 3);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 6 ---------------------------------------------------------------------------------------------------
@@ -447,13 +436,13 @@ public class MenuTests
 			SaveData.SetNumOfTimesUntilShowRating(5);
 		});
 		Assert.Equal(4, SaveData.GetNumOfTimesUntilShowRating());
-		Click(s, s.EngagementScreen.nextBtn);
+		s.Click(s.EngagementScreen.nextBtn);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Store), 2f));
 		Assert.Equal(3, SaveData.GetNumOfTimesUntilShowRating());
 
 		Enter(() => SaveData.SetNumOfTimesUntilShowRating(5));
 		Assert.Equal(5, SaveData.GetNumOfTimesUntilShowRating());
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Theory]
@@ -481,6 +470,6 @@ public class MenuTests
 		Assert.Equal(countdown, SaveData.GetNumOfTimesUntilShowRating());
 		Assert.Equal(storeOpened, Application.openedURLs.Contains("https://store.example/game"));
 		Assert.False(iPhoneUtilities.Singleton.alertBeingShown);
-		NoErrors();
+		Play.NoErrors();
 	}
 }

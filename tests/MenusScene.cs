@@ -250,4 +250,11 @@ public class MenusScene
 		go.transform.localPosition = Vector3.zero;
 		return go;
 	}
+
+	/// <summary>A click on a showing button of the menus, at its place on the menu camera's screen.</summary>
+	public void Click(Component button)
+	{
+		Xunit.Assert.True(button.gameObject.activeInHierarchy, button.name + " is showing");
+		Play.Click(MenuCam, button);
+	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// What every job test shares: a fresh engine and save, frames, and a player's clicks and keys.
@@ -59,6 +60,14 @@ public static class Play
 		Host.RunFrame(Frame);
 		Input.SetMouse(point, false);
 		Host.RunFrame(Frame);
+	}
+
+	/// <summary>
+	/// The game logged no exception.
+	/// </summary>
+	public static void NoErrors()
+	{
+		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
 	}
 
 	/// <summary>

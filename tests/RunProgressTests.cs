@@ -90,12 +90,7 @@ public class RunProgressTests
 	/// <summary>The start GameScene.Load makes, without loading anything.</summary>
 	static void FreshRun()
 	{
-		Play.Fresh();
-		PrimaryController.playAllManualUpdates = true;
-		PrimaryController.runInputManagerUpdates = true;
-		NutsManager.areDiamonds = false;
-		NutsManager.areMagnetic = false;
-		RankPointManager.currentRankMultiplier = RankPointManager.defaultRankMultiplier;
+		GameScene.Fresh();
 		GameScene.Veteran();
 	}
 
@@ -205,7 +200,7 @@ public class RunProgressTests
 		Assert.Equal(s.stats.NutsTotal.ToString(), m.Fanfare.nutsText.text);
 		Assert.Equal(s.stats.NutsTotal, PlayerStats.Instance.TotalNuts);
 		Assert.Equal(2, SaveData.GetPlaythroughCount());
-		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -251,7 +246,7 @@ public class RunProgressTests
 		Assert.Equal(0, s.stats.NutsTotal);
 		Assert.Equal(new[] { "PrimaryGame+" }, loads);
 		Assert.Single(Object.FindObjectsOfType(typeof(PrimaryController)));
-		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -276,6 +271,6 @@ public class RunProgressTests
 		Assert.True(Play.Until(() => built() > 0, 20f));
 		Assert.InRange(built(), 2, 3);
 		Assert.False(s.IsDead);
-		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
+		Play.NoErrors();
 	}
 }

@@ -41,17 +41,6 @@ public class StoreTests : IDisposable
 		return GlobalStorage.Instance.InventoryMaster.GetItemByType(type);
 	}
 
-	static void Click(StoreScene s, Component button)
-	{
-		Assert.True(button.gameObject.activeInHierarchy, button.name + " is showing");
-		Play.Click(s.Menus.MenuCam, button);
-	}
-
-	static void NoErrors()
-	{
-		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
-	}
-
 	/// <summary>Gear rented that many hours ago and worn, as a save holds it.</summary>
 	static InventoryItem Rent(InventoryItemTypes type, double hoursAgo)
 	{
@@ -110,7 +99,7 @@ public class StoreTests : IDisposable
 		{
 			Drag(s, s.Menus.ListController.ListItems.OrderBy(r => Math.Abs(r.transform.position.y - bottom)).First(), 4f);
 		}
-		Click(s, row.menuBtn);
+		s.Menus.Click(row.menuBtn);
 	}
 
 	/// <summary>The dialog box DialogSystem shows (not the side box), or null.</summary>
@@ -122,7 +111,7 @@ public class StoreTests : IDisposable
 	/// <summary>Answers OK to the dialog and waits for what follows to settle.</summary>
 	static void Answer(StoreScene s, DialogBox dialog)
 	{
-		Click(s, dialog.okBtn);
+		s.Menus.Click(dialog.okBtn);
 		Play.Seconds(0.3f);
 	}
 
@@ -143,7 +132,7 @@ public class StoreTests : IDisposable
 			Item(InventoryItemTypes.SMG_1).Earn(5);
 		});
 		ListController list = s.Menus.ListController;
-		Click(s, s.Category(InventoryGroupTypes.PowerWeapons));
+		s.Menus.Click(s.Category(InventoryGroupTypes.PowerWeapons));
 
 		Assert.Equal(20, list.ListItems.Count);
 		Assert.Equal("POWER WEAPONS", s.Page.categoryTopBar.titleTextMesh.text);
@@ -168,12 +157,12 @@ public class StoreTests : IDisposable
 		Assert.True(Play.Until(() => Math.Abs(list.itemsContainer.localPosition.y) < 0.01f, 2f), "at " + list.itemsContainer.localPosition.y);
 		Assert.Same(m16.menuBtn, list.CurrSelectedListItem);
 
-		Click(s, s.Page.categoryTopBar.backBtn);
+		s.Menus.Click(s.Page.categoryTopBar.backBtn);
 		Assert.Equal(0f, s.Page.primaryView.transform.localPosition.x);
 		Assert.NotEqual(StoreScene.ListX, s.Page.listView.transform.localPosition.x);
 		Assert.NotEqual(0f, s.Page.storeFocusItem.transform.localPosition.x);
 		Assert.Null(s.Page.playerCharacter.LastAttachedWeapon);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 2 ---------------------------------------------------------------------------------------------------
@@ -186,12 +175,12 @@ public class StoreTests : IDisposable
 			SaveData.SetPlayerRank(3);
 			SaveData.SetTotalNuts(5500);
 		});
-		Click(s, s.Category(InventoryGroupTypes.PrimaryWeapons));
+		s.Menus.Click(s.Category(InventoryGroupTypes.PrimaryWeapons));
 		StoreListItemController row = Row(s, InventoryItemTypes.Knockback_Pistol_1);
 		Assert.Same(row.menuBtn, s.Menus.ListController.CurrSelectedListItem);
 		Assert.False(row.purchasedMessage.activeSelf);
 
-		Click(s, s.Page.storeFocusItem.buyBtn);
+		s.Menus.Click(s.Page.storeFocusItem.buyBtn);
 		Assert.Equal(500, PlayerStats.Instance.TotalNuts);
 		Assert.Equal(1, Item(InventoryItemTypes.Knockback_Pistol_1).Quantity);
 		Assert.Equal(InventoryItemTypes.Knockback_Pistol_1, WeaponManager.Instance.GetUnlockedPrimaryWeaponInventoryType());
@@ -205,20 +194,20 @@ public class StoreTests : IDisposable
 		Assert.Equal(1, SaveData.GetInventoryQuantity(Item(InventoryItemTypes.Knockback_Pistol_1)));
 		Assert.True(SaveData.GetInventoryActivated(Item(InventoryItemTypes.Knockback_Pistol_1)));
 
-		Click(s, s.Page.categoryTopBar.backBtn);
-		Click(s, s.Category(InventoryGroupTypes.PowerWeapons));
-		Click(s, s.Page.storeFocusItem.buyBtn);
+		s.Menus.Click(s.Page.categoryTopBar.backBtn);
+		s.Menus.Click(s.Category(InventoryGroupTypes.PowerWeapons));
+		s.Menus.Click(s.Page.storeFocusItem.buyBtn);
 		DialogBox dialog = WaitForDialog("NOT ENOUGH NUTS");
 		Assert.Equal(500, PlayerStats.Instance.TotalNuts);
 		Assert.Equal(0, Item(InventoryItemTypes.Blunderbuss_1).Quantity);
-		Click(s, dialog.okBtn);
+		s.Menus.Click(dialog.okBtn);
 		Assert.Equal(0f, s.Page.bankView.transform.localPosition.x);
 		Assert.Equal("BANK", s.Page.categoryTopBar.titleTextMesh.text);
 		Assert.NotEqual(StoreScene.ListX, s.Page.listView.transform.localPosition.x);
 		Assert.NotEqual(0f, s.Page.storeFocusItem.transform.localPosition.x);
 		Assert.Null(s.Page.playerCharacter.LastAttachedWeapon);
 		Assert.True(Play.Until(() => !dialog.gameObject.activeSelf, 1f));
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 3 ---------------------------------------------------------------------------------------------------
@@ -241,11 +230,11 @@ public class StoreTests : IDisposable
 		Assert.False(expired.Activated);
 		Assert.True(pound.Activated);
 
-		Click(s, s.Category(InventoryGroupTypes.Gear));
+		s.Menus.Click(s.Category(InventoryGroupTypes.Gear));
 		Assert.Same(Row(s, InventoryItemTypes.GroundPound).menuBtn, s.Menus.ListController.CurrSelectedListItem);
 		Pick(s, InventoryItemTypes.SlideKick);
 		Assert.Equal("RENT", s.Page.storeFocusItem.buyBtnTextMesh.text);
-		Click(s, s.Page.storeFocusItem.buyBtn);
+		s.Menus.Click(s.Page.storeFocusItem.buyBtn);
 		DialogBox dialog = WaitForDialog("REPLACE GEAR?");
 		Assert.Equal(0, kick.Quantity);
 		Answer(s, dialog);
@@ -262,13 +251,13 @@ public class StoreTests : IDisposable
 
 		Pick(s, InventoryItemTypes.GroundPound);
 		Assert.False(s.Page.storeFocusItem.buyBtn.gameObject.activeSelf);
-		Click(s, s.Page.storeFocusItem.activateBtn);
+		s.Menus.Click(s.Page.storeFocusItem.activateBtn);
 		Assert.True(pound.Activated);
 		Assert.False(kick.Activated);
 		Assert.EndsWith("22 HRS 59 MINS", timer.text);
 		Assert.True(s.Page.storeFocusItem.activatedMessage.activeSelf);
 		Assert.Equal(4000, PlayerStats.Instance.TotalNuts);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 4 ---------------------------------------------------------------------------------------------------
@@ -286,12 +275,12 @@ public class StoreTests : IDisposable
 		Assert.True(DialogSystem.Instance.background.activeSelf, "the rest stays dimmed");
 		Assert.True(Play.Until(() => SideDialog() != null && SideDialog().titleTextMesh.text == "PICK A CATEGORY", 1f));
 
-		Click(s, s.Category(InventoryGroupTypes.Gear));
+		s.Menus.Click(s.Category(InventoryGroupTypes.Gear));
 		Assert.Equal(0f, s.Page.primaryView.transform.localPosition.x);
-		Click(s, s.Category(InventoryGroupTypes.PowerWeapons));
+		s.Menus.Click(s.Category(InventoryGroupTypes.PowerWeapons));
 		Assert.True(Play.Until(() => SideDialog() != null && SideDialog().titleTextMesh.text == "BUY THE SMG", 1f));
 		Assert.Same(Row(s, InventoryItemTypes.SMG_1).menuBtn, s.Menus.ListController.CurrSelectedListItem);
-		Click(s, s.Page.storeFocusItem.buyBtn);
+		s.Menus.Click(s.Page.storeFocusItem.buyBtn);
 		Assert.Equal(500, PlayerStats.Instance.TotalNuts);
 		Assert.Equal(5, Item(InventoryItemTypes.SMG_1).Quantity);
 		Answer(s, WaitForDialog("PURCHASE COMPLETE"));
@@ -302,7 +291,7 @@ public class StoreTests : IDisposable
 		Assert.Null(Dialog());
 		Assert.Equal(500, PlayerStats.Instance.TotalNuts);
 		Assert.True(SaveData.GetIsCrateWeaponTutorialComplete());
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 5 ---------------------------------------------------------------------------------------------------
@@ -319,10 +308,10 @@ public class StoreTests : IDisposable
 			run.AddKillXP(1500);
 			run.StatsComplete = true;
 		});
-		Click(s, s.Menus.StatsPage.skipStatsFanfareBtn);
+		s.Menus.Click(s.Menus.StatsPage.skipStatsFanfareBtn);
 		Assert.True(Play.Until(() => s.Menus.StatsPage.continueBtn.gameObject.activeSelf, 10f));
 		Assert.Equal(3, PlayerStats.Instance.PlayerRank);
-		Click(s, s.Menus.StatsPage.continueBtn);
+		s.Menus.Click(s.Menus.StatsPage.continueBtn);
 		// The ad asked for on leaving the stats holds the menu's input for 1.8 s.
 		Play.Seconds(2f);
 
@@ -339,7 +328,7 @@ public class StoreTests : IDisposable
 			"NEW PRIMARY WEAPONS UNLOCKED: KNOCKBACK PISTOL IS NOW AVAILABLE IN THE STORE.",
 		}, alerts);
 		Assert.Equal(PrimaryMenu.PageTypes.Store, s.Menus.PrimaryMenu.currPage);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 6 ---------------------------------------------------------------------------------------------------
@@ -348,7 +337,7 @@ public class StoreTests : IDisposable
 	public void TheBankListsPacksAndCreditsBondsOnlyForAPaidPurchaseAndNutsForBonds()
 	{
 		StoreScene s = StoreScene.Enter(ListBondPacks);
-		Click(s, s.Menus.RankCurrencyDisplay.openBankBtn);
+		s.Menus.Click(s.Menus.RankCurrencyDisplay.openBankBtn);
 		PurchaseBtn[] rows = s.Page.bankView.purchaseBtns;
 		Assert.Equal(new[] { "nutspurchase1", "nutspurchase2", "nutspurchase3", "nutspurchase4", "nutspurchase5", "bondspurchase1", "bondspurchase2", "bondspurchase3", "bondspurchase4", "bondspurchase5" }, rows.Select(r => r.PurchaseType));
 		Assert.Equal(new[] { "10", "25", "50", "100", "200" }.Concat(BondPrices), rows.Select(r => r.costTextMesh.text));
@@ -356,25 +345,25 @@ public class StoreTests : IDisposable
 		Assert.Equal("10", rows[5].resultTextMesh.text);
 		Assert.Equal(4, PlayerStats.Instance.TotalHardCurrency);
 
-		Click(s, rows[5].menuBtn);
+		s.Menus.Click(rows[5].menuBtn);
 		Assert.Contains("GoogleIAB: purchaseProduct " + Sku + "bondspurchase1", GoogleIAB.calls);
 		Answer(s, WaitForDialog("PURCHASE FAILED"));
 		Assert.Equal(4, PlayerStats.Instance.TotalHardCurrency);
 
 		GoogleIAB.ApproveNextPurchaseForTest(Sku + "bondspurchase1");
-		Click(s, rows[5].menuBtn);
+		s.Menus.Click(rows[5].menuBtn);
 		Assert.Equal(14, PlayerStats.Instance.TotalHardCurrency);
 		Assert.Equal("14", s.Page.bankView.hardCurrencyTextMesh.text);
 		PlayerPrefs.ReloadFromDisk();
 		Assert.Equal(14, SaveData.GetTotalHardCurrency());
 
 		GoogleIAB.calls.Clear();
-		Click(s, rows[0].menuBtn);
+		s.Menus.Click(rows[0].menuBtn);
 		Assert.Equal(4, PlayerStats.Instance.TotalHardCurrency);
 		Assert.Equal(1000, PlayerStats.Instance.TotalNuts);
 		Assert.DoesNotContain(GoogleIAB.calls, c => c.Contains("purchaseProduct"));
 		Assert.Null(Dialog());
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 7 ---------------------------------------------------------------------------------------------------
@@ -384,7 +373,7 @@ public class StoreTests : IDisposable
 	{
 		StoreScene s = StoreScene.Enter();
 		PrimaryMenu menu = s.Menus.PrimaryMenu;
-		Click(s, menu.donateBtn);
+		s.Menus.Click(menu.donateBtn);
 		Assert.Contains("GoogleIAB: purchaseProduct " + Sku + "donation", GoogleIAB.calls);
 		Answer(s, WaitForDialog("PURCHASE FAILED"));
 		Assert.False(SaveData.GetHasDonated());
@@ -392,7 +381,7 @@ public class StoreTests : IDisposable
 		Assert.False(menu.thankYouBtn.gameObject.activeSelf);
 
 		GoogleIAB.ApproveNextPurchaseForTest(Sku + "donation");
-		Click(s, menu.donateBtn);
+		s.Menus.Click(menu.donateBtn);
 		Assert.False(menu.donateBtn.gameObject.activeSelf);
 		Assert.True(menu.thankYouBtn.gameObject.activeSelf);
 		PlayerPrefs.ReloadFromDisk();
@@ -405,7 +394,7 @@ public class StoreTests : IDisposable
 		Assert.True(s.Menus.PrimaryMenu.thankYouBtn.gameObject.activeSelf);
 		AdManager.Instance.StatsScreenClosed();
 		Assert.Empty(PlayHaven.PlayHavenContentRequester.calls);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 8 ---------------------------------------------------------------------------------------------------
@@ -418,11 +407,11 @@ public class StoreTests : IDisposable
 		List<string> thoughts = new List<string>();
 		for (int i = 0; i < 12; i++)
 		{
-			Click(s, s.Menus.PrimaryMenu.thankYouBtn);
+			s.Menus.Click(s.Menus.PrimaryMenu.thankYouBtn);
 			Assert.Equal(0f, view.transform.localPosition.x);
 			Assert.False(s.Menus.PrimaryMenu.homeBtn.gameObject.activeSelf);
 			thoughts.Add(view.messageText.text);
-			Click(s, s.Page.categoryTopBar.backBtn);
+			s.Menus.Click(s.Page.categoryTopBar.backBtn);
 			Assert.NotEqual(0f, view.transform.localPosition.x);
 		}
 		Assert.Equal("THANKS FOR YOUR SUPPORT", view.titleText.text);
@@ -432,7 +421,7 @@ public class StoreTests : IDisposable
 		Assert.Equal(11, thoughts.Distinct().Count());
 		Assert.Equal(thoughts[0], thoughts[11]);
 		Assert.True(s.Menus.PrimaryMenu.homeBtn.gameObject.activeSelf);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Job 9 ---------------------------------------------------------------------------------------------------
@@ -455,7 +444,7 @@ public class StoreTests : IDisposable
 		Assert.Equal(new[] { 4 }, Enumerable.Range(0, 9).Where(i => view.entries[i].playerName.color == Color.magenta));
 		Assert.All(view.entries, e => Assert.True(e.playerName.gameObject.activeSelf));
 		Assert.False(s.Page.categoryTopBar.titleTextMesh.gameObject.activeSelf);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	// Rules ---------------------------------------------------------------------------------------------------
@@ -482,14 +471,14 @@ public class StoreTests : IDisposable
 				}
 			}
 		});
-		Click(s, s.Category(group));
+		s.Menus.Click(s.Category(group));
 		Assert.Same(Row(s, selected).menuBtn, s.Menus.ListController.CurrSelectedListItem);
 		Assert.Equal(Item(selected).Title.ToUpper(), s.Page.storeFocusItem.titleTextMesh.text);
 		if (group == InventoryGroupTypes.Gear)
 		{
 			Assert.StartsWith(selected.ToString(), ((Gear)UnityEngine.Object.FindObjectOfType(typeof(Gear))).name);
 		}
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Theory]
@@ -505,7 +494,7 @@ public class StoreTests : IDisposable
 			SaveData.SetTotalNuts(99999);
 			SaveData.SetTotalHardCurrency(bonds);
 		});
-		Click(s, s.Category(group));
+		s.Menus.Click(s.Category(group));
 		Pick(s, type);
 		StoreFocusItem focus = s.Page.storeFocusItem;
 		Assert.Equal(locked != null, focus.lockedMessage.gameObject.activeSelf);
@@ -516,7 +505,7 @@ public class StoreTests : IDisposable
 		}
 		else
 		{
-			Click(s, focus.buyBtn);
+			s.Menus.Click(focus.buyBtn);
 			if (dialog != null)
 			{
 				WaitForDialog(dialog);
@@ -526,7 +515,7 @@ public class StoreTests : IDisposable
 		}
 		Assert.Equal(quantity, Item(type).Quantity);
 		Assert.Equal(99999, PlayerStats.Instance.TotalNuts);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Theory]
@@ -558,7 +547,7 @@ public class StoreTests : IDisposable
 			Answer(s, WaitForDialog("WELCOME TO THE STORE"));
 		}
 		Assert.Equal(0, PlayerStats.Instance.TotalNuts);
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Theory]
@@ -581,14 +570,14 @@ public class StoreTests : IDisposable
 			run.AddKillXP(xp);
 			run.StatsComplete = true;
 		});
-		Click(s, s.Menus.StatsPage.skipStatsFanfareBtn);
+		s.Menus.Click(s.Menus.StatsPage.skipStatsFanfareBtn);
 		Assert.True(Play.Until(() => s.Menus.StatsPage.continueBtn.gameObject.activeSelf, 10f));
 		Assert.Equal(rank + 1, PlayerStats.Instance.PlayerRank);
-		Click(s, s.Menus.StatsPage.continueBtn);
+		s.Menus.Click(s.Menus.StatsPage.continueBtn);
 		Assert.True(Play.Until(() => s.Menus.PrimaryMenu.currPage == PrimaryMenu.PageTypes.Store, 2f));
 		Play.Seconds(0.5f);
 		Assert.Null(Dialog());
-		NoErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -600,22 +589,22 @@ public class StoreTests : IDisposable
 			ListBondPacks();
 		});
 		Assert.Contains("GoogleIAB: queryInventory [" + string.Join(", ", Enumerable.Range(1, 5).Select(i => Sku + "bondspurchase" + i)) + ", " + Sku + "donation]", GoogleIAB.calls);
-		Click(s, s.Menus.RankCurrencyDisplay.openBankBtn);
+		s.Menus.Click(s.Menus.RankCurrencyDisplay.openBankBtn);
 		PurchaseBtn[] rows = s.Page.bankView.purchaseBtns;
 
 		GoogleIAB.calls.Clear();
-		Click(s, rows[0].menuBtn);
+		s.Menus.Click(rows[0].menuBtn);
 		Answer(s, WaitForDialog("PURCHASE FAILED"));
 		Assert.Equal(9, PlayerStats.Instance.TotalHardCurrency);
 		Assert.Equal(0, PlayerStats.Instance.TotalNuts);
 		Assert.Empty(GoogleIAB.calls);
 
 		Application.internetReachability = NetworkReachability.NotReachable;
-		Click(s, rows[6].menuBtn);
+		s.Menus.Click(rows[6].menuBtn);
 		WaitForDialog("PURCHASE FAILED");
 		Assert.All(rows, r => Assert.Equal("OFFLINE", r.costTextMesh.text));
 		Assert.All(rows, r => Assert.False(r.menuBtn.enabled));
 		Assert.Equal(9, PlayerStats.Instance.TotalHardCurrency);
-		NoErrors();
+		Play.NoErrors();
 	}
 }
