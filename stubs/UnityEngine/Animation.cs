@@ -154,9 +154,6 @@ namespace UnityEngine
 
 		public bool animatePhysics;
 
-		/// <summary>For tests: how many times Sample was called.</summary>
-		public int sampleCount { get; private set; }
-
 		/// <summary>The default clip (Play() plays it); setting one also adds its state.</summary>
 		public AnimationClip clip
 		{
@@ -467,7 +464,6 @@ namespace UnityEngine
 		/// <summary>Would pose the object at the states' current times; nothing is posed here.</summary>
 		public void Sample()
 		{
-			sampleCount++;
 		}
 
 		public bool IsPlaying(string name)
@@ -587,7 +583,6 @@ namespace UnityEngine
 			queued = new List<KeyValuePair<AnimationState, float>>();
 			wasActive = false;
 			autoPlayHandled = false;
-			sampleCount = 0;
 		}
 	}
 }

@@ -43,11 +43,6 @@ namespace UnityEngine
 
 		public static int loadedLevel { get; private set; }
 
-		public static bool isLoadingLevel
-		{
-			get { return pendingLevel != null; }
-		}
-
 		/// <summary>The game is built for Android; the host may set another platform.</summary>
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
@@ -87,13 +82,6 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			LoadLevel(name);
-			pendingOperation = new AsyncOperation();
-			return pendingOperation;
-		}
-
-		public static AsyncOperation LoadLevelAdditiveAsync(string name)
-		{
-			LoadLevelAdditive(name);
 			pendingOperation = new AsyncOperation();
 			return pendingOperation;
 		}

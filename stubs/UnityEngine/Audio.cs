@@ -56,14 +56,6 @@ namespace UnityEngine
 
 		public float pitch = 1f;
 
-		/// <summary>For tests: the clip last given to PlayOneShot, and how many one-shots were played.</summary>
-		public AudioClip lastOneShotClip { get; private set; }
-
-		public int oneShotCount { get; private set; }
-
-		/// <summary>For tests: how many times Play started the clip.</summary>
-		public int playCount { get; private set; }
-
 		/// <summary>The clip; changing it stops what was playing.</summary>
 		public AudioClip clip
 		{
@@ -117,7 +109,6 @@ namespace UnityEngine
 			}
 			paused = false;
 			playing = true;
-			playCount++;
 		}
 
 		/// <summary>Plays a clip once on top of the source's own clip.</summary>
@@ -133,8 +124,6 @@ namespace UnityEngine
 			{
 				return;
 			}
-			lastOneShotClip = clip;
-			oneShotCount++;
 			float seconds = Duration(clip);
 			if (seconds > oneShotLeft)
 			{
@@ -222,9 +211,6 @@ namespace UnityEngine
 			oneShotLeft = 0f;
 			wasActive = false;
 			awakeHandled = false;
-			lastOneShotClip = null;
-			oneShotCount = 0;
-			playCount = 0;
 		}
 
 		/// <summary>Advances the play position by real frame time (audio does not follow timeScale).</summary>

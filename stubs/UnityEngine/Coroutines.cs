@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): coroutines and the things they yield.
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -95,15 +94,13 @@ namespace UnityEngine
 			{
 				return other.done;
 			}
-			PropertyInfo isDone = w.GetType().GetProperty("isDone");
-			if (isDone != null && isDone.PropertyType == typeof(bool))
+			if (w is AsyncOperation operation)
 			{
-				return (bool)isDone.GetValue(w);
+				return operation.isDone;
 			}
-			FieldInfo isDoneField = w.GetType().GetField("isDone");
-			if (isDoneField != null && isDoneField.FieldType == typeof(bool))
+			if (w is WWW request)
 			{
-				return (bool)isDoneField.GetValue(w);
+				return request.isDone;
 			}
 			return true;
 		}

@@ -327,13 +327,12 @@ namespace UnityEngine
 	/// <summary>Finds and calls a script's message methods by name (private ones too), as the engine does.</summary>
 	internal static class Messages
 	{
-		private static readonly Dictionary<string, MethodInfo[]> cache = new Dictionary<string, MethodInfo[]>();
+		private static readonly Dictionary<(Type, string), MethodInfo[]> cache = new Dictionary<(Type, string), MethodInfo[]>();
 
 		/// <summary>The most derived methods of that name, zero or one parameter.</summary>
 		private static MethodInfo[] Methods(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
-			if (cache.TryGetValue(key, out MethodInfo[] found))
+			if (cache.TryGetValue((type, name), out MethodInfo[] found))
 			{
 				return found;
 			}
@@ -353,7 +352,7 @@ namespace UnityEngine
 				}
 			}
 			found = list.ToArray();
-			cache[key] = found;
+			cache[(type, name)] = found;
 			return found;
 		}
 

@@ -286,13 +286,6 @@ namespace UnityEngine
 			pendingKeyChanges.Add(new KeyValuePair<KeyCode, bool>(key, down));
 		}
 
-		/// <summary>Host: presses and releases a key: the next frame sees it held and down, the frame after it released.</summary>
-		public static void TapKey(KeyCode key)
-		{
-			SetKey(key, true);
-			SetKey(key, false);
-		}
-
 		/// <summary>Host: the mouse position and the left button's state for the next frame.</summary>
 		public static void SetMouse(Vector3 position, bool buttonDown)
 		{

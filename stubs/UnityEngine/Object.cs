@@ -11,7 +11,7 @@ namespace UnityEngine
 	public partial class Object
 	{
 		private static int nextInstanceId = 1;
-		private readonly int instanceId = nextInstanceId++;
+		private int instanceId = nextInstanceId++;
 		private string objectName = string.Empty;
 		internal bool destroyed;
 
@@ -192,7 +192,7 @@ namespace UnityEngine
 		internal virtual Object CloneAsset()
 		{
 			Object copy = (Object)MemberwiseClone();
-			typeof(Object).GetField("instanceId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, nextInstanceId++);
+			copy.instanceId = nextInstanceId++;
 			return copy;
 		}
 	}

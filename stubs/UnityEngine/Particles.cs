@@ -45,9 +45,6 @@ namespace UnityEngine
 		public float playbackSpeed = 1f;
 		public int maxParticles = 1000;
 
-		/// <summary>For tests: every particle ever emitted (by play or Emit).</summary>
-		public int emittedCount { get; private set; }
-
 		public bool isPlaying
 		{
 			get { return playing; }
@@ -198,7 +195,6 @@ namespace UnityEngine
 
 		private void AddParticle(float life)
 		{
-			emittedCount++;
 			if (lives.Count < maxParticles && life > 0f)
 			{
 				lives.Add(life);
@@ -292,7 +288,6 @@ namespace UnityEngine
 			lives = new List<float>();
 			wasActive = false;
 			awakeHandled = false;
-			emittedCount = 0;
 		}
 	}
 
@@ -322,9 +317,6 @@ namespace UnityEngine
 		public Vector3 rndVelocity;
 		public bool useWorldSpace = true;
 
-		/// <summary>For tests: every particle ever emitted.</summary>
-		public int emittedCount { get; private set; }
-
 		/// <summary>Particles alive now.</summary>
 		public int particleCount
 		{
@@ -341,7 +333,6 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < count; i++)
 			{
-				emittedCount++;
 				lives.Add(Random.Range(minEnergy, maxEnergy));
 			}
 		}
@@ -381,7 +372,6 @@ namespace UnityEngine
 			base.CopyFrom(source, remap);
 			lives = new List<float>();
 			emitDebt = 0f;
-			emittedCount = 0;
 		}
 	}
 }

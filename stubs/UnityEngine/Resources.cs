@@ -142,14 +142,6 @@ namespace UnityEngine
 			return CompletedOperation();
 		}
 
-		/// <summary>Host (tests): forgets every loaded asset, so the next Load reads the files again.</summary>
-		public static void ClearCache()
-		{
-			loaded.Clear();
-			broken.Clear();
-			PrefabBuilder.ClearAssetCache();
-		}
-
 		static AsyncOperation CompletedOperation()
 		{
 			AsyncOperation operation = new AsyncOperation();
@@ -332,10 +324,6 @@ namespace UnityEngine
 			this.resourcePath = resourcePath;
 		}
 
-		internal static void ClearAssetCache()
-		{
-			blankAssets.Clear();
-		}
 
 		/// <summary>Builds the tree and its components, calls registered(root), then sets every field (refs see the whole tree).</summary>
 		internal GameObject Build(JsonElement rootElement, string defaultName, Action<GameObject> registered)
