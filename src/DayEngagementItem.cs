@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// One day tile of the daily-reward streak: day label, date, reward and whether it was collected.
-/// Only the current, uncollected day can be collected, which raises OnCollected once.
+/// Only the current, uncollected day can be collected, once its date has come, which raises OnCollected once.
 /// </summary>
 public class DayEngagementItem : MonoBehaviour
 {
@@ -37,7 +37,8 @@ public class DayEngagementItem : MonoBehaviour
 	public void Init(string dayLabel, DateTime date, RewardObject reward, bool isCurrentDay, bool isAlreadyCollected)
 	{
 		rewardsObject = reward;
-		this.isCurrentDay = isCurrentDay;
+		// The date counts the development utilities' artificial days as PrimaryMenu does.
+		this.isCurrentDay = isCurrentDay && date.Date <= DateTime.Now.Date.AddDays(GlobalStorage.DISPLAY_DEVELOPMENT_UTILS ? SaveData.GetArtificialDate() : 0);
 		isCollected = isAlreadyCollected;
 		
 		dayTextMesh.text = dayLabel;
@@ -62,7 +63,7 @@ public class DayEngagementItem : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The collect button shows only on the current, uncollected day; the collected message on
+	/// The collect button shows only on the current, uncollected day once its date has come; the collected message on
 	/// every collected day.
 	/// </summary>
 	private void UpdateCollectedState()

@@ -254,11 +254,16 @@ public class MenuTests
 
 		Assert.Equal(300, PlayerStats.Instance.TotalNuts);
 		Assert.Equal(3, SaveData.GetNumOfDaysInARowDailyRewardsStreak());
-		PlayerPrefs.ReloadFromDisk();
-		Assert.Equal(300, SaveData.GetTotalNuts());
 		Assert.Single(NotificationPlugin.calls);
 		Assert.Contains("24", NotificationPlugin.calls[0]);
 		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Store), 2f));
+
+		s.Click(s.StorePage.prevBtn);
+		Assert.True(Play.Until(() => Open(s, PrimaryMenu.PageTypes.Engagement), 2f));
+		Assert.True(s.Days[2].collectedTextMesh.gameObject.activeSelf);
+		Assert.False(s.Days[3].collectBtn.gameObject.activeSelf, "day 4 is tomorrow's");
+		PlayerPrefs.ReloadFromDisk();
+		Assert.Equal(300, SaveData.GetTotalNuts());
 		Play.NoErrors();
 	}
 
