@@ -15,49 +15,16 @@ namespace UnityEngine
 			this.className = className;
 		}
 
-		/// <summary>The Java class name this object stands for.</summary>
-		internal string ClassName
-		{
-			get { return className; }
-		}
-
-		/// <summary>Calls an instance method: nothing runs.</summary>
-		public void Call(string methodName, params object[] args)
-		{
-		}
-
 		/// <summary>Calls an instance method: the empty value of the return type (an empty bridge object for AndroidJavaObject).</summary>
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
 		{
 			return Empty<ReturnType>(methodName);
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-		}
-
 		/// <summary>Calls a static method: the empty value of the return type (an empty bridge object for AndroidJavaObject).</summary>
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			return Empty<ReturnType>(methodName);
-		}
-
-		public FieldType Get<FieldType>(string fieldName)
-		{
-			return Empty<FieldType>(fieldName);
-		}
-
-		public FieldType GetStatic<FieldType>(string fieldName)
-		{
-			return Empty<FieldType>(fieldName);
-		}
-
-		public void Set<FieldType>(string fieldName, FieldType value)
-		{
-		}
-
-		public void SetStatic<FieldType>(string fieldName, FieldType value)
-		{
 		}
 
 		private T Empty<T>(string member)

@@ -11,16 +11,11 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
 	}
 
 	/// <summary>When a queued animation starts.</summary>
 	public enum QueueMode
 	{
-		CompleteOthers = 0,
 		PlayNow = 2
 	}
 
@@ -29,13 +24,6 @@ namespace UnityEngine
 	{
 		StopSameLayer = 0,
 		StopAll = 4
-	}
-
-	/// <summary>How a state blends with the others.</summary>
-	public enum AnimationBlendMode
-	{
-		Blend = 0,
-		Additive = 1
 	}
 
 	/// <summary>An animation asset: a name, a length in seconds and a wrap mode (no curves).</summary>
@@ -56,8 +44,6 @@ namespace UnityEngine
 		public float length { get; internal set; }
 
 		public WrapMode wrapMode { get; set; }
-
-		public float frameRate { get; set; } = 30f;
 	}
 
 	/// <summary>One clip's play state inside an Animation.</summary>
@@ -92,8 +78,6 @@ namespace UnityEngine
 
 		public WrapMode wrapMode { get; set; }
 
-		public AnimationBlendMode blendMode { get; set; }
-
 		/// <summary>Whether the state plays (its time advances each frame).</summary>
 		public bool enabled
 		{
@@ -105,19 +89,6 @@ namespace UnityEngine
 		public float length
 		{
 			get { return clip == null ? 0f : clip.length; }
-		}
-
-		/// <summary>time over length (1 = one full pass).</summary>
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
 		}
 
 		internal AnimationState CopyFor(Animation newOwner)
@@ -141,7 +112,6 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		private List<AnimationState> states = new List<AnimationState>();
-		private List<KeyValuePair<AnimationState, float>> queued = new List<KeyValuePair<AnimationState, float>>();
 		private AnimationClip defaultClip;
 		private bool wasActive;
 		private bool autoPlayHandled;
@@ -151,22 +121,6 @@ namespace UnityEngine
 
 		/// <summary>Wrap mode for states whose own mode is Default.</summary>
 		public WrapMode wrapMode = WrapMode.Default;
-
-		public bool animatePhysics;
-
-		/// <summary>The default clip (Play() plays it); setting one also adds its state.</summary>
-		public AnimationClip clip
-		{
-			get { return defaultClip; }
-			set
-			{
-				defaultClip = value;
-				if (value != null && GetClip(value.name) == null)
-				{
-					AddClip(value, value.name);
-				}
-			}
-		}
 
 		/// <summary>The clips of every state; setting adds a state per clip (the first becomes the default clip if none is set).</summary>
 		public AnimationClip[] clips
@@ -238,22 +192,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void RemoveClip(string clipName)
-		{
-			states.RemoveAll(s => s.name == clipName);
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = Find(name);
-			return s == null ? null : s.clip;
-		}
-
-		public int GetClipCount()
-		{
-			return states.Count;
-		}
-
 		/// <summary>Plays the default clip.</summary>
 		public bool Play()
 		{
@@ -264,17 +202,6 @@ namespace UnityEngine
 			}
 			AnimationState s = FindByClip(defaultClip);
 			return s != null && Play(s.name);
-		}
-
-		public bool Play(PlayMode mode)
-		{
-			autoPlayHandled = true;
-			if (defaultClip == null)
-			{
-				return false;
-			}
-			AnimationState s = FindByClip(defaultClip);
-			return s != null && Play(s.name, mode);
 		}
 
 		private AnimationState FindByClip(AnimationClip c)
@@ -309,7 +236,6 @@ namespace UnityEngine
 				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
 				return false;
 			}
-			RemoveQueued(target);
 			foreach (AnimationState s in states)
 			{
 				if (s != target && (mode == PlayMode.StopAll || s.layer == target.layer))
@@ -345,7 +271,6 @@ namespace UnityEngine
 				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
 				return;
 			}
-			RemoveQueued(target);
 			if (fadeLength <= 0f)
 			{
 				Play(animation, mode);
@@ -373,7 +298,7 @@ namespace UnityEngine
 			target.fadeRate = rate;
 		}
 
-		/// <summary>Cross-fades to the named state now (PlayNow) or once the others have stopped (CompleteOthers).</summary>
+		/// <summary>Cross-fades to the named state now (PlayNow).</summary>
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
 		{
 			return CrossFadeQueued(animation, fadeLength, queue, PlayMode.StopSameLayer);
@@ -388,76 +313,17 @@ namespace UnityEngine
 				Debug.LogWarning("The animation state " + animation + " could not be queued because it couldn't be found!");
 				return null;
 			}
-			if (queue == QueueMode.PlayNow || !AnyPlayingExcept(target))
-			{
-				CrossFade(animation, fadeLength, mode);
-			}
-			else
-			{
-				RemoveQueued(target);
-				queued.Add(new KeyValuePair<AnimationState, float>(target, fadeLength));
-			}
+			CrossFade(animation, fadeLength, mode);
 			return target;
 		}
 
-		/// <summary>Plays the named state once the others have stopped (CompleteOthers), or now.</summary>
-		public AnimationState PlayQueued(string animation, QueueMode queue)
-		{
-			return CrossFadeQueued(animation, 0f, queue);
-		}
-
-		private void RemoveQueued(AnimationState state)
-		{
-			queued.RemoveAll(q => q.Key == state);
-		}
-
-		private bool AnyPlayingExcept(AnimationState state)
-		{
-			foreach (AnimationState s in states)
-			{
-				if (s != state && s.enabled)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		/// <summary>Stops every state and rewinds it; queued plays are dropped.</summary>
+		/// <summary>Stops every state and rewinds it.</summary>
 		public void Stop()
 		{
 			autoPlayHandled = true;
-			queued.Clear();
 			foreach (AnimationState s in states)
 			{
 				s.StopNow();
-			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null)
-			{
-				RemoveQueued(s);
-				s.StopNow();
-			}
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in states)
-			{
-				s.time = 0f;
-			}
-		}
-
-		public void Rewind(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null)
-			{
-				s.time = 0f;
 			}
 		}
 
@@ -516,7 +382,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Advances every playing state by speed × Time.deltaTime, ends Once clips, moves fades and starts queued plays.</summary>
+		/// <summary>Advances every playing state by speed × Time.deltaTime, ends Once clips, and moves fades.</summary>
 		internal override void EngineUpdate()
 		{
 			CheckActive(true);
@@ -557,15 +423,6 @@ namespace UnityEngine
 					}
 				}
 			}
-			if (queued.Count > 0)
-			{
-				KeyValuePair<AnimationState, float> next = queued[0];
-				if (!AnyPlayingExcept(next.Key))
-				{
-					queued.RemoveAt(0);
-					CrossFade(next.Key.name, next.Value);
-				}
-			}
 		}
 
 		internal override void CopyFrom(Component source, Func<object, object> remap)
@@ -580,7 +437,6 @@ namespace UnityEngine
 				copy.StopNow();
 				states.Add(copy);
 			}
-			queued = new List<KeyValuePair<AnimationState, float>>();
 			wasActive = false;
 			autoPlayHandled = false;
 		}

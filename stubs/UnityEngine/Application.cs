@@ -7,21 +7,15 @@ namespace UnityEngine
 	/// <summary>The platforms the game may run on.</summary>
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16
 	}
 
 	/// <summary>How the device reaches the internet.</summary>
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
@@ -49,18 +43,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static int targetFrameRate { get; set; } = -1;
-
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		public static bool isEditor
-		{
-			get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; }
-		}
-
-		public static bool runInBackground { get; set; }
 
 		/// <summary>Set by Quit: the host stops.</summary>
 		public static bool quitRequested { get; private set; }

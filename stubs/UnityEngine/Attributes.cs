@@ -20,30 +20,4 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute
 	{
 	}
-
-	/// <summary>An inspector slider range; no effect here.</summary>
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public readonly float min;
-		public readonly float max;
-
-		public RangeAttribute(float min, float max)
-		{
-			this.min = min;
-			this.max = max;
-		}
-	}
-
-	/// <summary>An inspector header; no effect here.</summary>
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class HeaderAttribute : Attribute
-	{
-		public readonly string header;
-
-		public HeaderAttribute(string header)
-		{
-			this.header = header;
-		}
-	}
 }

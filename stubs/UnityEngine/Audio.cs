@@ -43,8 +43,6 @@ namespace UnityEngine
 
 		public bool loop;
 
-		public bool mute;
-
 		private float vol = 1f;
 
 		/// <summary>Volume, kept between 0 and 1.</summary>
@@ -70,13 +68,6 @@ namespace UnityEngine
 				}
 				currentClip = value;
 			}
-		}
-
-		/// <summary>Playback position in the clip, in seconds.</summary>
-		public float time
-		{
-			get { return playTime; }
-			set { playTime = value < 0f ? 0f : value; }
 		}
 
 		/// <summary>True while the clip (or a one-shot) is playing on an active, enabled source.</summary>
@@ -148,15 +139,6 @@ namespace UnityEngine
 			{
 				playing = false;
 				paused = true;
-			}
-		}
-
-		public void UnPause()
-		{
-			if (paused)
-			{
-				paused = false;
-				playing = true;
 			}
 		}
 

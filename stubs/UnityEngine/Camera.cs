@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Camera, GeometryUtility, CameraClearFlags. Plain: nothing is drawn;
+// Stand-in for the Unity engine (UnityEngine): Camera and GeometryUtility. Plain: nothing is drawn;
 // the projections are computed from the camera's transform (it looks down its +Z), its field of view or
 // orthographic size and the screen size (physics answered from collider bounds only, no physics engine).
 using System;
@@ -6,16 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>What a camera clears its view to before drawing (stored only).</summary>
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
 	/// <summary>
 	/// A view into the scene. Screen points have their origin at the bottom-left of the screen, in pixels;
 	/// viewport points run 0..1 over the camera's rect; the z of a screen or viewport point is the distance
@@ -52,12 +42,6 @@ namespace UnityEngine
 			set { m_OrthographicSize = value; }
 		}
 
-		public float nearClipPlane
-		{
-			get { return m_NearClipPlane; }
-			set { m_NearClipPlane = value; }
-		}
-
 		public float farClipPlane
 		{
 			get { return m_FarClipPlane; }
@@ -83,30 +67,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Goes back to the aspect of the pixel rect.</summary>
-		public void ResetAspect()
-		{
-			m_AspectSet = false;
-		}
-
-		/// <summary>Drawing order among cameras (stored only).</summary>
-		public float depth { get; set; }
-
-		/// <summary>Layers the camera draws (stored only).</summary>
-		public int cullingMask { get; set; } = -1;
-
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-
-		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0.02f);
-
 		public TransparencySortMode transparencySortMode { get; set; } = TransparencySortMode.Default;
-
-		/// <summary>The part of the screen the camera draws into, 0..1.</summary>
-		public Rect rect
-		{
-			get { return m_Rect; }
-			set { m_Rect = value; }
-		}
 
 		/// <summary>The part of the screen the camera draws into, in pixels.</summary>
 		public Rect pixelRect
@@ -133,73 +94,6 @@ namespace UnityEngine
 		public int pixelHeight
 		{
 			get { return (int)Math.Round(m_Rect.height * Screen.height); }
-		}
-
-		/// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera cam in (Camera[])FindObjectsOfType(typeof(Camera)))
-				{
-					if (cam.enabled && cam.gameObject.CompareTag("MainCamera"))
-					{
-						return cam;
-					}
-				}
-				return null;
-			}
-		}
-
-		/// <summary>The enabled cameras on active objects.</summary>
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> list = new List<Camera>();
-				foreach (Camera cam in (Camera[])FindObjectsOfType(typeof(Camera)))
-				{
-					if (cam.enabled)
-					{
-						list.Add(cam);
-					}
-				}
-				return list.ToArray();
-			}
-		}
-
-		/// <summary>Clip space from camera space (OpenGL style: camera space looks down -z).</summary>
-		public Matrix4x4 projectionMatrix
-		{
-			get
-			{
-				if (m_Orthographic)
-				{
-					float halfW = m_OrthographicSize * aspect;
-					return Matrix4x4.Ortho(-halfW, halfW, -m_OrthographicSize, m_OrthographicSize, m_NearClipPlane, m_FarClipPlane);
-				}
-				return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane);
-			}
-		}
-
-		/// <summary>Camera space from world space: the inverse of the camera's position and rotation, z negated.</summary>
-		public Matrix4x4 worldToCameraMatrix
-		{
-			get
-			{
-				Matrix4x4 view = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-				view.m20 = -view.m20;
-				view.m21 = -view.m21;
-				view.m22 = -view.m22;
-				view.m23 = -view.m23;
-				return view;
-			}
-		}
-
-		/// <summary>World space from camera space.</summary>
-		public Matrix4x4 cameraToWorldMatrix
-		{
-			get { return worldToCameraMatrix.inverse; }
 		}
 
 		/// <summary>The camera's forward-looking local frame: x right, y up, z the view distance.</summary>
@@ -367,35 +261,6 @@ namespace UnityEngine
 				throw new ArgumentNullException("camera");
 			}
 			return camera.FrustumPlanes();
-		}
-
-		/// <summary>The planes of a world-to-clip matrix (projection * worldToCamera), normals pointing inward.</summary>
-		public static Plane[] CalculateFrustumPlanes(Matrix4x4 worldToProjectionMatrix)
-		{
-			Vector4 r0 = worldToProjectionMatrix.GetRow(0);
-			Vector4 r1 = worldToProjectionMatrix.GetRow(1);
-			Vector4 r2 = worldToProjectionMatrix.GetRow(2);
-			Vector4 r3 = worldToProjectionMatrix.GetRow(3);
-			return new Plane[]
-			{
-				FromRow(r3 + r0),
-				FromRow(r3 - r0),
-				FromRow(r3 + r1),
-				FromRow(r3 - r1),
-				FromRow(r3 + r2),
-				FromRow(r3 - r2)
-			};
-		}
-
-		private static Plane FromRow(Vector4 row)
-		{
-			Vector3 n = new Vector3(row.x, row.y, row.z);
-			float len = n.magnitude;
-			if (len <= 0f)
-			{
-				return new Plane(Vector3.up, 0f);
-			}
-			return new Plane(n, row.w / len);
 		}
 
 		/// <summary>True when the box is inside or crosses every plane (not wholly behind any of them).</summary>

@@ -44,19 +44,9 @@ namespace UnityEngine
 			set { owner.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return owner.CompareTag(tag);
-		}
-
 		public Renderer renderer
 		{
 			get { return owner.renderer; }
-		}
-
-		public Collider collider
-		{
-			get { return owner.collider; }
 		}
 
 		public Rigidbody rigidbody
@@ -74,74 +64,14 @@ namespace UnityEngine
 			get { return owner.audio; }
 		}
 
-		public Camera camera
-		{
-			get { return owner.camera; }
-		}
-
 		public Light light
 		{
 			get { return owner.light; }
 		}
 
-		public ParticleSystem particleSystem
-		{
-			get { return owner.particleSystem; }
-		}
-
-		public ParticleEmitter particleEmitter
-		{
-			get { return owner.particleEmitter; }
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public Component GetComponent(string type)
-		{
-			return owner.GetComponent(type);
-		}
-
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return owner.GetComponents(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return owner.GetComponentInChildren(type);
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return owner.GetComponentInChildren<T>();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return owner.GetComponentInChildren<T>(includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return owner.GetComponentsInChildren(type);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return owner.GetComponentsInChildren(type, includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -154,54 +84,9 @@ namespace UnityEngine
 			return owner.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			return owner.GetComponentInParent<T>();
-		}
-
-		public void SendMessage(string methodName)
-		{
-			owner.SendMessage(methodName);
-		}
-
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			owner.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			owner.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			owner.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object value)
-		{
-			owner.BroadcastMessage(methodName, value);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			owner.BroadcastMessage(methodName, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			owner.BroadcastMessage(methodName, value, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessageUpwards(methodName, value, options);
 		}
 
 		/// <summary>Called once a frame on components of active objects (enabled ones, for Behaviours), after LateUpdate.</summary>
@@ -263,11 +148,6 @@ namespace UnityEngine
 		internal void SetEnabledSilently(bool value)
 		{
 			isEnabled = value;
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return isEnabled && owner != null && owner.activeInHierarchy; }
 		}
 	}
 }

@@ -20,16 +20,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Resumes the coroutine at the end of the frame (here: the next frame).</summary>
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	/// <summary>Resumes the coroutine after the next fixed step (here: the next frame).</summary>
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	/// <summary>A running coroutine; yielding it waits until it ends.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -46,11 +36,6 @@ namespace UnityEngine
 			this.owner = owner;
 			this.methodName = methodName;
 			stack.Push(routine);
-		}
-
-		internal bool Runs(IEnumerator routine)
-		{
-			return stack.Contains(routine);
 		}
 
 		internal void Stop()
@@ -158,14 +143,5 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
-		public bool allowSceneActivation { get; set; } = true;
-
-		public int priority { get; set; }
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error,
-		Assert,
 		Warning,
 		Log,
 		Exception
@@ -31,17 +30,7 @@ namespace UnityEngine
 			Write(LogType.Log, message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write(LogType.Log, message);
-		}
-
 		public static void LogWarning(object message)
-		{
-			Write(LogType.Warning, message);
-		}
-
-		public static void LogWarning(object message, Object context)
 		{
 			Write(LogType.Warning, message);
 		}
@@ -49,32 +38,6 @@ namespace UnityEngine
 		public static void LogError(object message)
 		{
 			Write(LogType.Error, message);
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			Write(LogType.Error, message);
-		}
-
-		public static void LogException(Exception exception)
-		{
-			Write(LogType.Exception, exception);
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-		{
 		}
 
 		internal static void Write(LogType type, object message)

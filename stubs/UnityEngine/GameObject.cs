@@ -23,14 +23,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		internal GameObject(string name, bool constructing)
 		{
 			this.name = name;
@@ -76,11 +68,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public bool CompareTag(string tag)
-		{
-			return ownTag == tag;
-		}
-
 		public bool activeSelf
 		{
 			get { return selfActive; }
@@ -97,12 +84,6 @@ namespace UnityEngine
 				Transform parent = ownTransform.parent;
 				return parent == null || parent.gameObject.activeInHierarchy;
 			}
-		}
-
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		public void SetActive(bool value)
@@ -197,12 +178,6 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		public Component AddComponent(string className)
-		{
-			Type type = Scene.TypeByName(className);
-			return type == null ? null : AddComponent(type);
-		}
-
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components)
@@ -220,55 +195,6 @@ namespace UnityEngine
 			return (T)(object)GetComponent(typeof(T));
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (!c.destroyed && c.GetType().Name == type)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return Collect<Component>(type, false, false).ToArray();
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return Collect<T>(typeof(T), false, false).ToArray();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			List<Component> found = Collect<Component>(type, true, false);
-			return found.Count > 0 ? found[0] : null;
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			List<T> found = Collect<T>(typeof(T), true, includeInactive);
-			return found.Count > 0 ? found[0] : default(T);
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return Collect<Component>(type, true, false).ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return Collect<Component>(type, true, includeInactive).ToArray();
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return Collect<T>(typeof(T), true, false).ToArray();
@@ -277,22 +203,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return Collect<T>(typeof(T), true, includeInactive).ToArray();
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = ownTransform; t != null; t = t.parent)
-			{
-				if (t.gameObject.activeInHierarchy || isAsset)
-				{
-					T found = t.gameObject.GetComponent<T>();
-					if (found != null)
-					{
-						return found;
-					}
-				}
-			}
-			return default(T);
 		}
 
 		private List<T> Collect<T>(Type type, bool children, bool includeInactive)
@@ -329,11 +239,6 @@ namespace UnityEngine
 			get { return GetComponent<Renderer>(); }
 		}
 
-		public Collider collider
-		{
-			get { return GetComponent<Collider>(); }
-		}
-
 		public Rigidbody rigidbody
 		{
 			get { return GetComponent<Rigidbody>(); }
@@ -364,16 +269,6 @@ namespace UnityEngine
 			get { return GetComponent<ParticleSystem>(); }
 		}
 
-		public ParticleEmitter particleEmitter
-		{
-			get { return GetComponent<ParticleEmitter>(); }
-		}
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			SendMessage(methodName, null, options);
@@ -388,61 +283,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			int received = activeInHierarchy ? Messages.Send(this, methodName, value) : 0;
-			if (received == 0 && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object value)
-		{
-			BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		/// <summary>Calls the method on every script of this object and its active descendants.</summary>
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			int received = Broadcast(methodName, value);
-			if (received == 0 && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		private int Broadcast(string methodName, object value)
-		{
-			if (!activeInHierarchy)
-			{
-				return 0;
-			}
-			int received = Messages.Send(this, methodName, value);
-			foreach (Transform child in ownTransform.Children)
-			{
-				received += child.gameObject.Broadcast(methodName, value);
-			}
-			return received;
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			int received = 0;
-			for (Transform t = ownTransform; t != null; t = t.parent)
-			{
-				if (t.gameObject.activeInHierarchy)
-				{
-					received += Messages.Send(t.gameObject, methodName, value);
-				}
-			}
 			if (received == 0 && options == SendMessageOptions.RequireReceiver)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
@@ -491,11 +331,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -585,7 +420,6 @@ namespace UnityEngine
 					Messages.Call(mb, "OnDestroy");
 				}
 				mb.StopAllCoroutines();
-				mb.CancelInvoke();
 				Host.Scripts.Remove(mb);
 			}
 			c.OnEngineDestroy();

@@ -10,22 +10,6 @@ namespace UnityEngine
 	/// <summary>The host's entry: runs frames, sends host messages and clears the engine between tests.</summary>
 	public static class Host
 	{
-		internal sealed class PendingInvoke
-		{
-			internal readonly MonoBehaviour target;
-			internal readonly string methodName;
-			internal float dueTime;
-			internal readonly float repeatRate;
-
-			internal PendingInvoke(MonoBehaviour target, string methodName, float dueTime, float repeatRate)
-			{
-				this.target = target;
-				this.methodName = methodName;
-				this.dueTime = dueTime;
-				this.repeatRate = repeatRate;
-			}
-		}
-
 		private struct PendingDestroy
 		{
 			internal Object target;
@@ -34,7 +18,6 @@ namespace UnityEngine
 
 		internal static readonly List<MonoBehaviour> Scripts = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
-		internal static readonly List<PendingInvoke> Invokes = new List<PendingInvoke>();
 		private static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
 		private static float fixedAccumulator;
 
@@ -57,7 +40,6 @@ namespace UnityEngine
 				}
 			}
 			Dispatch("Update");
-			RunInvokes();
 			foreach (Coroutine c in Coroutines.ToArray())
 			{
 				c.Resume();
@@ -83,18 +65,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sends OnApplicationPause(paused) to every script, as the device does.</summary>
-		public static void SendApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour mb in Scripts.ToArray())
-			{
-				if (!mb.destroyed && mb.owner.activeInHierarchy)
-				{
-					Messages.Call(mb, "OnApplicationPause", paused);
-				}
-			}
-		}
-
 		/// <summary>Clears the scene (its scripts get OnDisable and OnDestroy), time, pending loads and logs, and seeds Random alike (between tests).</summary>
 		public static void Reset()
 		{
@@ -116,7 +86,6 @@ namespace UnityEngine
 			Scene.Clear();
 			Scripts.Clear();
 			Coroutines.Clear();
-			Invokes.Clear();
 			destroys.Clear();
 			fixedAccumulator = 0f;
 			Time.Reset();
@@ -165,34 +134,6 @@ namespace UnityEngine
 			}
 		}
 
-		private static void RunInvokes()
-		{
-			foreach (PendingInvoke invoke in Invokes.ToArray())
-			{
-				if (invoke.dueTime > Time.time || !Invokes.Contains(invoke))
-				{
-					continue;
-				}
-				if (invoke.target.destroyed)
-				{
-					Invokes.Remove(invoke);
-					continue;
-				}
-				if (invoke.repeatRate >= 0f)
-				{
-					invoke.dueTime += Math.Max(invoke.repeatRate, 0.0001f);
-				}
-				else
-				{
-					Invokes.Remove(invoke);
-				}
-				if (invoke.target.owner.activeInHierarchy)
-				{
-					Messages.Call(invoke.target, invoke.methodName);
-				}
-			}
-		}
-
 		internal static void QueueDestroy(Object target, float dueTime)
 		{
 			destroys.Add(new PendingDestroy { target = target, dueTime = dueTime });
@@ -224,7 +165,6 @@ namespace UnityEngine
 	{
 		private static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly List<Component> components = new List<Component>();
-		private static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
 
 		internal static List<GameObject> Objects
 		{
@@ -298,30 +238,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		/// <summary>A component type by its class name: the game's first, then the engine's.</summary>
-		internal static Type TypeByName(string name)
-		{
-			if (typesByName.TryGetValue(name, out Type cached))
-			{
-				return cached;
-			}
-			Type found = null;
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = assembly.GetType(name, false);
-				if (t != null && typeof(Component).IsAssignableFrom(t))
-				{
-					found = t;
-					if (assembly != typeof(Object).Assembly)
-					{
-						break;
-					}
-				}
-			}
-			typesByName[name] = found;
-			return found;
-		}
 	}
 
 	/// <summary>Finds and calls a script's message methods by name (private ones too), as the engine does.</summary>
@@ -380,16 +296,6 @@ namespace UnityEngine
 		{
 			MethodInfo m = Find(target.GetType(), name, null);
 			return m == null ? null : Invoke(target, m, null);
-		}
-
-		internal static object Call(MonoBehaviour target, string name, object value)
-		{
-			MethodInfo m = Find(target.GetType(), name, value);
-			if (m == null)
-			{
-				return null;
-			}
-			return Invoke(target, m, m.GetParameters().Length == 0 ? null : new object[] { value });
 		}
 
 		/// <summary>SendMessage: every script of the object; returns how many had the method.</summary>

@@ -51,28 +51,10 @@ namespace UnityEngine
 	/// <summary>Keyboard keys and mouse buttons.</summary>
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Clear = 12,
-		Return = 13,
-		Pause = 19,
 		Escape = 27,
 		Space = 32,
-		Exclaim = 33,
-		DoubleQuote = 34,
-		Hash = 35,
-		Dollar = 36,
-		Ampersand = 38,
-		Quote = 39,
-		LeftParen = 40,
-		RightParen = 41,
-		Asterisk = 42,
-		Plus = 43,
 		Comma = 44,
-		Minus = 45,
 		Period = 46,
-		Slash = 47,
 		Alpha0 = 48,
 		Alpha1 = 49,
 		Alpha2 = 50,
@@ -83,103 +65,22 @@ namespace UnityEngine
 		Alpha7 = 55,
 		Alpha8 = 56,
 		Alpha9 = 57,
-		Colon = 58,
-		Semicolon = 59,
-		Less = 60,
-		Equals = 61,
-		Greater = 62,
-		Question = 63,
-		At = 64,
-		LeftBracket = 91,
-		Backslash = 92,
-		RightBracket = 93,
-		Caret = 94,
-		Underscore = 95,
-		BackQuote = 96,
-		A = 97,
-		B = 98,
-		C = 99,
 		D = 100,
-		E = 101,
-		F = 102,
 		G = 103,
-		H = 104,
-		I = 105,
-		J = 106,
-		K = 107,
 		L = 108,
-		M = 109,
 		N = 110,
 		O = 111,
-		P = 112,
-		Q = 113,
-		R = 114,
 		S = 115,
-		T = 116,
-		U = 117,
-		V = 118,
 		W = 119,
-		X = 120,
-		Y = 121,
 		Z = 122,
-		Delete = 127,
-		Keypad0 = 256,
-		Keypad1 = 257,
-		Keypad2 = 258,
-		Keypad3 = 259,
-		Keypad4 = 260,
-		Keypad5 = 261,
-		Keypad6 = 262,
-		Keypad7 = 263,
-		Keypad8 = 264,
-		Keypad9 = 265,
-		KeypadPeriod = 266,
-		KeypadDivide = 267,
-		KeypadMultiply = 268,
 		KeypadMinus = 269,
 		KeypadPlus = 270,
-		KeypadEnter = 271,
-		KeypadEquals = 272,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
-		LeftArrow = 276,
-		Insert = 277,
-		Home = 278,
-		End = 279,
-		PageUp = 280,
-		PageDown = 281,
-		F1 = 282,
-		F2 = 283,
-		F3 = 284,
-		F4 = 285,
-		F5 = 286,
-		F6 = 287,
-		F7 = 288,
-		F8 = 289,
-		F9 = 290,
-		F10 = 291,
-		F11 = 292,
-		F12 = 293,
-		Numlock = 300,
-		CapsLock = 301,
-		ScrollLock = 302,
 		RightShift = 303,
 		LeftShift = 304,
-		RightControl = 305,
-		LeftControl = 306,
-		RightAlt = 307,
-		LeftAlt = 308,
-		RightCommand = 309,
-		LeftCommand = 310,
-		Menu = 319,
 		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325,
-		Mouse3 = 326,
-		Mouse4 = 327,
-		Mouse5 = 328,
-		Mouse6 = 329
 	}
 
 	/// <summary>
@@ -205,9 +106,6 @@ namespace UnityEngine
 		static Touch[] currentTouches = noTouches;
 		static Vector3 currentMousePosition;
 
-		/// <summary>Whether several fingers are tracked (stored only).</summary>
-		public static bool multiTouchEnabled { get; set; } = true;
-
 		/// <summary>Number of touches in this frame.</summary>
 		public static int touchCount
 		{
@@ -218,16 +116,6 @@ namespace UnityEngine
 		public static Touch[] touches
 		{
 			get { return (Touch[])currentTouches.Clone(); }
-		}
-
-		/// <summary>The touch at the index in this frame.</summary>
-		public static Touch GetTouch(int index)
-		{
-			if (index < 0 || index >= currentTouches.Length)
-			{
-				throw new ArgumentException("Index out of bounds.");
-			}
-			return currentTouches[index];
 		}
 
 		/// <summary>Mouse position in pixels in this frame (z is 0).</summary>
@@ -436,16 +324,6 @@ namespace UnityEngine
 			}
 			screenWidth = width;
 			screenHeight = height;
-		}
-
-		/// <summary>Host: sets the dots per inch (0 means unknown, as some devices report).</summary>
-		public static void SetDpi(float dpi)
-		{
-			if (dpi < 0f)
-			{
-				throw new ArgumentOutOfRangeException(nameof(dpi), "dpi must not be negative.");
-			}
-			screenDpi = dpi;
 		}
 	}
 

@@ -15,13 +15,6 @@ namespace UnityEngine
 		static string[] layerNames;
 		static readonly object gate = new object();
 
-		/// <summary>The mask bits.</summary>
-		public int value
-		{
-			get { return m_Mask; }
-			set { m_Mask = value; }
-		}
-
 		public static implicit operator int(LayerMask mask)
 		{
 			return mask.m_Mask;
@@ -50,36 +43,6 @@ namespace UnityEngine
 				}
 			}
 			return -1;
-		}
-
-		/// <summary>The name of layer index, or "" when it has none.</summary>
-		public static string LayerToName(int layer)
-		{
-			string[] names = Names;
-			if (layer < 0 || layer >= names.Length)
-			{
-				return "";
-			}
-			return names[layer] ?? "";
-		}
-
-		/// <summary>The mask of the named layers (unknown names add nothing).</summary>
-		public static int GetMask(params string[] layerNames)
-		{
-			if (layerNames == null)
-			{
-				throw new ArgumentNullException("layerNames");
-			}
-			int mask = 0;
-			foreach (string name in layerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer != -1)
-				{
-					mask |= 1 << layer;
-				}
-			}
-			return mask;
 		}
 
 		/// <summary>The file the layer names are read from.</summary>

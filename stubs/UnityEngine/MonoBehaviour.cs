@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): MonoBehaviour, the base of the game's scripts, with its
-// messages, coroutines and Invoke.
+// messages and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,8 +14,6 @@ namespace UnityEngine
 		internal bool enableSent;
 		internal bool started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-
-		public bool useGUILayout { get; set; } = true;
 
 		public static void print(object message)
 		{
@@ -75,11 +73,6 @@ namespace UnityEngine
 			return routine == null ? null : StartCoroutineNamed(routine, methodName);
 		}
 
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
-		{
-			return StartCoroutine(routine);
-		}
-
 		private Coroutine StartCoroutineNamed(IEnumerator routine, string methodName)
 		{
 			if (routine == null)
@@ -110,61 +103,12 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-			{
-				if (c.Runs(routine))
-				{
-					c.Stop();
-				}
-			}
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				routine.Stop();
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				c.Stop();
 			}
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			Host.Invokes.Add(new Host.PendingInvoke(this, methodName, Time.time + time, -1f));
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Host.Invokes.Add(new Host.PendingInvoke(this, methodName, Time.time + time, repeatRate));
-		}
-
-		public void CancelInvoke()
-		{
-			Host.Invokes.RemoveAll(i => i.target == this);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Host.Invokes.RemoveAll(i => i.target == this && i.methodName == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Host.Invokes.Exists(i => i.target == this && i.methodName == methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Host.Invokes.Exists(i => i.target == this);
 		}
 	}
 }

@@ -89,16 +89,6 @@ namespace UnityEngine
 			Host.QueueDestroy(obj, Time.time + t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			DestroyNow(obj);
-		}
-
 		internal static void DestroyNow(Object obj)
 		{
 			if (!IsAlive(obj))
@@ -201,12 +191,7 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0,
 		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSave = 4,
-		NotEditable = 8,
-		HideAndDontSave = 13
 	}
 
 	/// <summary>Copies a whole object tree as Instantiate does.</summary>

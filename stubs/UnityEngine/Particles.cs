@@ -27,14 +27,11 @@ namespace UnityEngine
 
 		public float startSpeed = 5f;
 		public float startLifetime = 5f;
-		public float startSize = 1f;
 
 		/// <summary>Start rotation in radians.</summary>
 		public float startRotation;
 
 		public float startDelay;
-		public Color startColor = Color.white;
-		public float gravityModifier;
 
 		/// <summary>Particles emitted per second while playing.</summary>
 		public float emissionRate = 10f;
@@ -48,29 +45,6 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { return playing; }
-		}
-
-		public bool isPaused
-		{
-			get { return paused; }
-		}
-
-		public bool isStopped
-		{
-			get { return !playing && !paused; }
-		}
-
-		/// <summary>Particles alive now.</summary>
-		public int particleCount
-		{
-			get { return lives.Count; }
-		}
-
-		/// <summary>Time into the current pass, in seconds.</summary>
-		public float time
-		{
-			get { return playTime; }
-			set { playTime = value < 0f ? 0f : value; }
 		}
 
 		private IEnumerable<ParticleSystem> Targets(bool withChildren)
@@ -125,23 +99,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Pause()
-		{
-			Pause(true);
-		}
-
-		public void Pause(bool withChildren)
-		{
-			foreach (ParticleSystem p in Targets(withChildren))
-			{
-				if (p.playing)
-				{
-					p.playing = false;
-					p.paused = true;
-				}
-			}
-		}
-
 		public void Clear()
 		{
 			Clear(true);
@@ -154,25 +111,6 @@ namespace UnityEngine
 			{
 				p.lives.Clear();
 			}
-		}
-
-		/// <summary>Emits count particles now.</summary>
-		public void Emit(int count)
-		{
-			for (int i = 0; i < count; i++)
-			{
-				AddParticle(startLifetime);
-			}
-		}
-
-		public void Simulate(float t)
-		{
-			Simulate(t, true, true);
-		}
-
-		public void Simulate(float t, bool withChildren)
-		{
-			Simulate(t, withChildren, true);
 		}
 
 		/// <summary>Runs the system forward by t seconds (from the start when restart), then leaves it paused.</summary>
@@ -301,8 +239,6 @@ namespace UnityEngine
 		public bool emit = true;
 
 		public bool enabled = true;
-		public float minSize = 0.1f;
-		public float maxSize = 0.1f;
 
 		/// <summary>Particle life range in seconds.</summary>
 		public float minEnergy = 3f;
@@ -311,17 +247,6 @@ namespace UnityEngine
 		/// <summary>Particles per second while emit is on, and the count range of one Emit().</summary>
 		public float minEmission = 50f;
 		public float maxEmission = 50f;
-
-		public Vector3 worldVelocity;
-		public Vector3 localVelocity;
-		public Vector3 rndVelocity;
-		public bool useWorldSpace = true;
-
-		/// <summary>Particles alive now.</summary>
-		public int particleCount
-		{
-			get { return lives.Count; }
-		}
 
 		/// <summary>Emits a random number of particles between minEmission and maxEmission.</summary>
 		public void Emit()
@@ -335,11 +260,6 @@ namespace UnityEngine
 			{
 				lives.Add(Random.Range(minEnergy, maxEnergy));
 			}
-		}
-
-		public void ClearParticles()
-		{
-			lives.Clear();
 		}
 
 		/// <summary>Ages particles and emits while emit is on.</summary>

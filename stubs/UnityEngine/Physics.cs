@@ -23,24 +23,7 @@ namespace UnityEngine
 	{
 		Force = 0,
 		Impulse = 1,
-		VelocityChange = 2,
 		Acceleration = 5
-	}
-
-	/// <summary>Axes a rigidbody may not move or turn along (stored only).</summary>
-	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
 	}
 
 	/// <summary>A shape for queries and triggers; its extent is the world-space box its bounds give.</summary>
@@ -106,12 +89,6 @@ namespace UnityEngine
 			return bounds.ClosestPoint(position);
 		}
 
-		/// <summary>Casts the ray against this collider only.</summary>
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Physics.RaycastCollider(this, ray.origin, ray.direction, maxDistance, out hitInfo);
-		}
-
 		/// <summary>Whether the collider takes part in queries now: enabled, alive and on an active object.</summary>
 		internal bool IsLive
 		{
@@ -175,18 +152,6 @@ namespace UnityEngine
 		private Vector3 m_Center = Vector3.zero;
 		private float m_Radius = 0.5f;
 
-		public Vector3 center
-		{
-			get { return m_Center; }
-			set { m_Center = value; }
-		}
-
-		public float radius
-		{
-			get { return m_Radius; }
-			set { m_Radius = value; }
-		}
-
 		internal override Bounds ComputeBounds(Transform t)
 		{
 			Vector3 s = AbsScale(t);
@@ -205,7 +170,6 @@ namespace UnityEngine
 		private float m_Radius = 0.5f;
 		private float m_Height = 2f;
 		private CollisionFlags m_CollisionFlags;
-		private Vector3 m_Velocity;
 
 		// Overlaps thinner than this do not count, so touching boxes (a floor under the feet) do not block.
 		private const float Tolerance = 0.005f;
@@ -228,37 +192,13 @@ namespace UnityEngine
 			set { m_Height = value; }
 		}
 
-		/// <summary>Steepest slope in degrees it climbs (stored only: boxes have flat tops).</summary>
-		public float slopeLimit { get; set; } = 45f;
-
 		/// <summary>Highest ledge it steps onto while moving sideways.</summary>
 		public float stepOffset { get; set; } = 0.3f;
-
-		/// <summary>Stored only.</summary>
-		public float skinWidth { get; set; } = 0.08f;
-
-		/// <summary>Stored only.</summary>
-		public float minMoveDistance { get; set; }
-
-		/// <summary>Stored only.</summary>
-		public bool detectCollisions { get; set; } = true;
 
 		/// <summary>Whether the last Move ended standing on something.</summary>
 		public bool isGrounded
 		{
 			get { return (m_CollisionFlags & CollisionFlags.Below) != 0; }
-		}
-
-		/// <summary>The last Move's actual displacement over that frame's deltaTime.</summary>
-		public Vector3 velocity
-		{
-			get { return m_Velocity; }
-		}
-
-		/// <summary>Where the last Move touched something.</summary>
-		public CollisionFlags collisionFlags
-		{
-			get { return m_CollisionFlags; }
 		}
 
 		internal override Bounds ComputeBounds(Transform t)
@@ -356,8 +296,6 @@ namespace UnityEngine
 			Vector3 delta = lo - start.min;
 			t.position = t.position + delta;
 			m_CollisionFlags = flags;
-			float dt = Time.deltaTime;
-			m_Velocity = dt > 0f ? delta / dt : Vector3.zero;
 			return flags;
 		}
 
@@ -451,7 +389,6 @@ namespace UnityEngine
 		private bool m_IsKinematic;
 		private bool m_UseGravity = true;
 		private float m_Mass = 1f;
-		private bool m_Sleeping;
 
 		public Vector3 velocity
 		{
@@ -477,30 +414,6 @@ namespace UnityEngine
 			set { m_UseGravity = value; }
 		}
 
-		/// <summary>Mass in kilograms (kept above zero).</summary>
-		public float mass
-		{
-			get { return m_Mass; }
-			set { m_Mass = Math.Max(value, 1e-7f); }
-		}
-
-		public float drag { get; set; }
-
-		public float angularDrag { get; set; } = 0.05f;
-
-		public RigidbodyConstraints constraints { get; set; }
-
-		public bool freezeRotation
-		{
-			get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-			set
-			{
-				constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
-			}
-		}
-
-		public bool detectCollisions { get; set; } = true;
-
 		/// <summary>The body's position: its transform's.</summary>
 		public Vector3 position
 		{
@@ -508,21 +421,10 @@ namespace UnityEngine
 			set { transform.position = value; }
 		}
 
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
 		/// <summary>Puts the body at position (at once: there is no physics step to wait for).</summary>
 		public void MovePosition(Vector3 position)
 		{
 			transform.position = position;
-		}
-
-		public void MoveRotation(Quaternion rot)
-		{
-			transform.rotation = rot;
 		}
 
 		/// <summary>Changes the stored velocity as one fixed step of the force would (kinematic bodies ignore it).</summary>
@@ -532,7 +434,6 @@ namespace UnityEngine
 			{
 				return;
 			}
-			m_Sleeping = false;
 			switch (mode)
 			{
 				case ForceMode.Force:
@@ -553,48 +454,6 @@ namespace UnityEngine
 		public void AddForce(Vector3 force)
 		{
 			AddForce(force, ForceMode.Force);
-		}
-
-		public void AddForce(float x, float y, float z)
-		{
-			AddForce(new Vector3(x, y, z), ForceMode.Force);
-		}
-
-		public void AddForce(float x, float y, float z, ForceMode mode)
-		{
-			AddForce(new Vector3(x, y, z), mode);
-		}
-
-		/// <summary>
-		/// A push away from explosionPosition, fading linearly to nothing at explosionRadius (0 = no fade), applied
-		/// at the body's nearest bounds point; upwardsModifier lowers the push's origin by that many units.
-		/// </summary>
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
-		{
-			Vector3 from = explosionPosition - new Vector3(0f, upwardsModifier, 0f);
-			Vector3 at = ClosestPointOnBounds(explosionPosition);
-			Vector3 away = at - from;
-			float distance = (at - explosionPosition).magnitude;
-			if (explosionRadius > 0f && distance > explosionRadius)
-			{
-				return;
-			}
-			float scale = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
-			if (away.sqrMagnitude < 1e-12f)
-			{
-				away = Vector3.up;
-			}
-			AddForce(away.normalized * (explosionForce * scale), mode);
-		}
-
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
-		{
-			AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
-		}
-
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-		{
-			AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
 		}
 
 		/// <summary>The point nearest to position of the bounds of the colliders attached to this body.</summary>
@@ -620,37 +479,18 @@ namespace UnityEngine
 			}
 			return all.ClosestPoint(position);
 		}
-
-		public void Sleep()
-		{
-			m_Sleeping = true;
-			m_Velocity = Vector3.zero;
-			m_AngularVelocity = Vector3.zero;
-		}
-
-		public void WakeUp()
-		{
-			m_Sleeping = false;
-		}
-
-		public bool IsSleeping()
-		{
-			return m_Sleeping;
-		}
 	}
 
 	/// <summary>What a query hit.</summary>
 	public struct RaycastHit
 	{
 		private Vector3 m_Point;
-		private Vector3 m_Normal;
 		private float m_Distance;
 		private Collider m_Collider;
 
-		internal RaycastHit(Vector3 point, Vector3 normal, float distance, Collider collider)
+		internal RaycastHit(Vector3 point, float distance, Collider collider)
 		{
 			m_Point = point;
-			m_Normal = normal;
 			m_Distance = distance;
 			m_Collider = collider;
 		}
@@ -660,13 +500,6 @@ namespace UnityEngine
 		{
 			get { return m_Point; }
 			set { m_Point = value; }
-		}
-
-		/// <summary>The outward normal of the face of the box the ray entered.</summary>
-		public Vector3 normal
-		{
-			get { return m_Normal; }
-			set { m_Normal = value; }
 		}
 
 		/// <summary>Distance from the ray's origin to the point.</summary>
@@ -705,10 +538,6 @@ namespace UnityEngine
 	/// <summary>Scene queries against collider bounds, and the trigger messages.</summary>
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
-
 		/// <summary>Stored only: nothing falls.</summary>
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -753,34 +582,6 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- Raycast
 
-		public static bool Raycast(Vector3 origin, Vector3 direction)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-		{
-			return Raycast(origin, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
-		}
-
 		/// <summary>
 		/// The nearest collider box (of an enabled collider on an active object whose layer is in layerMask, triggers
 		/// included) the ray enters within maxDistance. A box the ray starts inside is not hit.
@@ -799,34 +600,6 @@ namespace UnityEngine
 				}
 			}
 			return found;
-		}
-
-		public static bool Raycast(Ray ray)
-		{
-			RaycastHit hit;
-			return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance)
-		{
-			RaycastHit hit;
-			return Raycast(ray.origin, ray.direction, out hit, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask)
-		{
-			RaycastHit hit;
-			return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -852,31 +625,6 @@ namespace UnityEngine
 			return hits.ToArray();
 		}
 
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
-		{
-			return RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
-		{
-			return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
-		{
-			return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
-		{
-			return RaycastAll(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			return RaycastAll(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
 		// ---------------------------------------------------------------- OverlapSphere
 
 		/// <summary>The colliders (layer in layerMask, triggers included) whose boxes come within radius of position.</summary>
@@ -892,11 +640,6 @@ namespace UnityEngine
 				}
 			}
 			return found.ToArray();
-		}
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius)
-		{
-			return OverlapSphere(position, radius, AllLayers);
 		}
 
 		// ---------------------------------------------------------------- helpers
@@ -975,9 +718,7 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			Vector3 normal = Vector3.zero;
-			normal[nearAxis] = dir[nearAxis] > 0f ? -1f : 1f;
-			hit = new RaycastHit(origin + dir * tNear, normal, tNear, c);
+			hit = new RaycastHit(origin + dir * tNear, tNear, c);
 			return true;
 		}
 

@@ -70,29 +70,6 @@ namespace UnityEngine
 			Values[CheckKey(key)] = value;
 		}
 
-		/// <summary>The float stored under key, or defaultValue when there is none (or it is not a float).</summary>
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			if (key != null && Values.TryGetValue(key, out v) && v is float)
-			{
-				return (float)v;
-			}
-			return defaultValue;
-		}
-
-		/// <summary>The float stored under key, or 0.</summary>
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		/// <summary>Stores a float under key.</summary>
-		public static void SetFloat(string key, float value)
-		{
-			Values[CheckKey(key)] = value;
-		}
-
 		/// <summary>The string stored under key, or defaultValue when there is none (or it is not a string).</summary>
 		public static string GetString(string key, string defaultValue)
 		{
@@ -104,31 +81,10 @@ namespace UnityEngine
 			return defaultValue;
 		}
 
-		/// <summary>The string stored under key, or "".</summary>
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
 		/// <summary>Stores a string under key.</summary>
 		public static void SetString(string key, string value)
 		{
 			Values[CheckKey(key)] = value ?? "";
-		}
-
-		/// <summary>Whether a value is stored under key.</summary>
-		public static bool HasKey(string key)
-		{
-			return key != null && Values.ContainsKey(key);
-		}
-
-		/// <summary>Removes the key and its value.</summary>
-		public static void DeleteKey(string key)
-		{
-			if (key != null)
-			{
-				Values.Remove(key);
-			}
 		}
 
 		/// <summary>Removes every key.</summary>
@@ -172,12 +128,6 @@ namespace UnityEngine
 		public static void ReloadFromDisk()
 		{
 			values = ReadFile();
-		}
-
-		/// <summary>Same as ReloadFromDisk, for the core.</summary>
-		internal static void Reload()
-		{
-			ReloadFromDisk();
 		}
 
 		static string CheckKey(string key)

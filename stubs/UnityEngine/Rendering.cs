@@ -145,17 +145,6 @@ namespace UnityEngine
 
 		public float startWidth = 1f;
 		public float endWidth = 1f;
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
-
-		public void SetVertexCount(int count)
-		{
-			if (count < 0)
-			{
-				count = 0;
-			}
-			Array.Resize(ref positions, count);
-		}
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -165,23 +154,6 @@ namespace UnityEngine
 				return;
 			}
 			positions[index] = position;
-		}
-
-		public Vector3 GetPosition(int index)
-		{
-			return positions[index];
-		}
-
-		public void SetWidth(float start, float end)
-		{
-			startWidth = start;
-			endWidth = end;
-		}
-
-		public void SetColors(Color start, Color end)
-		{
-			startColor = start;
-			endColor = end;
 		}
 
 		internal override void CopyFrom(Component source, Func<object, object> remap)
@@ -225,44 +197,18 @@ namespace UnityEngine
 		public static void WarmupAllShaders()
 		{
 		}
-
-		public bool isSupported
-		{
-			get { return true; }
-		}
 	}
 
-	/// <summary>An image; only its size and name are kept.</summary>
+	/// <summary>An image; only its name is kept.</summary>
 	public class Texture : Object
 	{
-		internal int w;
-		internal int h;
-
-		public virtual int width
-		{
-			get { return w; }
-			set { w = value; }
-		}
-
-		public virtual int height
-		{
-			get { return h; }
-			set { h = value; }
-		}
-
 	}
 
-	/// <summary>A 2D image; a blank placeholder of a given size.</summary>
+	/// <summary>A 2D image; a blank placeholder.</summary>
 	public class Texture2D : Texture
 	{
 		public Texture2D()
 		{
-		}
-
-		public Texture2D(int width, int height)
-		{
-			w = width;
-			h = height;
 		}
 	}
 
@@ -346,19 +292,6 @@ namespace UnityEngine
 			set { SetTextureOffset(MainTex, value); }
 		}
 
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale(MainTex); }
-			set { SetTextureScale(MainTex, value); }
-		}
-
-		/// <summary>Whether a value was ever given for the property (there is no shader to ask).</summary>
-		public bool HasProperty(string propertyName)
-		{
-			return colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || vectors.ContainsKey(propertyName)
-				|| textures.ContainsKey(propertyName) || offsets.ContainsKey(propertyName) || scales.ContainsKey(propertyName);
-		}
-
 		public void SetColor(string propertyName, Color value)
 		{
 			colors[propertyName] = value;
@@ -390,34 +323,9 @@ namespace UnityEngine
 			return floats.TryGetValue(propertyName, out f) ? f : 0f;
 		}
 
-		public void SetInt(string propertyName, int value)
-		{
-			SetFloat(propertyName, value);
-		}
-
-		public int GetInt(string propertyName)
-		{
-			return (int)GetFloat(propertyName);
-		}
-
 		public void SetVector(string propertyName, Vector4 value)
 		{
 			vectors[propertyName] = value;
-		}
-
-		public Vector4 GetVector(string propertyName)
-		{
-			Vector4 v;
-			if (vectors.TryGetValue(propertyName, out v))
-			{
-				return v;
-			}
-			Color c;
-			if (colors.TryGetValue(propertyName, out c))
-			{
-				return new Vector4(c.r, c.g, c.b, c.a);
-			}
-			return new Vector4(0f, 0f, 0f, 0f);
 		}
 
 		public void SetTexture(string propertyName, Texture value)
@@ -441,62 +349,28 @@ namespace UnityEngine
 			Vector2 v;
 			return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
 		}
-
-		public void SetTextureScale(string propertyName, Vector2 scale)
-		{
-			scales[propertyName] = scale;
-		}
-
-		public Vector2 GetTextureScale(string propertyName)
-		{
-			Vector2 v;
-			return scales.TryGetValue(propertyName, out v) ? v : new Vector2(1f, 1f);
-		}
-
-		/// <summary>Takes every property value (and the shader) of another material.</summary>
-		public void CopyPropertiesFromMaterial(Material source)
-		{
-			shader = source.shader;
-			CopyValues(source);
-		}
 	}
 
-	/// <summary>3D text; the text and its looks are stored.</summary>
+	/// <summary>3D text; the text is stored.</summary>
 	public class TextMesh : Component
 	{
 		public string text = string.Empty;
-		public Color color = Color.white;
-		public int fontSize;
-		public float characterSize = 1f;
 	}
 
-	/// <summary>A light; it lights nothing here, its settings are kept.</summary>
+	/// <summary>A light; it lights nothing here.</summary>
 	public class Light : Behaviour
 	{
-		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
-		public float spotAngle = 30f;
 	}
 
 	/// <summary>A camera's own sky.</summary>
 	public class Skybox : Behaviour
 	{
-		public Material material;
 	}
 
 	/// <summary>The scene's render settings, stored.</summary>
 	public static class RenderSettings
 	{
 		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-
-		public static bool fog { get; set; }
-
-		public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-
-		public static float fogDensity { get; set; } = 0.01f;
-
-		public static Material skybox { get; set; }
 	}
 
 	/// <summary>The quality levels (Unity's default six) and the current one.</summary>
@@ -504,11 +378,6 @@ namespace UnityEngine
 	{
 		private static readonly string[] levelNames = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		private static int level = 3;
-
-		public static string[] names
-		{
-			get { return (string[])levelNames.Clone(); }
-		}
 
 		public static int GetQualityLevel()
 		{
@@ -555,21 +424,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string deviceModel
-		{
-			get { return Environment.OSVersion.Platform.ToString(); }
-		}
-
-		public static string deviceName
-		{
-			get { return Environment.MachineName; }
-		}
-
-		public static string operatingSystem
-		{
-			get { return Environment.OSVersion.ToString(); }
-		}
-
 		public static int processorCount
 		{
 			get { return Environment.ProcessorCount; }
@@ -579,12 +433,6 @@ namespace UnityEngine
 		public static int systemMemorySize
 		{
 			get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); }
-		}
-
-		/// <summary>There is no graphics device; 0.</summary>
-		public static int graphicsMemorySize
-		{
-			get { return 0; }
 		}
 	}
 
@@ -596,17 +444,11 @@ namespace UnityEngine
 		{
 			return false;
 		}
-
-		public static void Label(Rect position, string text)
-		{
-		}
 	}
 
 	/// <summary>Editor gizmos; nothing is drawn.</summary>
 	public static class Gizmos
 	{
-		public static Color color { get; set; } = Color.white;
-
 		public static void DrawWireSphere(Vector3 center, float radius)
 		{
 		}
@@ -616,7 +458,6 @@ namespace UnityEngine
 	public enum TransparencySortMode
 	{
 		Default,
-		Perspective,
 		Orthographic
 	}
 }

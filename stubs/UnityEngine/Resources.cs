@@ -77,18 +77,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>The asset at path as T, or null.</summary>
-		public static T Load<T>(string path) where T : Object
-		{
-			return (T)Load(path, typeof(T));
-		}
-
-		/// <summary>Every asset in the folder and its subfolders (text files and prefabs), ordered by path.</summary>
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
 		/// <summary>Every asset of the type in the folder and its subfolders, ordered by path; the array's runtime type is the type's array.</summary>
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
@@ -128,12 +116,6 @@ namespace UnityEngine
 				array[i] = found[i];
 			}
 			return array;
-		}
-
-		/// <summary>Every asset of type T in the folder and its subfolders.</summary>
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			return (T[])LoadAll(path, typeof(T));
 		}
 
 		/// <summary>Does nothing (assets stay loaded); the operation is already done.</summary>
@@ -1094,12 +1076,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The raw content (a copy).</summary>
-		public byte[] bytes
-		{
-			get { return (byte[])data.Clone(); }
-		}
-
 		public override string ToString()
 		{
 			return text;
@@ -1109,18 +1085,6 @@ namespace UnityEngine
 	/// <summary>Base of data objects that are not components.</summary>
 	public class ScriptableObject : Object
 	{
-		/// <summary>A new instance of the named ScriptableObject type (null when unknown).</summary>
-		public static ScriptableObject CreateInstance(string className)
-		{
-			Type type = ResourceTypeLookup.FindType(className, typeof(ScriptableObject));
-			if (type == null)
-			{
-				Debug.LogError("ScriptableObject.CreateInstance: unknown type '" + className + "'");
-				return null;
-			}
-			return CreateInstance(type);
-		}
-
 		/// <summary>A new instance of the type; its Awake and OnEnable run.</summary>
 		public static ScriptableObject CreateInstance(Type type)
 		{
@@ -1132,12 +1096,6 @@ namespace UnityEngine
 			Invoke(instance, "Awake");
 			Invoke(instance, "OnEnable");
 			return instance;
-		}
-
-		/// <summary>A new instance of T.</summary>
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			return (T)CreateInstance(typeof(T));
 		}
 
 		static void Invoke(ScriptableObject instance, string methodName)

@@ -17,22 +17,12 @@ namespace UnityEngine
 
 		public static float unscaledDeltaTime { get; private set; }
 
-		public static float smoothDeltaTime
-		{
-			get { return deltaTime; }
-		}
-
 		/// <summary>Scaled game time since the start.</summary>
 		public static float time { get; private set; }
 
 		public static float unscaledTime { get; private set; }
 
 		public static float fixedTime { get; internal set; }
-
-		public static float timeSinceLevelLoad
-		{
-			get { return time - levelLoadTime; }
-		}
 
 		internal static float levelLoadTime;
 
@@ -52,8 +42,6 @@ namespace UnityEngine
 			get { return fixedStep; }
 			set { fixedStep = value; }
 		}
-
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		internal static void Advance(float seconds)
 		{

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
-		volatile float fraction;
 		byte[] data;
 		string failure;
 		string decoded;
@@ -54,22 +53,10 @@ namespace UnityEngine
 			get { return done; }
 		}
 
-		/// <summary>0 while running (or the fraction received when the size is known), 1 when done.</summary>
-		public float progress
-		{
-			get { return done ? 1f : fraction; }
-		}
-
 		/// <summary>The error message of a failed request, or null.</summary>
 		public string error
 		{
 			get { return done ? failure : null; }
-		}
-
-		/// <summary>The downloaded bytes (empty until done or on error).</summary>
-		public byte[] bytes
-		{
-			get { return done && data != null ? data : new byte[0]; }
 		}
 
 		/// <summary>The downloaded bytes as UTF-8 text ("" until done or on error).</summary>
@@ -105,20 +92,10 @@ namespace UnityEngine
 			{
 				using (HttpResponseMessage response = await client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead, cancel.Token).ConfigureAwait(false))
 				{
-					long? total = response.Content.Headers.ContentLength;
 					MemoryStream buffer = new MemoryStream();
 					using (Stream stream = await response.Content.ReadAsStreamAsync(cancel.Token).ConfigureAwait(false))
 					{
-						byte[] chunk = new byte[16384];
-						int read;
-						while ((read = await stream.ReadAsync(chunk, 0, chunk.Length, cancel.Token).ConfigureAwait(false)) > 0)
-						{
-							buffer.Write(chunk, 0, read);
-							if (total.HasValue && total.Value > 0)
-							{
-								fraction = Math.Min(0.99f, (float)buffer.Length / total.Value);
-							}
-						}
+						await stream.CopyToAsync(buffer, cancel.Token).ConfigureAwait(false);
 					}
 					if (response.IsSuccessStatusCode)
 					{

@@ -7,8 +7,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static readonly float Epsilon = float.Epsilon;
@@ -16,31 +14,6 @@ namespace UnityEngine
 		public static float Sin(float f)
 		{
 			return (float)Math.Sin(f);
-		}
-
-		public static float Cos(float f)
-		{
-			return (float)Math.Cos(f);
-		}
-
-		public static float Tan(float f)
-		{
-			return (float)Math.Tan(f);
-		}
-
-		public static float Asin(float f)
-		{
-			return (float)Math.Asin(f);
-		}
-
-		public static float Acos(float f)
-		{
-			return (float)Math.Acos(f);
-		}
-
-		public static float Atan(float f)
-		{
-			return (float)Math.Atan(f);
 		}
 
 		public static float Atan2(float y, float x)
@@ -63,48 +36,9 @@ namespace UnityEngine
 			return Math.Abs(value);
 		}
 
-		public static float Min(float a, float b)
-		{
-			return a < b ? a : b;
-		}
-
-		public static float Min(params float[] values)
-		{
-			if (values == null || values.Length == 0)
-			{
-				return 0f;
-			}
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] < m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
-		}
-
 		public static int Min(int a, int b)
 		{
 			return a < b ? a : b;
-		}
-
-		public static int Min(params int[] values)
-		{
-			if (values == null || values.Length == 0)
-			{
-				return 0;
-			}
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] < m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
 		}
 
 		public static float Max(float a, float b)
@@ -112,43 +46,9 @@ namespace UnityEngine
 			return a > b ? a : b;
 		}
 
-		public static float Max(params float[] values)
-		{
-			if (values == null || values.Length == 0)
-			{
-				return 0f;
-			}
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] > m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
-		}
-
 		public static int Max(int a, int b)
 		{
 			return a > b ? a : b;
-		}
-
-		public static int Max(params int[] values)
-		{
-			if (values == null || values.Length == 0)
-			{
-				return 0;
-			}
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] > m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
 		}
 
 		public static float Pow(float f, float p)
@@ -156,77 +56,12 @@ namespace UnityEngine
 			return (float)Math.Pow(f, p);
 		}
 
-		public static float Exp(float power)
-		{
-			return (float)Math.Exp(power);
-		}
-
-		public static float Log(float f, float p)
-		{
-			return (float)Math.Log(f, p);
-		}
-
-		public static float Log(float f)
-		{
-			return (float)Math.Log(f);
-		}
-
-		public static float Log10(float f)
-		{
-			return (float)Math.Log10(f);
-		}
-
-		public static float Ceil(float f)
-		{
-			return (float)Math.Ceiling(f);
-		}
-
-		public static float Floor(float f)
-		{
-			return (float)Math.Floor(f);
-		}
-
-		/// <summary>Rounds to the nearest integer; halves go to the even number.</summary>
-		public static float Round(float f)
-		{
-			return (float)Math.Round(f);
-		}
-
-		public static int CeilToInt(float f)
-		{
-			return (int)Math.Ceiling(f);
-		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
-		}
-
 		public static int RoundToInt(float f)
 		{
 			return (int)Math.Round(f);
 		}
 
-		/// <summary>1 for zero or positive values, -1 for negative ones.</summary>
-		public static float Sign(float f)
-		{
-			return f >= 0f ? 1f : -1f;
-		}
-
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-			{
-				value = min;
-			}
-			else if (value > max)
-			{
-				value = max;
-			}
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)
 			{
@@ -258,167 +93,9 @@ namespace UnityEngine
 			return a + (b - a) * Clamp01(t);
 		}
 
-		public static float LerpUnclamped(float a, float b, float t)
-		{
-			return a + (b - a) * t;
-		}
-
-		/// <summary>Like Lerp, but goes the short way round 360 degrees.</summary>
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float delta = Repeat(b - a, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return a + delta * Clamp01(t);
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Math.Abs(target - current) <= maxDelta)
-			{
-				return target;
-			}
-			return current + Sign(target - current) * maxDelta;
-		}
-
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float delta = DeltaAngle(current, target);
-			if (-maxDelta < delta && delta < maxDelta)
-			{
-				return target;
-			}
-			target = current + delta;
-			return MoveTowards(current, target, maxDelta);
-		}
-
-		/// <summary>Hermite ease between from and to (t clamped).</summary>
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
-
 		public static bool Approximately(float a, float b)
 		{
 			return Math.Abs(b - a) < Max(1E-06f * Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		/// <summary>Critically damped spring towards target; never overshoots it.</summary>
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			// Padé-style approximation of exp(-x).
-			float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float originalTarget = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * decay;
-			float output = target + (change + temp) * decay;
-			if ((originalTarget - current > 0f) == (output > originalTarget))
-			{
-				output = originalTarget;
-				currentVelocity = 0f;
-			}
-			return output;
-		}
-
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			target = current + DeltaAngle(current, target);
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
-		}
-
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		/// <summary>Wraps t into 0..length.</summary>
-		public static float Repeat(float t, float length)
-		{
-			return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-		}
-
-		/// <summary>Bounces t between 0 and length.</summary>
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Math.Abs(t - length);
-		}
-
-		/// <summary>Position of value between a and b, clamped to 0..1 (0 when a == b).</summary>
-		public static float InverseLerp(float a, float b, float value)
-		{
-			if (a != b)
-			{
-				return Clamp01((value - a) / (b - a));
-			}
-			return 0f;
-		}
-
-		/// <summary>Shortest signed difference between two angles in degrees (-180..180).</summary>
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return delta;
-		}
-
-		public static bool IsPowerOfTwo(int value)
-		{
-			return value > 0 && (value & (value - 1)) == 0;
-		}
-
-		public static int NextPowerOfTwo(int value)
-		{
-			if (value <= 0)
-			{
-				return 0;
-			}
-			value--;
-			value |= value >> 1;
-			value |= value >> 2;
-			value |= value >> 4;
-			value |= value >> 8;
-			value |= value >> 16;
-			return value + 1;
-		}
-
-		public static int ClosestPowerOfTwo(int value)
-		{
-			if (value <= 0)
-			{
-				return 0;
-			}
-			int next = NextPowerOfTwo(value);
-			int prev = next >> 1;
-			if (prev > 0 && value - prev < next - value)
-			{
-				return prev;
-			}
-			return next;
 		}
 	}
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
 	/// </summary>
 	public struct Quaternion : IEquatable<Quaternion>
 	{
-		public const float kEpsilon = 1E-06f;
-
 		public float x;
 		public float y;
 		public float z;
@@ -25,57 +23,9 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0:
-						return x;
-					case 1:
-						return y;
-					case 2:
-						return z;
-					case 3:
-						return w;
-					default:
-						throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0:
-						x = value;
-						break;
-					case 1:
-						y = value;
-						break;
-					case 2:
-						z = value;
-						break;
-					case 3:
-						w = value;
-						break;
-					default:
-						throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity
 		{
 			get { return new Quaternion(0f, 0f, 0f, 1f); }
-		}
-
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-			w = newW;
 		}
 
 		/// <summary>The rotation as Euler angles in degrees, each in 0..360.</summary>
@@ -83,16 +33,6 @@ namespace UnityEngine
 		{
 			get { return ToEulerDegrees(this); }
 			set { this = Euler(value); }
-		}
-
-		public Quaternion normalized
-		{
-			get { return Normalize(this); }
-		}
-
-		public void Normalize()
-		{
-			this = Normalize(this);
 		}
 
 		public static Quaternion Normalize(Quaternion q)
@@ -123,26 +63,6 @@ namespace UnityEngine
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
 		}
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0f)
-			{
-				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			}
-			float w = Mathf.Clamp(q.w, -1f, 1f);
-			angle = 2f * (float)Math.Acos(w) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(1f - w * w);
-			if (s < 1E-06f)
-			{
-				axis = Vector3.right;
-			}
-			else
-			{
-				axis = new Vector3(q.x / s, q.y / s, q.z / s);
-			}
-		}
-
 		/// <summary>Rotation that turns Z degrees about z, then X about x, then Y about y.</summary>
 		public static Quaternion Euler(float x, float y, float z)
 		{
@@ -152,11 +72,6 @@ namespace UnityEngine
 		public static Quaternion Euler(Vector3 euler)
 		{
 			return Euler(euler.x, euler.y, euler.z);
-		}
-
-		public void SetEulerAngles(Vector3 euler)
-		{
-			this = Euler(euler);
 		}
 
 		/// <summary>Rotation whose forward (z) is forward and whose up is as close to up as possible.</summary>
@@ -181,16 +96,6 @@ namespace UnityEngine
 		public static Quaternion LookRotation(Vector3 forward)
 		{
 			return LookRotation(forward, Vector3.up);
-		}
-
-		public void SetLookRotation(Vector3 view)
-		{
-			this = LookRotation(view);
-		}
-
-		public void SetLookRotation(Vector3 view, Vector3 up)
-		{
-			this = LookRotation(view, up);
 		}
 
 		/// <summary>Shortest rotation that turns the direction from into the direction to.</summary>
@@ -220,11 +125,6 @@ namespace UnityEngine
 			return AngleAxis((float)Math.Acos(d) * Mathf.Rad2Deg, axis);
 		}
 
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection)
-		{
-			this = FromToRotation(fromDirection, toDirection);
-		}
-
 		public static Quaternion Inverse(Quaternion rotation)
 		{
 			float n = Dot(rotation, rotation);
@@ -233,17 +133,6 @@ namespace UnityEngine
 				return identity;
 			}
 			return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
-		}
-
-		/// <summary>Angle in degrees between two rotations.</summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			if (d > 1f - kEpsilon)
-			{
-				return 0f;
-			}
-			return (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
 		}
 
 		/// <summary>Normalised linear blend along the short way (t clamped).</summary>
@@ -264,48 +153,6 @@ namespace UnityEngine
 				a.z + (b.z - a.z) * t,
 				a.w + (b.w - a.w) * t);
 			return Normalize(r);
-		}
-
-		/// <summary>Spherical blend along the short way (t clamped).</summary>
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
-		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			a = Normalize(a);
-			b = Normalize(b);
-			float d = Dot(a, b);
-			if (d < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				d = -d;
-			}
-			if (d > 0.9995f)
-			{
-				return LerpUnclamped(a, b, t);
-			}
-			double theta = Math.Acos(d);
-			double s = Math.Sin(theta);
-			float wa = (float)(Math.Sin((1.0 - t) * theta) / s);
-			float wb = (float)(Math.Sin(t * theta) / s);
-			return Normalize(new Quaternion(
-				a.x * wa + b.x * wb,
-				a.y * wa + b.y * wb,
-				a.z * wa + b.z * wb,
-				a.w * wa + b.w * wb));
-		}
-
-		/// <summary>Turns from towards to by at most maxDegreesDelta.</summary>
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-			{
-				return to;
-			}
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
 		}
 
 		/// <summary>Composition: the result applies rhs first, then lhs.</summary>
@@ -329,17 +176,6 @@ namespace UnityEngine
 				point.x + rotation.w * tx + (rotation.y * tz - rotation.z * ty),
 				point.y + rotation.w * ty + (rotation.z * tx - rotation.x * tz),
 				point.z + rotation.w * tz + (rotation.x * ty - rotation.y * tx));
-		}
-
-		/// <summary>True when the two rotations are (nearly) the same.</summary>
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return Dot(lhs, rhs) > 1f - kEpsilon;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public bool Equals(Quaternion other)

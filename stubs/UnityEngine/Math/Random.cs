@@ -61,45 +61,5 @@ namespace UnityEngine
 				return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
 			}
 		}
-
-		/// <summary>A point on the sphere of radius 1.</summary>
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				double z = generator.NextDouble() * 2.0 - 1.0;
-				double angle = generator.NextDouble() * Math.PI * 2.0;
-				double r = Math.Sqrt(1.0 - z * z);
-				return new Vector3((float)(Math.Cos(angle) * r), (float)(Math.Sin(angle) * r), (float)z);
-			}
-		}
-
-		/// <summary>A point inside (or on) the sphere of radius 1.</summary>
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-			}
-		}
-
-		/// <summary>A random rotation, evenly spread.</summary>
-		public static Quaternion rotationUniform
-		{
-			get
-			{
-				double u1 = generator.NextDouble();
-				double u2 = generator.NextDouble() * Math.PI * 2.0;
-				double u3 = generator.NextDouble() * Math.PI * 2.0;
-				double a = Math.Sqrt(1.0 - u1);
-				double b = Math.Sqrt(u1);
-				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
-			}
-		}
-
-		public static Quaternion rotation
-		{
-			get { return rotationUniform; }
-		}
 	}
 }

@@ -20,13 +20,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			z = 0f;
-		}
-
 		public float this[int index]
 		{
 			get
@@ -77,11 +70,6 @@ namespace UnityEngine
 			get { return new Vector3(0f, 1f, 0f); }
 		}
 
-		public static Vector3 down
-		{
-			get { return new Vector3(0f, -1f, 0f); }
-		}
-
 		public static Vector3 left
 		{
 			get { return new Vector3(-1f, 0f, 0f); }
@@ -95,11 +83,6 @@ namespace UnityEngine
 		public static Vector3 forward
 		{
 			get { return new Vector3(0f, 0f, 1f); }
-		}
-
-		public static Vector3 back
-		{
-			get { return new Vector3(0f, 0f, -1f); }
 		}
 
 		public float magnitude
@@ -118,18 +101,6 @@ namespace UnityEngine
 			get { return Normalize(this); }
 		}
 
-		public void Set(float newX, float newY, float newZ)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-		}
-
-		public void Normalize()
-		{
-			this = Normalize(this);
-		}
-
 		public static Vector3 Normalize(Vector3 value)
 		{
 			float m = value.magnitude;
@@ -138,23 +109,6 @@ namespace UnityEngine
 				return value / m;
 			}
 			return zero;
-		}
-
-		public static float Magnitude(Vector3 a)
-		{
-			return a.magnitude;
-		}
-
-		public static float SqrMagnitude(Vector3 a)
-		{
-			return a.sqrMagnitude;
-		}
-
-		public void Scale(Vector3 scale)
-		{
-			x *= scale.x;
-			y *= scale.y;
-			z *= scale.z;
 		}
 
 		/// <summary>Component-wise product.</summary>
@@ -180,18 +134,6 @@ namespace UnityEngine
 		public static float Distance(Vector3 a, Vector3 b)
 		{
 			return (a - b).magnitude;
-		}
-
-		/// <summary>Unsigned angle in degrees between the two directions.</summary>
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float denom = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denom < 1E-15f)
-			{
-				return 0f;
-			}
-			float d = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
-			return (float)Math.Acos(d) * Mathf.Rad2Deg;
 		}
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -241,98 +183,6 @@ namespace UnityEngine
 			return dir * (ma + (mb - ma) * t);
 		}
 
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDistanceDelta || m == 0f)
-			{
-				return target;
-			}
-			return current + d / m * maxDistanceDelta;
-		}
-
-		/// <summary>Turns current towards target by at most maxRadiansDelta and changes its length by at most maxMagnitudeDelta.</summary>
-		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-		{
-			float mc = current.magnitude;
-			float mt = target.magnitude;
-			if (mc < kEpsilon || mt < kEpsilon)
-			{
-				return MoveTowards(current, target, maxMagnitudeDelta);
-			}
-			float angle = Angle(current, target) * Mathf.Deg2Rad;
-			float newMag = Mathf.MoveTowards(mc, mt, maxMagnitudeDelta);
-			if (angle <= maxRadiansDelta || angle < 1E-06f)
-			{
-				return target / mt * newMag;
-			}
-			Vector3 dir = SlerpUnclamped(current / mc, target / mt, maxRadiansDelta / angle);
-			return dir.normalized * newMag;
-		}
-
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		/// <summary>Critically damped spring towards target (see Mathf.SmoothDamp); the speed limit applies to the whole vector.</summary>
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Mathf.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			Vector3 change = current - target;
-			Vector3 originalTarget = target;
-			change = ClampMagnitude(change, maxSpeed * smoothTime);
-			target = current - change;
-			Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * decay;
-			Vector3 output = target + (change + temp) * decay;
-			if (Dot(originalTarget - current, output - originalTarget) > 0f)
-			{
-				output = originalTarget;
-				currentVelocity = zero;
-			}
-			return output;
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			if (vector.sqrMagnitude > maxLength * maxLength)
-			{
-				return vector.normalized * maxLength;
-			}
-			return vector;
-		}
-
-		/// <summary>Projection of vector onto onNormal.</summary>
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sq = Dot(onNormal, onNormal);
-			if (sq < Mathf.Epsilon)
-			{
-				return zero;
-			}
-			return onNormal * Dot(vector, onNormal) / sq;
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			return vector - Project(vector, planeNormal);
-		}
-
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
-		}
-
 		public static Vector3 Min(Vector3 a, Vector3 b)
 		{
 			return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
@@ -359,11 +209,6 @@ namespace UnityEngine
 		}
 
 		public static Vector3 operator *(Vector3 a, float d)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator *(float d, Vector3 a)
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
