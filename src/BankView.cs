@@ -14,7 +14,6 @@ public class BankView : MonoBehaviour
 	/// Rows given by the scene; Init fills them in catalogue order and hides the ones left over.
 	/// </summary>
 	public PurchaseBtn[] purchaseBtns;
-	public tk2dTextMesh hardCurrencyTextMesh;
 	
 	public event Action OnCurrencyPurchase;
 	
@@ -108,7 +107,7 @@ public class BankView : MonoBehaviour
 	
 	/// <summary>
 	/// Shows the app store's prices, or the offline text with the buttons turned off while
-	/// IAPManager has no product list, and the player's hard currency.
+	/// IAPManager has no product list.
 	/// </summary>
 	public void UpdateBondDisplay()
 	{
@@ -132,12 +131,6 @@ public class BankView : MonoBehaviour
 				}
 				purchaseBtns[i].menuBtn.enabled = haveProductList;
 			}
-		}
-		
-		if(hardCurrencyTextMesh != null)
-		{
-			hardCurrencyTextMesh.text = PlayerStats.Instance.TotalHardCurrency.ToString();
-			hardCurrencyTextMesh.Commit();
 		}
 	}
 	

@@ -16,7 +16,6 @@ public class UIController : MonoBehaviour
 	public tk2dTextMesh nutCountTextMesh;
 	public tk2dTextMesh levelTextMesh;
 	public LevelBarFanfare levelBarFanfare;
-	public BonusNutsUI bonusNutsUI;
 	
 	public Renderer secondaryWeaponGraphic;
 	public tk2dTextMesh secondaryAmmoCountTextMesh;
@@ -76,11 +75,6 @@ public class UIController : MonoBehaviour
 		
 		UpdateNutCount(0);
 		levelBarFanfare.ManualSetBarPercent(0f);
-		
-		if(bonusNutsUI != null)
-		{
-			bonusNutsUI.Init();
-		}
 		
 		uiCamera.enabled = true;
 	}

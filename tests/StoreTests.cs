@@ -353,7 +353,6 @@ public class StoreTests : IDisposable
 		GoogleIAB.ApproveNextPurchaseForTest(Sku + "bondspurchase1");
 		s.Menus.Click(rows[5].menuBtn);
 		Assert.Equal(14, PlayerStats.Instance.TotalHardCurrency);
-		Assert.Equal("14", s.Page.bankView.hardCurrencyTextMesh.text);
 		PlayerPrefs.ReloadFromDisk();
 		Assert.Equal(14, SaveData.GetTotalHardCurrency());
 
