@@ -29,11 +29,6 @@ namespace UnityEngine
 	/// <summary>An animation asset: a name, a length in seconds and a wrap mode (no curves).</summary>
 	public sealed class AnimationClip : Object
 	{
-		/// <summary>A blank clip of no length.</summary>
-		public AnimationClip()
-		{
-		}
-
 		public AnimationClip(string name, float length)
 		{
 			this.name = name;

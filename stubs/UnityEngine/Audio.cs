@@ -9,11 +9,6 @@ namespace UnityEngine
 	{
 		private float clipLength;
 
-		/// <summary>A blank placeholder clip of no length.</summary>
-		public AudioClip()
-		{
-		}
-
 		public AudioClip(string name, float length)
 		{
 			this.name = name;

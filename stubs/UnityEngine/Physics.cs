@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Collider, BoxCollider, SphereCollider,
+// Stand-in for the Unity engine (UnityEngine): Collider, BoxCollider,
 // CharacterController, Rigidbody, RaycastHit, Physics. Plain: physics answered from collider bounds only, no physics
 // engine. Queries test the world-space bounding boxes of enabled colliders on active objects; rigidbodies store
 // their values; a CharacterController is stopped by the boxes of solid colliders; trigger enter/exit messages come
@@ -143,20 +143,6 @@ namespace UnityEngine
 			Vector3 s = t.lossyScale;
 			Vector3 half = new Vector3(Math.Abs(m_Size.x * s.x), Math.Abs(m_Size.y * s.y), Math.Abs(m_Size.z * s.z)) * 0.5f;
 			return OrientedBox(t, m_Center, half);
-		}
-	}
-
-	/// <summary>A sphere, centered at center in local space; the radius grows with the largest axis of the scale.</summary>
-	public class SphereCollider : Collider
-	{
-		private Vector3 m_Center = Vector3.zero;
-		private float m_Radius = 0.5f;
-
-		internal override Bounds ComputeBounds(Transform t)
-		{
-			Vector3 s = AbsScale(t);
-			float r = Math.Abs(m_Radius) * Math.Max(s.x, Math.Max(s.y, s.z));
-			return new Bounds(t.TransformPoint(m_Center), new Vector3(r, r, r) * 2f);
 		}
 	}
 

@@ -168,10 +168,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Shader> byName = new Dictionary<string, Shader>();
 
-		public Shader()
-		{
-		}
-
 		public Shader(string name)
 		{
 			this.name = name;

@@ -890,7 +890,7 @@ namespace UnityEngine
 					}
 					else if (p == typeof(int))
 					{
-						args[i] = 1; // e.g. a 1x1 Texture2D
+						args[i] = 1;
 					}
 					else if (p.IsPrimitive || p.IsEnum || p.IsValueType)
 					{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's math types (UnityEngine.Color, Color32). Plain: values are computed from the inputs.
+// Stand-in for the Unity engine's math types (UnityEngine.Color). Plain: values are computed from the inputs.
 using System;
 using System.Globalization;
 
@@ -99,37 +99,6 @@ namespace UnityEngine
 		{
 			CultureInfo c = CultureInfo.InvariantCulture;
 			return "RGBA(" + r.ToString(format, c) + ", " + g.ToString(format, c) + ", " + b.ToString(format, c) + ", " + a.ToString(format, c) + ")";
-		}
-	}
-
-	/// <summary>An RGBA colour with byte components (0..255).</summary>
-	public struct Color32 : IEquatable<Color32>
-	{
-		public byte r;
-		public byte g;
-		public byte b;
-		public byte a;
-
-		public bool Equals(Color32 other)
-		{
-			return r == other.r && g == other.g && b == other.b && a == other.a;
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Color32 && Equals((Color32)other);
-		}
-
-		public override int GetHashCode()
-		{
-			return r | (g << 8) | (b << 16) | (a << 24);
-		}
-
-		/// <summary>"RGBA(255, 128, 0, 255)".</summary>
-		public override string ToString()
-		{
-			CultureInfo c = CultureInfo.InvariantCulture;
-			return "RGBA(" + r.ToString(c) + ", " + g.ToString(c) + ", " + b.ToString(c) + ", " + a.ToString(c) + ")";
 		}
 	}
 }
