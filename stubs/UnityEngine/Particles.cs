@@ -1,18 +1,16 @@
 // Stand-in for the Unity engine (UnityEngine): particle systems and legacy particle emitters. Plain:
-// nothing is drawn; play state, time and a count of live particles are kept, advanced on game time.
+// nothing is drawn; play state and time are kept, advanced on game time; an emitter counts its live particles.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>A particle effect: its settings are stored; playing emits emissionRate particles a second that live startLifetime.</summary>
+	/// <summary>A particle effect: its settings are stored; its play state and play time are kept.</summary>
 	public sealed class ParticleSystem : Component
 	{
 		private bool playing;
 		private bool paused;
 		private float playTime;
-		private float emitDebt;
-		private List<float> lives = new List<float>();
 		private bool wasActive;
 		private bool awakeHandled;
 
@@ -40,7 +38,6 @@ namespace UnityEngine
 		public bool enableEmission = true;
 
 		public float playbackSpeed = 1f;
-		public int maxParticles = 1000;
 
 		public bool isPlaying
 		{
@@ -76,7 +73,6 @@ namespace UnityEngine
 			if (!playing && !paused)
 			{
 				playTime = 0f;
-				emitDebt = 0f;
 			}
 			playing = true;
 			paused = false;
@@ -99,18 +95,9 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Would remove every live particle; none are kept here.</summary>
 		public void Clear()
 		{
-			Clear(true);
-		}
-
-		/// <summary>Removes every live particle.</summary>
-		public void Clear(bool withChildren)
-		{
-			foreach (ParticleSystem p in Targets(withChildren))
-			{
-				p.lives.Clear();
-			}
 		}
 
 		/// <summary>Runs the system forward by t seconds (from the start when restart), then leaves it paused.</summary>
@@ -122,49 +109,10 @@ namespace UnityEngine
 				if (restart)
 				{
 					p.playTime = 0f;
-					p.emitDebt = 0f;
-					p.lives.Clear();
 				}
-				p.Advance(t, true);
+				p.playTime += t;
 				p.playing = false;
 				p.paused = true;
-			}
-		}
-
-		private void AddParticle(float life)
-		{
-			if (lives.Count < maxParticles && life > 0f)
-			{
-				lives.Add(life);
-			}
-		}
-
-		private void Advance(float dt, bool emitting)
-		{
-			for (int i = lives.Count - 1; i >= 0; i--)
-			{
-				lives[i] -= dt;
-				if (lives[i] <= 0f)
-				{
-					lives.RemoveAt(i);
-				}
-			}
-			if (!emitting)
-			{
-				return;
-			}
-			float before = playTime;
-			playTime += dt;
-			if (enableEmission && emissionRate > 0f && playTime > startDelay)
-			{
-				float active = Math.Min(dt, playTime - Math.Max(before, startDelay));
-				emitDebt += emissionRate * active;
-				int whole = (int)emitDebt;
-				emitDebt -= whole;
-				for (int i = 0; i < whole; i++)
-				{
-					AddParticle(startLifetime);
-				}
 			}
 		}
 
@@ -191,7 +139,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Ages particles and, while playing, emits and ends play after duration unless it loops.</summary>
+		/// <summary>While playing, advances the play time and ends play after duration unless it loops.</summary>
 		internal override void EngineUpdate()
 		{
 			CheckActive(true);
@@ -199,9 +147,12 @@ namespace UnityEngine
 			{
 				return;
 			}
-			float dt = Time.deltaTime * playbackSpeed;
-			Advance(dt, playing);
-			if (playing && playTime >= duration + startDelay)
+			if (!playing)
+			{
+				return;
+			}
+			playTime += Time.deltaTime * playbackSpeed;
+			if (playTime >= duration + startDelay)
 			{
 				if (loop && duration > 0f)
 				{
@@ -222,8 +173,6 @@ namespace UnityEngine
 			playing = false;
 			paused = false;
 			playTime = 0f;
-			emitDebt = 0f;
-			lives = new List<float>();
 			wasActive = false;
 			awakeHandled = false;
 		}
