@@ -437,13 +437,17 @@ public class StorePage : MenuPage {
 	
 	/// <summary>
 	/// Runs once per prompt; on cancel the pending item stays set and the next gear purchase prompt
-	/// replaces it.
+	/// replaces it. A purchase that fails gives the active gear back.
 	/// </summary>
 	void DeactivateExistingGearDialogSelection(bool proceedWithPurchase) {
 		dialogBox.OnSelection -= DeactivateExistingGearDialogSelection;
 		if(proceedWithPurchase) {
+			InventoryItem currentlyActiveItem = GlobalStorage.Instance.InventoryMaster.GetGroupByType(InventoryGroupTypes.Gear).GetSelectedInventoryItem();
 			DisableAllOtherGear(inProgressPurchaseInventoryItem);
 			BuyItem(inProgressPurchaseInventoryItem);
+			if(!inProgressPurchaseInventoryItem.Activated) {
+				currentlyActiveItem.Activate();
+			}
 			inProgressPurchaseInventoryItem = null;
 		}
 	}

@@ -77,11 +77,11 @@ public class ToggleButton : MonoBehaviour
 
 	void SetState()
 	{
-		// offStateGO is shown while on and onStateGO while off.
+		// onStateGO is shown while on and offStateGO while off.
 		if(offStateGO != null)
-			offStateGO.SetActive(isOn);
+			offStateGO.SetActive(!isOn);
 
 		if(onStateGO != null)
-			onStateGO.SetActive(!isOn);
+			onStateGO.SetActive(isOn);
 	}
 }

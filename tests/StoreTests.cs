@@ -230,6 +230,18 @@ public class StoreTests : IDisposable
 		Assert.False(expired.Activated);
 		Assert.True(pound.Activated);
 
+		// Agreeing to replace it with gear the nuts don't cover keeps the active gear.
+		PlayerStats.Instance.IncTotalNuts(-4500, true);
+		s.Menus.Click(s.Category(InventoryGroupTypes.Gear));
+		Pick(s, InventoryItemTypes.SlideKick);
+		s.Menus.Click(s.Page.storeFocusItem.buyBtn);
+		Answer(s, WaitForDialog("REPLACE GEAR?"));
+		s.Menus.Click(WaitForDialog("NOT ENOUGH NUTS").cancelBtn);
+		Assert.True(pound.Activated);
+		Assert.Equal(0, kick.Quantity);
+		PlayerStats.Instance.IncTotalNuts(4500, true);
+		s.Menus.Click(s.Page.categoryTopBar.backBtn);
+
 		s.Menus.Click(s.Category(InventoryGroupTypes.Gear));
 		Assert.Same(Row(s, InventoryItemTypes.GroundPound).menuBtn, s.Menus.ListController.CurrSelectedListItem);
 		Pick(s, InventoryItemTypes.SlideKick);

@@ -125,10 +125,12 @@ public class TitleScreenTests
 		Assert.Equal(Vector3.zero, options.transform.localPosition);
 		Assert.NotEqual(Vector3.zero, title.mainPage.transform.localPosition);
 		Assert.True(options.soundToggleBtn.IsOn && options.musicToggleBtn.IsOn);
+		Assert.True(options.soundToggleBtn.onStateGO.activeSelf && !options.soundToggleBtn.offStateGO.activeSelf, "the on look while on");
 		Assert.Equal(1f, MusicPlayer.Instance.audio.volume);
 
 		TitleScene.Click(options.soundToggleBtn);
 		TitleScene.Click(options.musicToggleBtn);
+		Assert.True(options.soundToggleBtn.offStateGO.activeSelf && !options.soundToggleBtn.onStateGO.activeSelf, "the off look while off");
 		Assert.False(SaveData.GetIsSoundFxEnabled() || SaveData.GetIsMusicEnabled());
 		Assert.False(AudioManager.Instance.IsAudioPlayable);
 		Assert.DoesNotContain(AudioManager.Instance.GetComponentsInChildren<AudioSource>(), source => source.isPlaying);
