@@ -62,7 +62,8 @@ public class ButtonClickScaler : MonoBehaviour
 	{
 		if(this.tweenDuration <= 0)
 		{
-			this.transform.localScale = this.onDownScale;
+			// A button that can't be held gets no release, so it keeps its released scale.
+			this.transform.localScale = this.canButtonBeHeldDown ? this.onDownScale : this.onUpScale;
 		}
 		else
 		{

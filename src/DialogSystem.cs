@@ -152,8 +152,7 @@ public class DialogSystem : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns the shared default box, not customDialogBox; callers needing the custom box should
-	/// keep their own reference.
+	/// Shows customDialogBox in place of the default box and returns it.
 	/// </summary>
 	public DialogBox DisplayCustomDialog(DialogBox customDialogBox)
 	{
@@ -168,7 +167,7 @@ public class DialogSystem : MonoBehaviour {
 		
 		StartCoroutine(WaitAndDisplayPopup());
 		
-		return dialogBox;
+		return customDialogBox;
 	}
 	
 	IEnumerator WaitAndDisplayPopupNoBG()

@@ -37,8 +37,12 @@ public class FrameRateCounter : MonoBehaviour
         timeLeft -= Time.deltaTime;
         // deltaTime is scaled, so dividing it into timeScale gives real FPS: at scale 2 and a real
         // 1/60 s frame, 2 / 0.0333 = 60.
-        accumFPS += Time.timeScale / Time.deltaTime;
-        numOfFrames++;
+        // A paused frame (time scale 0) has no deltaTime to divide by, so it is not counted.
+        if (Time.deltaTime > 0)
+        {
+            accumFPS += Time.timeScale / Time.deltaTime;
+            numOfFrames++;
+        }
 
         // The interval counts scaled time, so at scale 2 the display updates every 0.25 real
         // seconds.

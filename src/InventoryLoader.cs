@@ -167,7 +167,7 @@ public class InventoryLoader
 			}
 			else if(att == "price")
 			{
-				priceValue = double.Parse(attValue); 
+				priceValue = double.Parse(attValue, System.Globalization.CultureInfo.InvariantCulture); 
 			}
 			else if(att == "quantity")
 			{

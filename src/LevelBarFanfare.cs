@@ -76,13 +76,14 @@ public class LevelBarFanfare : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Sets the fill with no easing; currentPercent is updated too so Update does not animate from
-	/// the old value.
+	/// Sets the fill with no easing; currentPercent and targetPercent are updated too so Update
+	/// neither animates from the old value nor eases back to the old target.
 	/// </summary>
 	public void ManualSetBarPercent(float percent)
 	{
 		customProgressBarMat.SetFloat("_Progress",percent);
 		currentPercent = percent;
+		targetPercent = percent;
 	}
 	
 	/// <summary>

@@ -98,6 +98,7 @@ public class MenuPlayerCharacter : MonoBehaviour
         PositionPlayerWhenDoingNothing();
         RotatePlayerWhenDoingNothing();
         idleState = IdleStates.Relaxed;
+        holdingRPGOrSMGMK2 = false;
         // The string name must match the one in PlayRandomFidgetAnimation. Otherwise a pending
         // return crossfade would override this pose.
         StopCoroutine("EndRandomFidgetAnimation");

@@ -30,6 +30,8 @@ public class Spinner : MonoBehaviour
             if (Time.timeScale != 0)
             {
                 this.ManualSpin(Time.deltaTime);
+                // Kept current, so the first paused frame spins only for its own real time.
+                pausedTimeTracker = Time.realtimeSinceStartup;
             }
             else if (pausedTimeTracker != Time.realtimeSinceStartup)
             { //game is paused... simulate fake time passing.. we won't update every time!

@@ -164,12 +164,12 @@ public class StatsPageFanfare : MonoBehaviour {
 		
 		int currRank = startingRank;
 		// Each pass fills the bar fully for one rank, then resets it to 0. Going from rank 3 to 5
-		// gives two full fills, then a partial fill to percentEndingRankBar. The 2.5 s wait covers
-		// the roughly 2.35 s of RankUpOneLevel.
+		// gives two full fills, then a partial fill to percentEndingRankBar. The 4.5 s wait covers
+		// the fill (about 1.3 s) and the 3.15 s of RankUpOneLevel.
 		while(currRank < endingRank && currRank != maxRank) {
 			StartCoroutine(RankUp(1f, currRank));
 			currRank++;
-			yield return new WaitForSeconds(2.5f);
+			yield return new WaitForSeconds(4.5f);
 			if(currRank != maxRank) {
 				SetNextRankText(currRank + 1);
 			} else {
@@ -251,7 +251,7 @@ public class StatsPageFanfare : MonoBehaviour {
 	
 	/// <summary>
 	/// Pops the splat, swaps the rank number at its largest scale, then slides the congrats banner
-	/// in and out. Total time is about 3.35 s.
+	/// in and out. Total time is about 3.15 s.
 	/// </summary>
 	IEnumerator RankUpOneLevel(int newRank) {
 		Go.to(rankSplat, 0.3f, new TweenConfig().scale(2).setEaseType(EaseType.QuadOut));

@@ -65,7 +65,7 @@ public class TinyXmlReader
 		// Check for the possibility of attributes
 		tmp = NextIndexOf(' ', idx);
 		isAttributes = false;
-		if (tmp < end)
+		if (tmp != -1 && tmp < end)
 		{
 			isAttributes = true;
 		}
