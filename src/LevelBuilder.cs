@@ -746,7 +746,7 @@ public class LevelBuilder : MonoBehaviour
 						
 						if(key == "width")
 						{
-							width = float.Parse(value);
+							width = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 							// 129 is the default, so a missing or default width is reported as an
 							// unassigned end marker.
 							if(width < 0.01f || width == 129f)

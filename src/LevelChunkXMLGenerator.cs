@@ -64,7 +64,7 @@ public class LevelChunkXMLGenerator : MonoBehaviour
 
     private static string GenerateAttributeStub(string attrName, float attrVal)
     {
-        string attrValString = "" + attrVal;
+        string attrValString = attrVal.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         // Drops a leading zero, so 0.5 is written as ".5"; negative values and values from 1 up
         // are written unchanged.

@@ -348,6 +348,13 @@ public class Weapon : MonoBehaviour {
 					
 					FireRound();
 					
+					// A semiAuto weapon fires once per press: the flag is set only by a shot, so a
+					// press that comes before shootDelay has passed still fires once it has.
+					if( semiAuto == true ) {
+						// will reset this in ManualUpdate() {} if we are not holding on the fire button.
+						alreadyFired = true;
+					}
+					
 					// Example with shootDelay 0.13: prev 0.12 plus delta 0.03 gives 0.15, which
 					// becomes (0.15-0.13)/2 = 0.01. Keeping part of the overshoot lets fast repeat
 					// shots keep pace.
@@ -372,13 +379,6 @@ public class Weapon : MonoBehaviour {
 					if(muzzleFlash) {
 						CheckMuzzleFlash();
 					}
-				}
-				
-				// Set on every frame the trigger is down, so a semiAuto weapon fires once per
-				// press regardless of shootDelay.
-				if( semiAuto == true ) {
-					// will reset this in ManualUpdate() {} if we are not holding on the fire button.
-					alreadyFired = true;
 				}
 			} 
 			else // Must check this when when we're not firing, so the MC doesn't get "stuck" on.

@@ -74,6 +74,8 @@ public class WeaponCrate : MonoBehaviour {
 
 		lerpProgress = 0f;
 		isCrateDrop = false;
+		activated = false;
+		rigidbody.isKinematic = false;
 		
 		isInit = true;
 	}

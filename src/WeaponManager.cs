@@ -26,8 +26,7 @@ public class WeaponManager : MonoBehaviour {
 	
 	static WeaponManager instance;
 	/// <summary>
-	/// Setup runs only when the manager is created here. An instance found in the scene is returned
-	/// without it.
+	/// A manager created here or placed in the scene is set up in its Awake.
 	/// </summary>
 	public static WeaponManager Instance{
 		get {
@@ -36,7 +35,6 @@ public class WeaponManager : MonoBehaviour {
 			
 				if(instance == null){
 					instance = new GameObject("_WeaponManager").AddComponent<WeaponManager>();
-					instance.GetComponent<WeaponManager>().Setup();
 				}
 			}
 			
@@ -50,6 +48,7 @@ public class WeaponManager : MonoBehaviour {
 		if(instance == null){
 			instance = this;
 			DontDestroyOnLoad(gameObject);
+			Setup();
 		}
 		else{
 			if(instance != this){

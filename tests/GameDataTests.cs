@@ -61,6 +61,12 @@ public class GameDataTests
 			Assert.True(GameObject.Find(gear.Type.ToString()) != null, gear.Type + " is worn");
 		}
 		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+
+		// A manager placed in a scene loads the weapons as one the getter makes.
+		Play.Fresh();
+		WeaponManager placed = new GameObject("WeaponManager").AddComponent<WeaponManager>();
+		Assert.Same(placed, WeaponManager.Instance);
+		Assert.Equal(InventoryItemTypes.Pistol_1, placed.GetUnlockedPrimaryWeaponInventoryType());
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -42,6 +43,20 @@ public class LevelChunkExportTests
 			Assert.Equal(written[i].Type, read.Type);
 			Assert.Equal(written[i].Variant, read.Variant);
 			Assert.Equal(written[i].HideOnSlow, read.HideOnSlow);
+		}
+
+		// The same where the device's locale writes a decimal comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			xml = LevelChunkXMLGenerator.GenerateLevelChunkXML(written, 12.5f, false, 3);
+			Assert.Contains("width=\"12.5\"", xml);
+			Assert.Equal(12.5f, Parse(xml).LevelChunkWidth);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 }

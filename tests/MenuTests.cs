@@ -56,6 +56,8 @@ public class MenuTests
 			game.RVInstance = MenusScene.Child(go, "RV");
 			game.tutorialHandler = MenusScene.Child(go, "Tutorial").AddComponent<TutorialHandler>();
 			game.tutorialHandler.tutorialGOs = new GameObject[0];
+			game.tutorialHandler.animatedFinger = MenusScene.Child(go, "Finger");
+			game.tutorialHandler.animatedFinger.AddComponent<Animation>();
 			game.loadingMessage = MenusScene.Child(go, "LoadingMessage");
 			go.SetActive(true);
 		}

@@ -102,6 +102,9 @@ public class RunTests
 		Assert.True(Play.Until(() => saw.IsEngageable, 2f));
 		s.Tap(s.RightPoint);
 		Assert.Equal(saw.maxHealth - 1, saw.Health);
+		// A press held from before the pistol is ready again fires once when it is, and only once.
+		s.Hold(s.RightPoint, 0.5f);
+		Assert.Equal(saw.maxHealth - 2, saw.Health);
 		Assert.True(Play.Until(() =>
 		{
 			s.Tap(s.RightPoint);
@@ -160,6 +163,9 @@ public class RunTests
 	public void DeathDuringTheTutorialRestartsTheRun()
 	{
 		GameScene s = GameScene.Running(SaveData.IncPlaythroughCount);
+		// With no secondary weapon to give, a crate just vanishes.
+		GameObject crate = s.Spawn("WeaponCrate", 2f, 1);
+		Assert.True(Play.Until(() => !crate.activeSelf, 1f));
 		s.Spawn("Barrier", 3f, 1);
 		Assert.True(Play.Until(() => s.IsDead, 2f));
 		Assert.False(s.powerupMenu.revivePopupContainer.activeSelf);
@@ -167,6 +173,11 @@ public class RunTests
 		Assert.False(s.IsDead);
 		s.UntilRunning();
 		Assert.InRange(s.player.transform.position.x, -0.5f, 0.5f);
+		// Built again in the new run, that crate waits to be opened.
+		Assert.Same(crate, s.Spawn("WeaponCrate", 40f, 1));
+		Play.Seconds(1.5f);
+		Assert.Null(s.player.CurrSecondary);
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -246,6 +257,7 @@ public class RunTests
 		Assert.Equal(0, smgItem.Quantity);
 		Assert.Equal(InventoryItemTypes.Blunderbuss_1, WeaponManager.Instance.GetUnlockedSecondaryWeapon(0).InvItemType);
 		Assert.Equal(1, WeaponManager.Instance.NumOfUnlockedSecondaryWeapons);
+
 	}
 
 	[Fact]
