@@ -9,8 +9,13 @@ public class ChopperNanoEnemy : Enemy {
 	/// </summary>
 	private float ACTIVATION_DISTANCE = 22f;
 	
+	public override void Init () {
+		base.Init();
+		animationActivated = false;
+	}
+	
 	/// <summary>
-	/// The animation starts at most once per instance, because animationActivated is never reset.
+	/// The animation starts at most once per Init.
 	/// </summary>
 	public override void UpdatePlayerPosition(Vector3 playerPos, int playerClosestLane) {
 		base.UpdatePlayerPosition(playerPos, playerClosestLane);		

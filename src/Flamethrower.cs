@@ -112,9 +112,7 @@ public class Flamethrower : Weapon {
 		if (isTriggerDown && !particles[0].isPlaying) {
 			audioSource.loop = false;
 
-			// Random.Range with ints excludes the upper bound, so the last clip in the array is
-			// never picked.
-			int snd_rnd = Random.Range(0, fireSounds.Length - 1);
+			int snd_rnd = Random.Range(0, fireSounds.Length);
 			if (AudioManager.Instance.IsAudioPlayable) {
 				audioSource.PlayOneShot(fireSounds[snd_rnd]);
 			}
@@ -128,7 +126,7 @@ public class Flamethrower : Weapon {
 
 			// Play loop
 			audioSource.loop = true;
-			int randLoop = Random.Range(0, loops.Length - 1);
+			int randLoop = Random.Range(0, loops.Length);
 			audioSource.clip = loops[randLoop];
 			if (AudioManager.Instance.IsAudioPlayable) {
 				audioSource.Play();

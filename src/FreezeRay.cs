@@ -64,7 +64,7 @@ public class FreezeRay : Weapon {
 		if (isTriggerDown && !particles.isPlaying) {
 			audioSource.loop = false;
 
-			int snd_rnd = Random.Range(0, fireSounds.Length - 1);
+			int snd_rnd = Random.Range(0, fireSounds.Length);
 			if (AudioManager.Instance.IsAudioPlayable) {
 				audioSource.PlayOneShot(fireSounds[snd_rnd]);
 			}
@@ -84,7 +84,7 @@ public class FreezeRay : Weapon {
 		} else if (isTriggerDown && !audioSource.isPlaying) {
 			// Play loop
 			audioSource.loop = true;
-			int randLoop = Random.Range(0, loops.Length - 1);
+			int randLoop = Random.Range(0, loops.Length);
 			audioSource.clip = loops[randLoop];
 			if (AudioManager.Instance.IsAudioPlayable) {
 				audioSource.Play();

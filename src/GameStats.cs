@@ -132,7 +132,7 @@ public class GameStats : MonoBehaviour {
 			uiController.UpdateLevelProgress(currProgressLevel, nextLevelProgressAmount / nextLevelProgressMax, decrease);
 		}
 		// Any negative amount flashes the bar, even when the total was clamped at zero.
-		if(amount < 0) {
+		if(amount < 0 && uiController != null) {
 			uiController.FlashLevelProgress();
 		}
 	}

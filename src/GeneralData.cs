@@ -50,7 +50,7 @@ public class GeneralData : MonoBehaviour {
 		}
 		else
 		{
-			return numOfLvlPerDifficultyInLoopingZones;
+			return numOfDifficultsInLoopingZones;
 		}
 	}
 	public int GetNumOfDifficultiesByTotalZone(int totalZone)

@@ -433,7 +433,7 @@ public class InputManager : MonoBehaviour {
 			DebugSpeedTime();
 		}
 		//DEBUG: server junk remove when possible
-		if(Input.GetKeyDown (KeyCode.G))
+		if(Input.GetKeyDown (KeyCode.G) && playerController.IsMovementActionReadyStance)
 		{
 			playerController.DeactivateMovementActionReadyStance();
 		}

@@ -500,11 +500,11 @@ public class PlayerController : MonoBehaviour {
         else if (state == PlayerStates.GROUNDPOUND)
         {
             Debug.Log(groundPoundSpeed);
-            movementVector.y -= (groundPoundSpeed * Time.deltaTime);
-            // groundPoundSpeed is subtracted from y, so it starts at half the remaining jump speed
-            // and climbs by 50 per second, turning the remaining upward motion into a downward
+            movementVector.y += (groundPoundSpeed * Time.deltaTime);
+            // groundPoundSpeed starts at half the remaining jump speed and drops by 50 per second
+            // down to maxGroundPoundSpeed, turning the remaining upward motion into a downward
             // one.
-            groundPoundSpeed += 50 * Time.deltaTime;
+            groundPoundSpeed -= 50 * Time.deltaTime;
             if (groundPoundSpeed < maxGroundPoundSpeed)
             {
                 groundPoundSpeed = maxGroundPoundSpeed;
@@ -928,8 +928,8 @@ public class PlayerController : MonoBehaviour {
             //Groundpound if player is allowed groundpundabilty and in the air
             if (isGroundPoundAbilityEnabled)
             {
-                // The ground pound inherits half of the remaining jump speed. Because that value
-                // is subtracted from y, the player first keeps rising briefly before falling.
+                // The ground pound inherits half of the remaining jump speed, so the player first
+                // keeps rising briefly before falling.
                 groundPoundSpeed = (jumpSpeed / 2);
                 state = PlayerStates.GROUNDPOUND;
                 animation.Play(ANIMATION_GROUNDPOUND);
@@ -1581,13 +1581,13 @@ public class PlayerController : MonoBehaviour {
     private void PlayFootstepAudio()
     {
 
-        // The int overload of Random.Range excludes its upper bound, so the last footstep clip can
-        // only be reached through the repeat-avoidance step below.
-        int rand = Random.Range(0, SoundsGeneral.Instance.footsteps.Length - 1);
+        // The int overload of Random.Range excludes its upper bound, so any footstep clip can be
+        // picked.
+        int rand = Random.Range(0, SoundsGeneral.Instance.footsteps.Length);
 
         // A repeated index is shifted one place so the same step sound does not play twice in a
-        // row. The shifted index stays within the array bounds.
-        if (rand == lastFootstepAudioIndex) //Same audio was selected as the last laneChangeAudio
+        // row. The shifted index stays within the array bounds; a single clip just repeats.
+        if (rand == lastFootstepAudioIndex && SoundsGeneral.Instance.footsteps.Length > 1) //Same audio was selected as the last laneChangeAudio
         {
             if (rand == SoundsGeneral.Instance.footsteps.Length - 1) //rand index is at the end
             {

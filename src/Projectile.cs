@@ -52,6 +52,7 @@ public class Projectile : MonoBehaviour {
 	void Detonate() {
 		// Ensure we only deploy once.
 		if(enabled == true) {
+			impactTriggerHandler.myTriggerEntered -= ImpactTrigger;
 			var hits = Physics.OverlapSphere(transform.position, explosionRadius, (int)hitLayerMask);
 
 			GameObject explode = CFX_SpawnSystem.SpawnAndPlay(explosionEffect, transform.position, transform.rotation, true);

@@ -67,7 +67,9 @@ public class RVDrive : MonoBehaviour {
 			
 		} else {
 			// This plays on every call with progress at or above 1, not just once.
-			AudioManager.Instance.Play(SoundsGeneral.Instance.introGlassSmash);
+			if (SoundsGeneral.Instance != null) {
+				AudioManager.Instance.Play(SoundsGeneral.Instance.introGlassSmash);
+			}
 		}
 	}
 }

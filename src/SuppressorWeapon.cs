@@ -143,8 +143,8 @@ public class SuppressorWeapon : MonoBehaviour  {
 
 	public virtual void FireAudio() {
 		
-		// Random.Range with ints excludes the upper bound, so the last clip is never picked.
-		int snd_rnd = Random.Range(0, fireSounds.Length - 1);
+		// Random.Range with ints excludes the upper bound, so this picks any of the clips.
+		int snd_rnd = Random.Range(0, fireSounds.Length);
 		audioSource.clip = fireSounds[snd_rnd];
 		if (AudioManager.Instance.IsAudioPlayable) {
 			audioSource.Play();

@@ -71,6 +71,7 @@ public class TankBotEnemy : Enemy {
 		// Init restores every piece ActivateLaser and FireLaser change, so a pooled enemy can
 		// charge again.
 		isLaserCast = false;
+		timeLaserWasOn = 0f;
 
 		redBall.localScale = redBallStartingLocalScale;
 		redBall.renderer.enabled = false;

@@ -52,7 +52,7 @@ public class TutorialHandler : MonoBehaviour {
             {
                 go.renderer.enabled = false;
             }
-            animatedFinger.animation.Stop();
         }
+        animatedFinger.animation.Stop();
 	}
 }
