@@ -257,7 +257,6 @@ public class RunTests
 		Assert.Equal(0, smgItem.Quantity);
 		Assert.Equal(InventoryItemTypes.Blunderbuss_1, WeaponManager.Instance.GetUnlockedSecondaryWeapon(0).InvItemType);
 		Assert.Equal(1, WeaponManager.Instance.NumOfUnlockedSecondaryWeapons);
-
 	}
 
 	[Fact]
