@@ -58,13 +58,10 @@ public class AudioManager : MonoBehaviour {
 		if (instance == null) {
 			instance = this;
 			DontDestroyOnLoad(gameObject);	
-		} else {
-		
-			if (instance != this) {
-				Destroy(gameObject);
-				// no more need to execute the rest of the code
-				return;
-			}
+		} else if (instance != this) {
+			Destroy(gameObject);
+			// no more need to execute the rest of the code
+			return;
 		}
 		Setup();
 	}
@@ -84,7 +81,7 @@ public class AudioManager : MonoBehaviour {
 	/// cutting off a sound.
 	/// </summary>
 	AudioSource GetAvailableAudioSourceAuto() {
-		for (int i=(nextIndex); i<(audioSourcePool.Count); ++i){
+		for (int i=nextIndex; i<audioSourcePool.Count; ++i){
 
 			if(!audioSourcePool[i].isPlaying) {
 				return audioSourcePool[i];
@@ -101,7 +98,7 @@ public class AudioManager : MonoBehaviour {
 	public AudioSource FetchAvailableAudioSourceManual(AudioClip clip, float volume, float pitch, bool loop)
 	{
 		AudioSource src = null;
-		for (int i=(nextIndex); i<(audioSourcePool.Count); ++i){
+		for (int i=nextIndex; i<audioSourcePool.Count; ++i){
 			
 			if(!audioSourcePool[i].isPlaying) {
 				//switch this audio source with the next AudioSource
@@ -197,7 +194,7 @@ public class AudioManager : MonoBehaviour {
 		// Sources are children of the manager, but also marked to outlive scene loads on their
 		// own.
 		DontDestroyOnLoad(go);
-		AudioSource src = go.AddComponent<AudioSource>() as AudioSource;
+		AudioSource src = go.AddComponent<AudioSource>();
 		src.playOnAwake = false;
 		src.loop = false;
 		src.transform.parent = transform;
