@@ -120,7 +120,7 @@ public class DialogSystem : MonoBehaviour {
 	
 	public DialogBox DisplayDialog(string title, string description, string ok, string cancel)
 	{
-		return DisplayDialog(title, description, ok, cancel, 0.9f);
+		return DisplayDialog(title, description, ok, cancel, DialogBox.DEFAULT_DESCRIPTION_FONT_SCALE);
 	}
 	
 	/// <summary>
