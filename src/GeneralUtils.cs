@@ -59,9 +59,9 @@ public static class GeneralUtils
 	}
 
 	/// <summary>
-	/// "x,y,z" with the invariant culture, read back by CovertFormattedVector3StringToVector3.
+	/// "x,y,z" with the invariant culture, read back by ConvertFormattedVector3StringToVector3.
 	/// </summary>
-	public static string CovertVector3ToFormattedString(Vector3 vector)
+	public static string ConvertVector3ToFormattedString(Vector3 vector)
 	{
 		return vector.x.ToString("R", CultureInfo.InvariantCulture) + VECTOR_SEPARATOR
 			+ vector.y.ToString("R", CultureInfo.InvariantCulture) + VECTOR_SEPARATOR
@@ -69,9 +69,9 @@ public static class GeneralUtils
 	}
 
 	/// <summary>
-	/// Reads the text that CovertVector3ToFormattedString writes.
+	/// Reads the text that ConvertVector3ToFormattedString writes.
 	/// </summary>
-	public static Vector3 CovertFormattedVector3StringToVector3(string text)
+	public static Vector3 ConvertFormattedVector3StringToVector3(string text)
 	{
 		string[] parts = text.Split(VECTOR_SEPARATOR);
 		return new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture),

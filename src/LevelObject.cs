@@ -95,11 +95,11 @@ public class LevelObject {
 		}else if(attr == "prefabFullPath"){
 			PrefabFullPath = val;
 		}else if(attr == "position"){
-			Position = GeneralUtils.CovertFormattedVector3StringToVector3(val);
+			Position = GeneralUtils.ConvertFormattedVector3StringToVector3(val);
 		}else if(attr == "eulerAngles"){
-			EulerAngles = GeneralUtils.CovertFormattedVector3StringToVector3(val);
+			EulerAngles = GeneralUtils.ConvertFormattedVector3StringToVector3(val);
 		}else if(attr == "scale"){
-			Scale = GeneralUtils.CovertFormattedVector3StringToVector3(val);
+			Scale = GeneralUtils.ConvertFormattedVector3StringToVector3(val);
 		}else if(attr == "type"){
 			Type = (LevelObject.Types)int.Parse(val);
 		}else if(attr == "variant"){
@@ -120,9 +120,9 @@ public class LevelObject {
 		Dictionary<string, string> xmlParams = new Dictionary<string, string>();
 		xmlParams.Add("prefabName", PrefabName);
 		xmlParams.Add("prefabFullPath", PrefabFullPath);
-		xmlParams.Add("position", GeneralUtils.CovertVector3ToFormattedString(Position));
-		xmlParams.Add("eulerAngles", GeneralUtils.CovertVector3ToFormattedString(EulerAngles));
-		xmlParams.Add("scale", GeneralUtils.CovertVector3ToFormattedString(Scale));
+		xmlParams.Add("position", GeneralUtils.ConvertVector3ToFormattedString(Position));
+		xmlParams.Add("eulerAngles", GeneralUtils.ConvertVector3ToFormattedString(EulerAngles));
+		xmlParams.Add("scale", GeneralUtils.ConvertVector3ToFormattedString(Scale));
 		if(Type != Types.Default){
 			xmlParams.Add("type", string.Empty + (int)Type);
 		}
