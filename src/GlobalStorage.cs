@@ -95,11 +95,11 @@ public class GlobalStorage : MonoBehaviour
 	{
 		if(Platforms.IsiOSSuperFast || Platforms.IsAndroidSuperFast)
 		{
-			QualitySettings.SetQualityLevel(3);
+			QualitySettings.SetQualityLevel((int)QualityLevelTypes.Three_Good);
 		}
 		else
 		{
-			QualitySettings.SetQualityLevel(1);
+			QualitySettings.SetQualityLevel((int)QualityLevelTypes.One_Fast);
 		}
 
 		int qualityLevel = QualitySettings.GetQualityLevel();
