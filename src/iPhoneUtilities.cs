@@ -55,11 +55,9 @@ public class iPhoneUtilities : MonoBehaviour {
 			singleton = this;
 			DontDestroyOnLoad(gameObject);
 		}
-		else{
-			if(singleton != this){
-				Destroy(gameObject);
-				return;
-			}
+		else if(singleton != this){
+			Destroy(gameObject);
+			return;
 		}
 	}
 	
@@ -74,11 +72,11 @@ public class iPhoneUtilities : MonoBehaviour {
 	public void DidDismissWithButtonIndex(string message)
 	{
 		// message must be the button index as a decimal number.
-		int messageInt = int.Parse(message);
+		int buttonIndex = int.Parse(message);
 		
 		// index 0 is NEVER
 		if( alertType == "rate" ) {
-			if( messageInt == 1 ) {
+			if( buttonIndex == 1 ) {
 				// "Rate now" button.
 				GeneralUtils.OpenStoreURL();
 				
@@ -86,17 +84,17 @@ public class iPhoneUtilities : MonoBehaviour {
 				SaveData.SetNumOfTimesUntilShowRating(int.MaxValue);
 				
 			}
-			else if( messageInt == 2 ) {
+			else if( buttonIndex == 2 ) {
 				// "Later" button.
 				// reset counter
 				SaveData.SetNumOfTimesUntilShowRating( GeneralUtils.numTimesUntilShowRating );
 			}
-			else if( messageInt == 0 ) {
+			else if( buttonIndex == 0 ) {
 				// "Never" button
 				SaveData.SetNumOfTimesUntilShowRating(int.MaxValue);
 			}
 			else {
-				Debug.Log("Unknown index: "+messageInt+" for alert type: "+alertType);
+				Debug.Log("Unknown index: "+buttonIndex+" for alert type: "+alertType);
 			}
 		}
 		
