@@ -23,7 +23,7 @@ public class Layers {
 
 	public const string GROUND = "Ground";
 
-	public const string MENU3_D = "Menu3D";
+	public const string MENU_3D = "Menu3D";
 
 	public const string WEAPON = "Weapon";
 
