@@ -102,9 +102,9 @@ public class LocalizationKeys {
         public const string GET_BONDS = "General-GetBonds";
 		public const string OPTIONS = "General-Options";
 		public const string MUSIC_ON = "General-MusicOn";
-		public const string SOUND_FXON = "General-SoundFXOn";
+		public const string SOUND_FX_ON = "General-SoundFXOn";
 		public const string MUSIC_OFF = "General-MusicOff";
-		public const string SOUND_FXOFF = "General-SoundFXOff";
+		public const string SOUND_FX_OFF = "General-SoundFXOff";
 		
 		public const string CREDITS = "General-Credits";
 		
@@ -328,12 +328,12 @@ public class LocalizationKeys {
 		/// <summary>
 		/// Store tutorial steps, each with a title and a description key.
 		/// </summary>
-		public const string SELECT_ACATEGORY_TITLE = "Tutorials-SelectACategoryTitle";
-		public const string SELECT_ACATEGORY_DESC = "Tutorials-SelectACategoryDesc";
-		public const string SELECT_ASMGTITLE = "Tutorials-SelectASMGTitle";
-		public const string SELECT_ASMGDESC = "Tutorials-SelectASMGDesc";
-		public const string BUY_THE_SMGTITLE = "Tutorials-BuyTheSMGTitle";
-		public const string BUY_THE_SMGDESC = "Tutorials-BuyTheSMGDesc";
+		public const string SELECT_A_CATEGORY_TITLE = "Tutorials-SelectACategoryTitle";
+		public const string SELECT_A_CATEGORY_DESC = "Tutorials-SelectACategoryDesc";
+		public const string SELECT_A_SMG_TITLE = "Tutorials-SelectASMGTitle";
+		public const string SELECT_A_SMG_DESC = "Tutorials-SelectASMGDesc";
+		public const string BUY_THE_SMG_TITLE = "Tutorials-BuyTheSMGTitle";
+		public const string BUY_THE_SMG_DESC = "Tutorials-BuyTheSMGDesc";
 		public const string CONTINUE_SHOPPING_TITLE = "Tutorials-ContinueShoppingTitle";
 		public const string CONTINUE_SHOPPING_DESC = "Tutorials-ContinueShoppingDesc";
 	}
