@@ -17,7 +17,7 @@ public class LocalizeTextMesh : MonoBehaviour
 	/// <summary>
 	/// Not serialized and never changed here, so the text is always uppercased.
 	/// </summary>
-	private LocalizeTextMesh.CaseTypes caseType = LocalizeTextMesh.CaseTypes.Upper;
+	private CaseTypes caseType = CaseTypes.Upper;
 	
 	void Awake()
 	{
@@ -28,11 +28,11 @@ public class LocalizeTextMesh : MonoBehaviour
 	{
 		string str = LocalizationManager.GetText(localizationCategoryKey, localizationTextKey);
 		
-		if (caseType == LocalizeTextMesh.CaseTypes.Upper)
+		if (caseType == CaseTypes.Upper)
 		{
 			str = str.ToUpper();
 		}
-		else if (caseType == LocalizeTextMesh.CaseTypes.Lower)
+		else if (caseType == CaseTypes.Lower)
 		{
 			str = str.ToLower();
 		}
