@@ -87,7 +87,7 @@ public class LocalyticsManager : MonoBehaviour
 	public	static	void	SetPlayerID()
 	{
 		// The device unique identifier serves as the customer id.
-		LocalyticsAndroid.setCustomerData("customer_id", SystemInfo.deviceUniqueIdentifier.ToString());
+		LocalyticsAndroid.setCustomerData("customer_id", SystemInfo.deviceUniqueIdentifier);
 	}
 	
 	public	static	void	OpenedPowerupMenu()
