@@ -38,14 +38,14 @@ public class MultipleSingleCharTK2DTextMesh : MonoBehaviour {
 		// Does nothing unless text was set since the last Commit.
 		if(isDirty)
 		{
-			int num = textMeshes.Length;
+			int meshCount = textMeshes.Length;
 			tk2dTextMesh currTK2DTextMesh;
 			
 			int charIndex = text.Length - 1;
 			
 			// Fills from the last mesh backwards, so text is right aligned; unused meshes get
 			// emptyChar.
-			for(int i = num - 1; i >= 0; i--)
+			for(int i = meshCount - 1; i >= 0; i--)
 			{
 				currTK2DTextMesh = textMeshes[i];
 				if(charIndex >= 0)
