@@ -80,7 +80,7 @@ public class OptionsPage : MonoBehaviour {
 	{
 		// Moves the page off screen rather than deactivating it, so OnDisable does not run and the
 		// handlers stay attached.
-		transform.localPosition = Vector3.left*10;
+		transform.localPosition = Vector3.left*TitleScreen.LOCAL_X_OFFSET;
 	}
 	
 	private void SoundToggle(ToggleButton toggleBtn)
