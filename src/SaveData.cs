@@ -217,8 +217,8 @@ public class SaveData {
 		PlayerPrefs.SetInt(IS_MUSIC_ENABLED_KEY, isEnabled ? 1 : 0);
 	}
 	
-	public static void SetArtificialDate(int num) {
-		PlayerPrefs.SetInt(ARTIFICIAL_DAYS, num);
+	public static void SetArtificialDate(int days) {
+		PlayerPrefs.SetInt(ARTIFICIAL_DAYS, days);
 	}
 	
 	/// <summary>
