@@ -9,6 +9,6 @@ public class Scenes {
 	/// <summary>
 	/// One intermediate loader scene for each mobile platform.
 	/// </summary>
-	public const string LOADER_INTERMEDIATEI_OS = "LoaderIntermediateiOS";
+	public const string LOADER_INTERMEDIATE_IOS = "LoaderIntermediateiOS";
 	public const string MENUS = "Menus";
 }

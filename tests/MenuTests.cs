@@ -41,7 +41,7 @@ public class MenuTests
 	void Answer(string name, bool additive)
 	{
 		loads.Add(name + (additive ? " additive" : string.Empty));
-		if (name == Scenes.LOADER_INTERMEDIATE_ANDROID || name == Scenes.LOADER_INTERMEDIATEI_OS)
+		if (name == Scenes.LOADER_INTERMEDIATE_ANDROID || name == Scenes.LOADER_INTERMEDIATE_IOS)
 		{
 			new GameObject("LoaderIntermediate").AddComponent<LoaderIntermediate>();
 		}
@@ -227,7 +227,7 @@ public class MenuTests
 
 	[Theory]
 	[InlineData(RuntimePlatform.Android, Scenes.LOADER_INTERMEDIATE_ANDROID)]
-	[InlineData(RuntimePlatform.IPhonePlayer, Scenes.LOADER_INTERMEDIATEI_OS)]
+	[InlineData(RuntimePlatform.IPhonePlayer, Scenes.LOADER_INTERMEDIATE_IOS)]
 	public void HomeGoesThroughThePlatformsLoaderToTheTitle(RuntimePlatform platform, string loader)
 	{
 		MenusScene s = Enter(() =>

@@ -93,7 +93,7 @@ public static class TitleScene
 		{
 			PlaceTitle();
 		}
-		else if (name == Scenes.LOADER_INTERMEDIATE_ANDROID || name == Scenes.LOADER_INTERMEDIATEI_OS)
+		else if (name == Scenes.LOADER_INTERMEDIATE_ANDROID || name == Scenes.LOADER_INTERMEDIATE_IOS)
 		{
 			GameObject loader = new GameObject("LoaderIntermediate");
 			loader.SetActive(false);

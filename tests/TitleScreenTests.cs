@@ -94,7 +94,7 @@ public class TitleScreenTests
 
 	[Theory]
 	[InlineData(RuntimePlatform.Android, 0, Scenes.LOADER_INTERMEDIATE_ANDROID, Scenes.PRIMARY_GAME)]
-	[InlineData(RuntimePlatform.IPhonePlayer, 1, Scenes.LOADER_INTERMEDIATEI_OS, Scenes.MENUS)]
+	[InlineData(RuntimePlatform.IPhonePlayer, 1, Scenes.LOADER_INTERMEDIATE_IOS, Scenes.MENUS)]
 	public void PlayLeadsThroughTheLoaderSceneAndASecondClickStartsNothing(RuntimePlatform platform, int playthroughs, string loader, string next)
 	{
 		TitleScene.Launch();
