@@ -60,24 +60,24 @@ public class TinyXmlReader
 		
 		// Make sure the tag is valid	
 		int end = NextIndexOf('>', idx);
-		int tmp;
+		int nameEnd;
 		
 		// Check for the possibility of attributes
-		tmp = NextIndexOf(' ', idx);
+		nameEnd = NextIndexOf(' ', idx);
 		isAttributes = false;
-		if (tmp != -1 && tmp < end)
+		if (nameEnd != -1 && nameEnd < end)
 		{
 			isAttributes = true;
 		}
 		
 		// With no space before '>', the name runs up to '>', so "<item>" gives "item".
-		if (tmp == -1 || end < tmp)
-			tmp = end;
+		if (nameEnd == -1 || end < nameEnd)
+			nameEnd = end;
 
 		if (end == -1)
 			return false;
 		
-		tagName = xmlString.Substring(idx, tmp - idx);
+		tagName = xmlString.Substring(idx, nameEnd - idx);
 		// A comment tag ends reading just as the end of input does, so callers that loop on Read
 		// stop here.
 		if (tagName == "!--") // It's a comment tag, stop here
@@ -101,7 +101,7 @@ public class TinyXmlReader
 			{
 				// Count how many attributes there are
 				int count = 0;
-				int cursor = tmp+1;
+				int cursor = nameEnd+1;
 				// One slot is made for each '=' between the name and '>'.
 				for (int i = cursor; xmlString[i] != '>'; ++i)
 				{	
@@ -112,7 +112,7 @@ public class TinyXmlReader
 
 				}
 				// Initialize arrays
-				cursor = tmp+1;
+				cursor = nameEnd+1;
 				attributes = new string[count];
 				attributeValues = new string[count];
 								
@@ -189,9 +189,9 @@ public class TinyXmlReader
 	public string GetContents()
 	{
 		// Extract the tag's contents
-		int tmpEnd = NextIndexOf('<', idx + 1);
-		int tmpStart = idx + 1;
-		string value = xmlString.Substring(tmpStart, tmpEnd - tmpStart);
+		int contentEnd = NextIndexOf('<', idx + 1);
+		int contentStart = idx + 1;
+		string value = xmlString.Substring(contentStart, contentEnd - contentStart);
 		return value;
 	}
 }
