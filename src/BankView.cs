@@ -135,13 +135,13 @@ public class BankView : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Called by IAPManager after a store purchase went through. bondType is the product id without
+	/// Called by IAPManager after a store purchase went through. purchaseType is the product id without
 	/// IAP_PREFIX: "donation", or a Bank item type name whose pack is credited in the currency its
 	/// name says (nuts: soft, bonds: hard).
 	/// </summary>
-	public void OnPurchase(string bondType)
+	public void OnPurchase(string purchaseType)
 	{
-		if(bondType.Equals("donation"))
+		if(purchaseType.Equals("donation"))
 		{
 			SaveData.SetHasDonated();
 			SaveData.ForceSaveToDisk();
@@ -157,14 +157,14 @@ public class BankView : MonoBehaviour
 			return;
 		}
 		
-		InventoryItem item = GlobalStorage.Instance.InventoryMaster.GetGroupByType(InventoryGroupTypes.Bank).GetItemByType(InventoryItem.GetTypeFromString(bondType));
+		InventoryItem item = GlobalStorage.Instance.InventoryMaster.GetGroupByType(InventoryGroupTypes.Bank).GetItemByType(InventoryItem.GetTypeFromString(purchaseType));
 		if(item == null)
 		{
-			Debug.LogError("BankView: no Bank item for purchase " + bondType);
+			Debug.LogError("BankView: no Bank item for purchase " + purchaseType);
 			return;
 		}
 		
-		CurrencyTypes currencyType = GetCurrencyType(bondType);
+		CurrencyTypes currencyType = GetCurrencyType(purchaseType);
 		if(currencyType == CurrencyTypes.Soft)
 		{
 			PlayerStats.Instance.IncTotalNuts(item.StoreQuanity, true);
@@ -175,7 +175,7 @@ public class BankView : MonoBehaviour
 		}
 		else
 		{
-			Debug.LogError("BankView: purchase " + bondType + " names no currency");
+			Debug.LogError("BankView: purchase " + purchaseType + " names no currency");
 			return;
 		}
 		
