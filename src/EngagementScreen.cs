@@ -64,7 +64,7 @@ public class EngagementScreen : MenuPage {
 	
 	public void Init()
 	{
-		string stringDIY = LocalizationManager.GetText("General-Day").ToUpper();
+		string dayText = LocalizationManager.GetText("General-Day").ToUpper();
 		
 		// A stored streak of 0 gives day 1 as current; earlier days are marked enabled, meaning
 		// already collected.
@@ -88,24 +88,24 @@ public class EngagementScreen : MenuPage {
 		
 		DateTime baseDate = SaveData.GetTimeStartDailyRewardsStreak().Date;
 		
-		string currentDayNumber = string.Empty;
+		string dayLabel = string.Empty;
 		
 		RewardObject[] rewards = GlobalStorage.Instance.GeneralData.dailyRewards;
 		
 		for(int i=0; i< days.Length; i++)
 		{
-			currentDayNumber = stringDIY + " " + (i+1);
+			dayLabel = dayText + " " + (i+1);
 			
-			bool isEnabled = false;
+			bool isAlreadyCollected = false;
 			
 			if(i < currentDayIndex-1)
 			{
-				isEnabled = true; 
+				isAlreadyCollected = true; 
 			}
 			
 			// Needs rewards to hold at least days.Length entries; day i is dated baseDate plus i
 			// days.
-			days[i].Init(currentDayNumber, baseDate.AddDays(i), rewards[i], i == currentDayIndex-1, isEnabled);
+			days[i].Init(dayLabel, baseDate.AddDays(i), rewards[i], i == currentDayIndex-1, isAlreadyCollected);
 		}
 	}
 	
