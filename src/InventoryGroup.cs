@@ -47,28 +47,28 @@ public class InventoryGroup {
 	}
 	
 	public InventoryItem GetItemByType(InventoryItemTypes invItemType) {
-		InventoryItem i = null;
+		InventoryItem foundItem = null;
 		foreach(InventoryItem item in items) {
 			if(item.Type == invItemType) {
-				i = item;
+				foundItem = item;
 				break;
 			}
 		}
-		return i;
+		return foundItem;
 	}
 
  	/// <summary>
  	/// Compares against the enum name exactly, so casing must match.
  	/// </summary>
  	public InventoryItem GetItemByTypeStr(string invItemTypeStr) {
-		InventoryItem i = null;
+		InventoryItem foundItem = null;
 		foreach(InventoryItem item in items) {
 			if(item.Type.ToString() == invItemTypeStr) {
-				i = item;
+				foundItem = item;
 				break;
 			}
 		}
-		return i;
+		return foundItem;
 	}
 	
 	public override string ToString () {
