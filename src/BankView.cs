@@ -93,7 +93,7 @@ public class BankView : MonoBehaviour
 				// Activated before Init so the row's Awake has fetched its localized text.
 				purchaseBtn.gameObject.SetActive(true);
 				purchaseBtn.type = item.Type;
-				purchaseBtn.Init((float)item.Price, CurrencyTypes.Real, item.StoreQuanity, GetCurrencyType(item.Type.ToString()), item.Type.ToString());
+				purchaseBtn.Init((float)item.Price, CurrencyTypes.Real, item.StoreQuantity, GetCurrencyType(item.Type.ToString()), item.Type.ToString());
 			}
 			else
 			{
@@ -167,11 +167,11 @@ public class BankView : MonoBehaviour
 		CurrencyTypes currencyType = GetCurrencyType(purchaseType);
 		if(currencyType == CurrencyTypes.Soft)
 		{
-			PlayerStats.Instance.IncTotalNuts(item.StoreQuanity, true);
+			PlayerStats.Instance.IncTotalNuts(item.StoreQuantity, true);
 		}
 		else if(currencyType == CurrencyTypes.Hard)
 		{
-			PlayerStats.Instance.IncTotalHardCurrency(item.StoreQuanity, true);
+			PlayerStats.Instance.IncTotalHardCurrency(item.StoreQuantity, true);
 		}
 		else
 		{

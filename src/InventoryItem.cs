@@ -15,7 +15,7 @@ public class InventoryItem {
 	private string descriptionLocked = string.Empty;
 	private string assetPath = string.Empty;
 	private string batchID = string.Empty;
-	private int storeQuanity = 0;
+	private int storeQuantity = 0;
 	private double price = 0;
 	private string priceStr = string.Empty;
 	private bool currencyIsSoft = false;
@@ -36,7 +36,7 @@ public class InventoryItem {
 	//local members
 	private bool loadedFromDisk = false;
 	
-	public InventoryItem(InventoryGroupTypes groupType, InventoryItemTypes type, bool canActivate, bool canConsume, bool currencyIsSoft, double price, int quanity, int unlockRank, string batchID, string itemRequirementStr, bool isStoreEnabled) {
+	public InventoryItem(InventoryGroupTypes groupType, InventoryItemTypes type, bool canActivate, bool canConsume, bool currencyIsSoft, double price, int quantity, int unlockRank, string batchID, string itemRequirementStr, bool isStoreEnabled) {
 		this.groupType = groupType;
 		this.type = type;
 		this.storeCanActivate = canActivate;
@@ -46,7 +46,7 @@ public class InventoryItem {
 		// Display price starts as the truncated whole number, e.g. 4.99 shows as "4", until
 		// UpdateDisplayPrice sets a formatted one.
 		this.priceStr = string.Empty + (int)price;
-		this.storeQuanity = quanity;
+		this.storeQuantity = quantity;
 		this.assetPath = "StoreItems/" + groupType.ToString() + "/" + type.ToString();
 		this.unlockRank = unlockRank;
 		this.batchID = batchID;
@@ -54,7 +54,7 @@ public class InventoryItem {
 		this.isStoreEnabled = isStoreEnabled;
 		// Free items are granted and activated on construction, which also saves them.
 		if(price == 0) {
-			Earn(storeQuanity);
+			Earn(storeQuantity);
 			Activate();
 		}
 	}
@@ -85,8 +85,8 @@ public class InventoryItem {
 		get {return userQuantity;}
 	}
 	
-	public int StoreQuanity{
-		get {return storeQuanity;}
+	public int StoreQuantity{
+		get {return storeQuantity;}
 	}
 
 	/// <summary>
@@ -261,7 +261,7 @@ public class InventoryItem {
 	}
 	
 	/// <summary>
-	/// Charges the currency, grants storeQuanity and activates only when rank and balance allow.
+	/// Charges the currency, grants storeQuantity and activates only when rank and balance allow.
 	/// Price is cast to int before deducting. Analytics are sent only for non-zero prices; failures
 	/// are always reported.
 	/// </summary>
@@ -277,7 +277,7 @@ public class InventoryItem {
 			if(this.CurrencyIsSoft) {
 				if(PlayerStats.Instance.TotalNuts >= this.Price) {
 					PlayerStats.Instance.IncTotalNuts((int)-this.Price,true);
-					this.Earn(storeQuanity);
+					this.Earn(storeQuantity);
 					this.Activate();
 					//Localytics Events
 					wasPurchased = true;
@@ -289,7 +289,7 @@ public class InventoryItem {
 			}else{
 				if(PlayerStats.Instance.TotalHardCurrency >= this.Price) {
 					PlayerStats.Instance.IncTotalHardCurrency((int)-this.Price,true);
-					this.Earn(storeQuanity);
+					this.Earn(storeQuantity);
 					this.Activate();
 					//Localytics Events
 					wasPurchased = true;
@@ -376,6 +376,6 @@ public class InventoryItem {
 	}
 	
 	public override string ToString () {
-		return "GroupType: " + groupType + ", invType:" + type + ", title:" + title + ", titleLocked:" + titleLocked + ", description:" + description + ", descriptionLocked:" + descriptionLocked + ", assetPath:" + AssetPath + ", isStoreEnabled:" + isStoreEnabled + ", storeQuanity:" + storeQuanity + ", storePrice:" + price + ", storePriceInCash:" + currencyIsSoft +", canConsume:" + canConsume + ", storeCanActivate:" + storeCanActivate + ", userActivated:" + userActivated + ", userQuanity:" + userQuantity + ", loadedFromDisk:" + loadedFromDisk + ", VersionNumber:" + GetVersionNumber();
+		return "GroupType: " + groupType + ", invType:" + type + ", title:" + title + ", titleLocked:" + titleLocked + ", description:" + description + ", descriptionLocked:" + descriptionLocked + ", assetPath:" + AssetPath + ", isStoreEnabled:" + isStoreEnabled + ", storeQuantity:" + storeQuantity + ", storePrice:" + price + ", storePriceInCash:" + currencyIsSoft +", canConsume:" + canConsume + ", storeCanActivate:" + storeCanActivate + ", userActivated:" + userActivated + ", userQuanity:" + userQuantity + ", loadedFromDisk:" + loadedFromDisk + ", VersionNumber:" + GetVersionNumber();
 	}
 }

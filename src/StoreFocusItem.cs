@@ -114,14 +114,14 @@ public class StoreFocusItem : MonoBehaviour
             else
             {
                 // bundle notice
-                if (currInvItem.StoreQuanity > 1)
+                if (currInvItem.StoreQuantity > 1)
                 {
                     bundleNotice.SetActive(true);
                     bundleSizePrefixTextMesh.text = LocalizationManager.GetText("General-BundleSizePrefix").ToUpper();
                     bundleSizePrefixTextMesh.Commit();
                     bundleSizePrefixShadowTextMesh.text = bundleSizePrefixTextMesh.text;
                     bundleSizePrefixShadowTextMesh.Commit();
-                    bundleSizeQuantityTextMesh.text = string.Empty + currInvItem.StoreQuanity + string.Empty;
+                    bundleSizeQuantityTextMesh.text = string.Empty + currInvItem.StoreQuantity + string.Empty;
                     bundleSizeQuantityTextMesh.Commit();
                     bundleSizeQuantityShadowTextMesh.text = bundleSizeQuantityTextMesh.text;
                     bundleSizeQuantityShadowTextMesh.Commit();
