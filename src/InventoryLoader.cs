@@ -84,9 +84,9 @@ public class InventoryLoader
 		
 		InventoryMaster invMaster = new InventoryMaster(invGroups);
 		
-		List<InventoryItem> virtualCurrencyItems = new List<InventoryItem>();
+		List<InventoryItem> realCurrencyItems = new List<InventoryItem>();
 		
-		bool isCurrency = false;
+		bool isNutsPack = false;
 		
 		foreach(InventoryGroup group in invMaster.Groups)
 		{
@@ -105,17 +105,17 @@ public class InventoryLoader
 				{
 					// In the bank group, types starting with "nuts" are soft currency; every other
 					// bank item goes to IAPManager as a real-money item.
-					isCurrency = item.Type.ToString().StartsWith("nuts");
+					isNutsPack = item.Type.ToString().StartsWith("nuts");
 					
-					if(!isCurrency)
+					if(!isNutsPack)
 					{
-						virtualCurrencyItems.Add(item);
+						realCurrencyItems.Add(item);
 					}
 				}
 			}
 		}
 		
-		IAPManager.Instance.SetRealCurrencyItems(virtualCurrencyItems);
+		IAPManager.Instance.SetRealCurrencyItems(realCurrencyItems);
 		
 		return invMaster;
 	}
@@ -220,13 +220,13 @@ public class InventoryLoader
 		
 		string titleStr = LocalizationManager.GetText(groupId, languageKeyPrefix+"Title");
 		
-		string priceStr = string.Empty; // not used right now
+		string titleLockedStr = string.Empty; // not used right now
 		
 		string descriptionStr =  LocalizationManager.GetText(groupId, languageKeyPrefix+"Description");
 		
-		string quantityStr = string.Empty; // not used right now
+		string descriptionLockedStr = string.Empty; // not used right now
 		
-		item.UpdateLanguageSpecifics(titleStr, priceStr, descriptionStr, quantityStr);
+		item.UpdateLanguageSpecifics(titleStr, titleLockedStr, descriptionStr, descriptionLockedStr);
 		
 		return item;
 	}
