@@ -33,7 +33,7 @@ public class Leaderboards : MonoBehaviour
             iScores[i] = 0;
         }
         
-        iNumEntries = 9;
+        iNumEntries = iMaxEntries;
         iIndexOfCurrentPlayer = 4;
         
         int iStartRank = 42130;
