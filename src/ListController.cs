@@ -78,7 +78,7 @@ public class ListController : MonoBehaviour
 	{
 		for(int i = 0; i < numOfItems; i++)
 		{
-			GameObject listItemGO = (GameObject)listItemPool.Fetch(Vector3.zero, Quaternion.identity);
+			GameObject listItemGO = listItemPool.Fetch(Vector3.zero, Quaternion.identity);
 			listItemGO.transform.parent = itemsContainer;
 			listItemGO.transform.localPosition = Vector3.zero;			
 			ListItemController listItemControl = listItemGO.GetComponent<ListItemController>();
@@ -101,7 +101,7 @@ public class ListController : MonoBehaviour
 
 			// Items go back under the pool's transform before release so they leave the scrolling
 			// container.
-			GameObject listItemGO = (GameObject)listItems[i].gameObject;
+			GameObject listItemGO = listItems[i].gameObject;
 			listItemGO.transform.parent = listItemPool.transform;
 			listItemPool.Release(listItemGO);			
 		}
@@ -380,11 +380,10 @@ public class ListController : MonoBehaviour
 
 	private Vector3 CalculateWorldPos()
 	{
-		Vector3 pos = new Vector3();
 		Vector2 touchVec2 = listScrollableMenuBtn.Touch.position;
 
 		// Depth is the distance from camera to list so the touch maps onto the list's plane.
-		pos = menuCamera.ScreenToWorldPoint( new Vector3(touchVec2.x, touchVec2.y, transform.position.z-menuCamera.transform.position.z));
+		Vector3 pos = menuCamera.ScreenToWorldPoint( new Vector3(touchVec2.x, touchVec2.y, transform.position.z-menuCamera.transform.position.z));
 		
 		pos.z = this.transform.position.z;
 		
