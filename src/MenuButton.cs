@@ -254,10 +254,10 @@ public class MenuButton : MonoBehaviour
 		Transform checkTransform = transform.parent;
 		while(checkTransform != null)
 		{
-			MenuButton MenuButton = checkTransform.GetComponent<MenuButton>();
-			if(MenuButton != null)
+			MenuButton menuButton = checkTransform.GetComponent<MenuButton>();
+			if(menuButton != null)
 			{
-				return MenuButton;
+				return menuButton;
 			}
 			
 			checkTransform = checkTransform.parent;
