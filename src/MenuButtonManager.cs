@@ -82,8 +82,7 @@ public class MenuButtonManager : MonoBehaviour
 		{				
 			if(Input.GetMouseButtonDown(0))
 			{
-				const int MOUSE_POINTER_ID = 9999;
-				primaryTouch = new TouchCustom( TouchPhase.Began, MOUSE_POINTER_ID, Input.mousePosition, Vector2.zero, 0);
+				primaryTouch = new TouchCustom( TouchPhase.Began, TouchCustom.MOUSE_POINTER_FINGER_ID, Input.mousePosition, Vector2.zero, 0);
 				hasFoundNewValidInput = true;
 			}							
 			else if(Input.GetMouseButton(0) || Input.GetMouseButtonUp(0))
@@ -109,7 +108,7 @@ public class MenuButtonManager : MonoBehaviour
 				}
 
 				// Mouse input uses the same id as TouchCustom.MOUSE_POINTER_FINGER_ID.
-				secondaryTouch = new TouchCustom( touchPhase, 9999, Input.mousePosition, mouseDeltaPos, Time.deltaTime);
+				secondaryTouch = new TouchCustom( touchPhase, TouchCustom.MOUSE_POINTER_FINGER_ID, Input.mousePosition, mouseDeltaPos, Time.deltaTime);
 				hasFoundCurrentValidInput = true;
 			}
 		}
