@@ -121,8 +121,8 @@ public class PowerupMenu : MonoBehaviour {
 				int timeLeftInt = (int)timeLeft;
 				// Hundredths are truncated and not padded: 3.47 shows "3:47", and 3.05 shows
 				// "3:5".
-				int timeLeftFloat = (int)((timeLeft - timeLeftInt) * 100);
-				timeRemainingRevive.text = timeStr + ":" + ((int)timeLeft)+ ":" + timeLeftFloat;
+				int timeLeftHundredths = (int)((timeLeft - timeLeftInt) * 100);
+				timeRemainingRevive.text = timeStr + ":" + timeLeftInt+ ":" + timeLeftHundredths;
 				timeRemainingRevive.Commit();
 			} else {
 				revivePopupContainer.SetActive (false );
