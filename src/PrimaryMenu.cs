@@ -334,10 +334,10 @@ public class PrimaryMenu : MonoBehaviour
         {
             // The counter keeps decreasing after zero, so the prompt shows on every later entry
             // until the count is reset elsewhere.
-            int val = SaveData.GetNumOfTimesUntilShowRating() - 1;
-            SaveData.SetNumOfTimesUntilShowRating(val);
-            Debug.LogWarning(val + " times until showing rate me dialog on iOS");
-            if(val <= 0)
+            int timesUntilShowRating = SaveData.GetNumOfTimesUntilShowRating() - 1;
+            SaveData.SetNumOfTimesUntilShowRating(timesUntilShowRating);
+            Debug.LogWarning(timesUntilShowRating + " times until showing rate me dialog on iOS");
+            if(timesUntilShowRating <= 0)
             {
                 iPhoneUtilities.Singleton.ShowAlertOfType("rate");
             }
@@ -374,7 +374,7 @@ public class PrimaryMenu : MonoBehaviour
 		if ( primaryController == null )
 		{
 		    menuCam.gameObject.SetActive( false );
-	        loadingMessage.gameObject.SetActive( true ); 
+	        loadingMessage.SetActive( true ); 
             Application.LoadLevelAdditive( "PrimaryGame" ); 
             StartCoroutine( WaitFrameAndFinishLoad() );
 		}
@@ -458,13 +458,13 @@ public class PrimaryMenu : MonoBehaviour
     /// </summary>
     private void EquipDefaultAvatar()
     {
-        StorePage sp = pages[ (int)PageTypes.Store ].GetComponent<StorePage>(  );
-        sp.CheckAllGearForExpired();
-        sp.SetupDefaultGear();
-        sp.RevertToDefaultGear();
+        StorePage storePage = pages[ (int)PageTypes.Store ].GetComponent<StorePage>(  );
+        storePage.CheckAllGearForExpired();
+        storePage.SetupDefaultGear();
+        storePage.RevertToDefaultGear();
         // Expired gear is cleared before the default is equipped, then the selected gear's timer
         // is shown.
-        sp.activeGearTimeRemaining.SetActiveGear( GlobalStorage.Instance.InventoryMaster.GetGroupByType( InventoryGroupTypes.Gear ).GetSelectedInventoryItem() );
+        storePage.activeGearTimeRemaining.SetActiveGear( GlobalStorage.Instance.InventoryMaster.GetGroupByType( InventoryGroupTypes.Gear ).GetSelectedInventoryItem() );
     }
     
     //set off a callback that will be displayed when returning to the current page
