@@ -41,13 +41,13 @@ public class PurchaseBtn : MonoBehaviour
         }
     }
 
-    public void Init( float cost, CurrencyTypes costCurrencyType, float result, CurrencyTypes resultCurrencyType, string type )
+    public void Init( float cost, CurrencyTypes costCurrencyType, float result, CurrencyTypes resultCurrencyType, string purchaseType )
     {
         this.cost = cost;
         this.costCurrencyType = costCurrencyType;
         this.result = result;
         this.resultCurrencyType = resultCurrencyType;
-        this.purchaseType = type;
+        this.purchaseType = purchaseType;
 
         this.costTextMesh.text = GetFormattedText( Cost, CostCurrencyType );
         this.costTextMesh.Commit();
