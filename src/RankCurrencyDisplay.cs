@@ -96,7 +96,7 @@ public class RankCurrencyDisplay : MonoBehaviour
             this.progressBarTransform.localScale = new Vector3( 1, 1, 1 );
         }
         this.rankTextMesh.text =  rankStr + ": " + PlayerStats.Instance.PlayerRank;
-        this.rankTextMesh.Commit(); ;
+        this.rankTextMesh.Commit();
     }
     
 }
