@@ -780,7 +780,7 @@ public class PlayerController : MonoBehaviour {
         }
         else if (item.Type == InventoryItemTypes.RankBoost)
         {
-            RankPointManager.currentRankMultiplier = RankPointManager.boostedRankMulitplier;
+            RankPointManager.currentRankMultiplier = RankPointManager.boostedRankMultiplier;
         }
         else if (item.Type == InventoryItemTypes.Magnetic)
         {

@@ -9,7 +9,7 @@ public class RankPointManager : MonoBehaviour {
 	[HideInInspector]
 	public static float defaultRankMultiplier = 1f; 
 	[HideInInspector]
-	public static float boostedRankMulitplier = 4f;
+	public static float boostedRankMultiplier = 4f;
 
 	[HideInInspector]
 	public static float rankPointsToNuts = 2f;
