@@ -121,7 +121,7 @@ public class StoreFocusItem : MonoBehaviour
                     bundleSizePrefixTextMesh.Commit();
                     bundleSizePrefixShadowTextMesh.text = bundleSizePrefixTextMesh.text;
                     bundleSizePrefixShadowTextMesh.Commit();
-                    bundleSizeQuantityTextMesh.text = string.Empty + currInvItem.StoreQuantity + string.Empty;
+                    bundleSizeQuantityTextMesh.text = string.Empty + currInvItem.StoreQuantity;
                     bundleSizeQuantityTextMesh.Commit();
                     bundleSizeQuantityShadowTextMesh.text = bundleSizeQuantityTextMesh.text;
                     bundleSizeQuantityShadowTextMesh.Commit();
@@ -134,15 +134,15 @@ public class StoreFocusItem : MonoBehaviour
                 // quantity
                 quantityElement.SetActive(true);
                 quantityElement.transform.localScale = new Vector3(1f, 1f, 1f);
-                quantityDataTextMesh.text = string.Empty + currInvItem.Quantity + string.Empty;
+                quantityDataTextMesh.text = string.Empty + currInvItem.Quantity;
                 quantityDataTextMesh.Commit();
                 quantityPrefixTextMesh.text = LocalizationManager.GetText("General-CurrentlyOwnedPrefix").ToUpper();
                 quantityPrefixTextMesh.Commit();
-                float diffX = quantityDataTextMesh.transform.localPosition.x;
+                float quantityDataX = quantityDataTextMesh.transform.localPosition.x;
                 Vector2 dims = quantityDataTextMesh.GetMeshDimensionsForString(quantityDataTextMesh.text);
                 // Right-aligns the prefix against the number: the prefix's X equals the number's X
                 // minus the number's width minus a 0.01 gap.
-                quantityPrefixTextMesh.transform.SetLocalPositionX(diffX - dims.x - 0.01f);
+                quantityPrefixTextMesh.transform.SetLocalPositionX(quantityDataX - dims.x - 0.01f);
             }
 
             // check gear rental time
@@ -178,7 +178,7 @@ public class StoreFocusItem : MonoBehaviour
 
             // reset
             activateBtn.gameObject.SetActive(false);
-            activatedMessage.gameObject.SetActive(false);
+            activatedMessage.SetActive(false);
             replacesMessage.gameObject.SetActive(false);
 
             // check item's requirements / lock status
@@ -190,7 +190,7 @@ public class StoreFocusItem : MonoBehaviour
                 buyBtn.gameObject.SetActive(false);
                 purchasedMessage.SetActive(false);
             }
-            else if ((!currInvItem.IsRankUnlocked() && currInvItem.Quantity <= 0) || (!currInvItem.IsRankUnlocked() && currInvItem.Quantity >= 1))
+            else if (!currInvItem.IsRankUnlocked())
             {
                 lockedMessage.text = LocalizationManager.GetText("General-Requires").ToUpper() + ":\n" + LocalizationManager.GetText("General-Rank").ToUpper() + " " + currInvItem.UnlockRank;
                 lockedMessage.Commit();
@@ -205,7 +205,7 @@ public class StoreFocusItem : MonoBehaviour
                     purchasedMessage.SetActive(false);
                     if (currInvItem.Activated)
                     {
-                        activatedMessage.gameObject.SetActive(true);
+                        activatedMessage.SetActive(true);
                     }
                     else
                     {
@@ -230,7 +230,7 @@ public class StoreFocusItem : MonoBehaviour
             // check equiptable items
             if (currInvItem.CanConsume && currInvItem.Quantity > 0)
             {
-                ToggleEquipUnEquipButtons();
+                HideEquipButtons();
             }
             else
             {
@@ -309,14 +309,14 @@ public class StoreFocusItem : MonoBehaviour
     void EquipItem()
     {
         currInvItem.Activate();
-        ToggleEquipUnEquipButtons();
+        HideEquipButtons();
         RefreshSelectedListItem();
     }
     
     void UnequipItem()
     {
         currInvItem.Deactivate();
-        ToggleEquipUnEquipButtons();
+        HideEquipButtons();
         RefreshSelectedListItem();
     }
     
@@ -326,7 +326,7 @@ public class StoreFocusItem : MonoBehaviour
         // are told.
         currInvItem.Activate();
         activateBtn.gameObject.SetActive(false);
-        activatedMessage.gameObject.SetActive(true);
+        activatedMessage.SetActive(true);
         if (currInvItem.GroupType == InventoryGroupTypes.Gear)
         {
             DisableAllOthers(currInvItem);
@@ -350,7 +350,7 @@ public class StoreFocusItem : MonoBehaviour
         }
     }
     
-    void ToggleEquipUnEquipButtons()
+    void HideEquipButtons()
     {
         // Both buttons are always hidden, whatever the item's state.
         equipBtn.gameObject.SetActive(false);
