@@ -133,14 +133,14 @@ public class StoreListItemController : ListItemController
         if(invItem.CanConsume)
         {
             quanityTextMesh.gameObject.SetActive(true);
-            quanityTextMesh.text = string.Empty + invItem.Quantity + string.Empty;
+            quanityTextMesh.text = string.Empty + invItem.Quantity;
             quanityTextMesh.Commit();
 
             quantityPrefixTextMesh.gameObject.SetActive(true);
-            float diffX = quanityTextMesh.transform.localPosition.x;
+            float quantityX = quanityTextMesh.transform.localPosition.x;
             Vector2 dims = quanityTextMesh.GetMeshDimensionsForString(quanityTextMesh.text);
             // The prefix sits left of the count by the count's rendered width plus a 0.01 gap.
-            quantityPrefixTextMesh.transform.SetLocalPositionX(diffX - dims.x - 0.01f);
+            quantityPrefixTextMesh.transform.SetLocalPositionX(quantityX - dims.x - 0.01f);
 
             // is equipped message does not appear in any store items for now
             isEquippedMessage.SetActive(false);
