@@ -256,7 +256,6 @@ public class StorePage : MenuPage {
 			storeFocusItem.transform.SetLocalPositionX(offScreenX);
 		} else {
 			storeFocusItem.transform.SetLocalPositionX(storeFocusItemOriginalLocalX);	
-			controller.GetListItemControllerFromMenuButton(controller.CurrSelectedListItem);
 			StoreListItemController storeListItemController = controller.GetListItemControllerFromMenuButton(controller.CurrSelectedListItem) as StoreListItemController;
 			
 			if(storeListItemController != null) {
@@ -556,7 +555,7 @@ public class StorePage : MenuPage {
 		// move the power weapons btn forward in Z
 		foreach(MenuButton menuBtn in listSelectionBtns) {
 			if(menuBtn.GetComponent<StoreListSelectionBtn>().type == InventoryGroupTypes.PowerWeapons) {
-				((MonoBehaviour)menuBtn).transform.SetLocalPositionZ(-8f);	
+				menuBtn.transform.SetLocalPositionZ(-8f);	
 				menuBtn.OnClickedMenuButton += Tutorial1Step2Complete;
 				break;
 			}	
@@ -570,7 +569,7 @@ public class StorePage : MenuPage {
 	void Tutorial1Step2Complete(MenuButton menuBtn) {
 		menuBtn.OnClickedMenuButton -= Tutorial1Step2Complete;
 		
-		((MonoBehaviour)menuBtn).transform.SetLocalPositionZ(0f);
+		menuBtn.transform.SetLocalPositionZ(0f);
 		
 		tutorialDialogBoxRight = DialogSystem.Instance.DisplayDialogRight(LocalizationManager.GetText("Tutorials-BuyTheSMGTitle").ToUpper(),
 			LocalizationManager.GetText("Tutorials-BuyTheSMGDesc").ToUpper()
@@ -587,9 +586,9 @@ public class StorePage : MenuPage {
 	IEnumerator WaitFrameAndInitTutorial1Step3() {
 		yield return null;
 			
-		MenuButton firstCrateWeaponToPuchaseMenuButton = GetListMenuButtonOfInventoryType(InventoryItemTypes.SMG_1);
-		firstCrateWeaponToPuchaseMenuButton.SimulateClick();
-		firstCrateWeaponToPuchaseMenuButton.transform.parent.SetLocalPositionZ(-8f);
+		MenuButton firstCrateWeaponToPurchaseMenuButton = GetListMenuButtonOfInventoryType(InventoryItemTypes.SMG_1);
+		firstCrateWeaponToPurchaseMenuButton.SimulateClick();
+		firstCrateWeaponToPurchaseMenuButton.transform.parent.SetLocalPositionZ(-8f);
 		storeFocusItem.transform.SetLocalPositionZ(-8f);
 		
 		storeFocusItem.buyBtn.OnClickedMenuButton += Tutorial1Step4Complete;
@@ -726,9 +725,9 @@ public class StorePage : MenuPage {
 					newlyUnlockedItems.Add(invItem);
 				}
 			}
-			foreach(InventoryItem invItem2 in invGrpPrimW.Items) {	
-				if(invItem2.UnlockRank == i) {
-					newlyUnlockedItems.Add(invItem2);
+			foreach(InventoryItem primaryWeaponItem in invGrpPrimW.Items) {	
+				if(primaryWeaponItem.UnlockRank == i) {
+					newlyUnlockedItems.Add(primaryWeaponItem);
 				}
 			}
 		}
