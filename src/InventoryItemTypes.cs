@@ -73,64 +73,64 @@ public enum InventoryItemTypes
     /// <summary>A weapon</summary>
     FreezeRay_2 = 128,
 
-    /// <summary>A power-up</summary>
+    /// <summary>A gear</summary>
     GroundPound = 200,
 
-    /// <summary>A power-up</summary>
+    /// <summary>A gear</summary>
     SlideKick,
 
-    /// <summary>A power-up</summary>
+    /// <summary>A gear</summary>
     Diamonds,
 
-    /// <summary>A power-up</summary>
+    /// <summary>A gear</summary>
     Magnetic,
 
-    /// <summary>A power-up</summary>
+    /// <summary>A gear</summary>
     MajorTom,
 
-    /// <summary>A power-up</summary>
+    /// <summary>A gear</summary>
     Hermes,
 
-    /// <summary>A power-up</summary>
+    /// <summary>A gear</summary>
     RankBoost,
 
-    /// <summary>A gear</summary>
+    /// <summary>A power-up</summary>
     CrateDelivery = 300,
 
-    /// <summary>A gear</summary>
+    /// <summary>A power-up</summary>
     Revive,
 
-    /// <summary>A gear</summary>
+    /// <summary>A power-up</summary>
     DaBeat,
 
-    /// <summary>A hard currency</summary>
+    /// <summary>A soft currency</summary>
     nutspurchase1 = 400,
 
-    /// <summary>A hard currency</summary>
+    /// <summary>A soft currency</summary>
     nutspurchase2,
 
-    /// <summary>A hard currency</summary>
+    /// <summary>A soft currency</summary>
     nutspurchase3,
 
-    /// <summary>A hard currency</summary>
+    /// <summary>A soft currency</summary>
     nutspurchase4,
 
-    /// <summary>A hard currency</summary>
+    /// <summary>A soft currency</summary>
     nutspurchase5,
 
-    /// <summary>A soft currency</summary>
+    /// <summary>A hard currency</summary>
     bondspurchase1,
 
-    /// <summary>A soft currency</summary>
+    /// <summary>A hard currency</summary>
     bondspurchase2,
 
-    /// <summary>A soft currency</summary>
+    /// <summary>A hard currency</summary>
     bondspurchase3,
 
-    /// <summary>A soft currency</summary>
+    /// <summary>A hard currency</summary>
     bondspurchase4,
 
-    /// <summary>A soft currency</summary>
+    /// <summary>A hard currency</summary>
     bondspurchase5,
 
     /// <summary>A donation</summary>
