@@ -10,6 +10,6 @@ public enum CurrencyTypes
     /// <summary>The hard currency type; a type of currency that is earned in-game</summary>
     Hard,
 
-    /// <summary>The real currency type; a type of currency that is purchased vie in-app purchases</summary>
+    /// <summary>The real currency type; a type of currency that is purchased via in-app purchases</summary>
     Real,
 }
