@@ -181,10 +181,10 @@ public class Weapon : MonoBehaviour {
 		FireAudio();
 		
 		if( shootParticles != null ) {
-			GameObject newObj = CFX_SpawnSystem.SpawnAndPlay(shootParticles, muzzlePos.position, muzzlePos.rotation, true);
+			GameObject particles = CFX_SpawnSystem.SpawnAndPlay(shootParticles, muzzlePos.position, muzzlePos.rotation, true);
 			// Particles live just long enough to reach maxRange, e.g. maxRange 14 at start speed
 			// 28 gives 0.5s.
-			newObj.GetComponent<ParticleSystem>().startLifetime = maxRange / shootParticlesStartSpeed;
+			particles.GetComponent<ParticleSystem>().startLifetime = maxRange / shootParticlesStartSpeed;
 		}
 	}
 	
@@ -203,7 +203,7 @@ public class Weapon : MonoBehaviour {
 				BulletTrailEffect(GetBulletTrailEndByLane(bulletNum), bulletNum);
 			}
 			else {
-				BulletTrailEffect(GetBulletTrailEndForward(), (int)0);
+				BulletTrailEffect(GetBulletTrailEndForward(), 0);
 			}
 		}
 	}
@@ -308,7 +308,7 @@ public class Weapon : MonoBehaviour {
 	public virtual void ApplyHitEffect(RaycastHit hit)
 	{
 		// spawn an explosion where we hit something.
-		Vector3 spot = new Vector3(hit.point.x, hit.point.y, hit.point.z);
+		Vector3 spot = hit.point;
 		
 		// don't parent it so we can decide to keep around vs. release it (i.e. use it for skull spawning).
 		GameObject explodeEffect = CFX_SpawnSystem.SpawnAndPlay(currBulletImpactPrefab, spot, Quaternion.identity, true);
@@ -427,17 +427,17 @@ public class Weapon : MonoBehaviour {
 			
 				if(enemies[i] != null && enemies[i].enabled) {
 					
-					Vector3 healthbarPos = enemies[i].enemyBody.ClosestPointOnBounds( firePos );
+					Vector3 enemyPoint = enemies[i].enemyBody.ClosestPointOnBounds( firePos );
 					
 					// Only the downrange x distance is checked against maxRange, because lanes are
 					// spread along z.
-					if( healthbarPos.x - firePos.x <= maxRange ) {
+					if( enemyPoint.x - firePos.x <= maxRange ) {
 						
 						// Stretches the ray to cover the sideways offset. With dz 5 and maxRange
 						// 14, the length is sqrt(25+196) ≈ 14.87.
-						float extendGround = Mathf.Sqrt(Mathf.Pow((healthbarPos-firePos).z,2) + Mathf.Pow(maxRange,2));
+						float rayLength = Mathf.Sqrt(Mathf.Pow((enemyPoint-firePos).z,2) + Mathf.Pow(maxRange,2));
 						
-						hits = Physics.RaycastAll( firePos, healthbarPos-firePos, extendGround, hitLayerMask );
+						hits = Physics.RaycastAll( firePos, enemyPoint-firePos, rayLength, hitLayerMask );
 						
 						isHit = false;
 						foundEnemy = false;
@@ -453,13 +453,13 @@ public class Weapon : MonoBehaviour {
 							// there.
 							Array.Sort(hits, CompareHitsDistance);
 						
-							for(int hit = 0 ; hit < hits.Length ; hit++)
+							for(int hitIndex = 0 ; hitIndex < hits.Length ; hitIndex++)
 							{
-								if( HitObject(hits[hit]) ) {
+								if( HitObject(hits[hitIndex]) ) {
 									isHit = true;
-									tempHitPos = hits[hit].point;
+									tempHitPos = hits[hitIndex].point;
 								
-									if(hits[hit].transform.tag != "Enemy")
+									if(hits[hitIndex].transform.tag != "Enemy")
 										break;
 								}
 							}
@@ -468,12 +468,12 @@ public class Weapon : MonoBehaviour {
 						else {
 							// Unsorted, so every hit is applied, and tempHitPos ends at the last
 							// successful hit in array order, not the farthest one.
-							for(int hit = 0 ; hit < hits.Length ; hit++) {
-								if( HitObject(hits[hit]) ) {
+							for(int hitIndex = 0 ; hitIndex < hits.Length ; hitIndex++) {
+								if( HitObject(hits[hitIndex]) ) {
 									isHit = true;
-									tempHitPos = hits[hit].point;
+									tempHitPos = hits[hitIndex].point;
 							
-									if(hits[hit].transform.tag == "Enemy")
+									if(hits[hitIndex].transform.tag == "Enemy")
 										foundEnemy = true;
 								}
 							}
@@ -514,13 +514,13 @@ public class Weapon : MonoBehaviour {
 			if(isHitEnvironmentTerminating == true && hits.Length > 1) {
 				Array.Sort(hits, CompareHitsDistance);
 			
-				for(int hit = 0 ; hit < hits.Length ; hit++)
+				for(int hitIndex = 0 ; hitIndex < hits.Length ; hitIndex++)
 				{
-					if( HitObject(hits[hit]) ) {
+					if( HitObject(hits[hitIndex]) ) {
 						isHit = true;
-						tempHitPos = hits[hit].point;
+						tempHitPos = hits[hitIndex].point;
 					
-						if(hits[hit].transform.tag != "Enemy")
+						if(hits[hitIndex].transform.tag != "Enemy")
 							break;
 					}
 				}
@@ -529,12 +529,12 @@ public class Weapon : MonoBehaviour {
 			else {
 				foundEnemy = false;
 				
-				for(int hit = 0 ; hit < hits.Length ; hit++) {
-					if( HitObject(hits[hit]) ) {
+				for(int hitIndex = 0 ; hitIndex < hits.Length ; hitIndex++) {
+					if( HitObject(hits[hitIndex]) ) {
 						isHit = true;
-						tempHitPos = hits[hit].point;
+						tempHitPos = hits[hitIndex].point;
 				
-						if(hits[hit].transform.tag == "Enemy")
+						if(hits[hitIndex].transform.tag == "Enemy")
 							foundEnemy = true;
 					}
 				}
@@ -544,7 +544,7 @@ public class Weapon : MonoBehaviour {
 				BulletTrailEffect(tempHitPos, 0, foundEnemy);
 			}
 			else {
-				BulletTrailEffect (GetBulletTrailEndForward(), (int)0, false );
+				BulletTrailEffect (GetBulletTrailEndForward(), 0, false );
 			}
 		}
 	}
@@ -628,8 +628,7 @@ public class Weapon : MonoBehaviour {
 	
 	protected Vector3 GetBulletTrailEndForward()
 	{
-		Vector3 returnVal = transform.position + transform.forward * maxRange;
-		return returnVal;
+		return transform.position + transform.forward * maxRange;
 	}
 	
 	/// Certain weapons override some of the information that the Ammo Management System has given us.
