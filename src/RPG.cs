@@ -28,7 +28,7 @@ public class RPG : Weapon {
                     // Whiff
 
                     aimTarget = new Vector3(transform.position.x, transform.position.y, 0) + 
-                        -Vector3.left * maxRange + new Vector3(0,0,-5 + i * 5);
+                        -Vector3.left * maxRange + new Vector3(0,0,-distBetweenLanes + i * distBetweenLanes);
 
                 }
 
@@ -46,12 +46,12 @@ public class RPG : Weapon {
         GameObject newRocket = CFX_SpawnSystem.SpawnAndPlay(rocket, firePos, rot, true);
         // Settings are copied in before Go, because Go uses speed and maxRange to set the flight
         // time.
-        Projectile rocketMine = newRocket.GetComponent<Projectile>();
-        rocketMine.weapon = this;
-        rocketMine.speed = speed;
-        rocketMine.explosionRadius = explosionRadius;
-        rocketMine.maxRange = maxRange;
-        rocketMine.gameObject.SetActive(true);
-        rocketMine.Go();
+        Projectile projectile = newRocket.GetComponent<Projectile>();
+        projectile.weapon = this;
+        projectile.speed = speed;
+        projectile.explosionRadius = explosionRadius;
+        projectile.maxRange = maxRange;
+        projectile.gameObject.SetActive(true);
+        projectile.Go();
     }
 }
