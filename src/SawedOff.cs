@@ -24,8 +24,8 @@ public class SawedOff : Weapon  {
                 // In the upgraded version, empty lanes fire nothing.
                 if(enemies[i] != null) {
 
-                    Vector3 enemyTargetPos = enemies[i].enemyBody.ClosestPointOnBounds(firePos) - firePos;
-					ShotgunShot(enemyTargetPos);
+                    Vector3 enemyTargetDir = enemies[i].enemyBody.ClosestPointOnBounds(firePos) - firePos;
+					ShotgunShot(enemyTargetDir);
                 }
             }
 		}
@@ -35,8 +35,8 @@ public class SawedOff : Weapon  {
 
 	}
 
-	private void ShotgunShot(Vector3 targetPos) {
-		if (Physics.Raycast(firePos, targetPos, out raycastHit, maxRange, 
+	private void ShotgunShot(Vector3 targetDir) {
+		if (Physics.Raycast(firePos, targetDir, out raycastHit, maxRange, 
 		                    LayerMaskHelper.EverythingBut(new int[] {LayerMask.NameToLayer("Pickup")}))) {
 
 			// Calculate damage first, then hit the object
@@ -48,12 +48,12 @@ public class SawedOff : Weapon  {
 
 	private void CalculateDamage() {
 		// Damage falloff
-		float dif = Vector3.Distance(raycastHit.transform.position, muzzleFlash.transform.position);
+		float distance = Vector3.Distance(raycastHit.transform.position, muzzleFlash.transform.position);
 		
 		// Check if the distance is greater than the effective range
-		if(dif > effectiveRange) {
+		if(distance > effectiveRange) {
 			// Reduce the base damage by the difference * the falloff amount
-			damage = baseDamage - (dif - effectiveRange) * falloffAmount;
+			damage = baseDamage - (distance - effectiveRange) * falloffAmount;
 			// If the damage is less than the minimum, set the damage to the min
 			if(damage < minDamage) {
 				damage = minDamage;
