@@ -59,9 +59,9 @@ public class Flamethrower : Weapon {
 	public void AimParticles() {
 		Enemy [] enemies = EnemyManager.instance.GetNextEnemies();
 		for (int i = 0; i < enemies.Length; i++) {
-			Vector3 aimPoint = new Vector3(firePos.x, firePos.y, 0) + 
-                    transform.forward * maxRange + new Vector3(0,0,-5 + i * 5);
-			particles[i].startLifetime = Vector3.Distance(aimPoint, firePos) * rangeOffset / particles[i].startSpeed;
+			Vector3 laneEndPoint = new Vector3(firePos.x, firePos.y, 0) + 
+                    transform.forward * maxRange + new Vector3(0,0,-distBetweenLanes + i * distBetweenLanes);
+			particles[i].startLifetime = Vector3.Distance(laneEndPoint, firePos) * rangeOffset / particles[i].startSpeed;
 
             if(enemies[i] != null && enemies[i].enabled) {
           
@@ -89,7 +89,7 @@ public class Flamethrower : Weapon {
             transform.forward * maxRange;
 
         particles[lane].transform.rotation = 
-            Quaternion.LookRotation(whiffPoint + new Vector3(0,0, -5 + 5 * lane) - transform.position);
+            Quaternion.LookRotation(whiffPoint + new Vector3(0,0, -distBetweenLanes + distBetweenLanes * lane) - transform.position);
 	}
 
 	public override void ManualUpdate() {
