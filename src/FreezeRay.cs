@@ -99,19 +99,19 @@ public class FreezeRay : Weapon {
 			iceEffectCount++;
 			Vector3 scale;
 			Vector3 rotation;
-			Vector3 position = new Vector3(hit.point.x, hit.point.y, hit.point.z);
-			GameObject temp = CFX_SpawnSystem.SpawnAndPlay(bulletImpactPrefab, position, Quaternion.identity, true);
+			Vector3 position = hit.point;
+			GameObject iceDecal = CFX_SpawnSystem.SpawnAndPlay(bulletImpactPrefab, position, Quaternion.identity, true);
 
 			float randomScale = Random.Range(0.1f, 0.7f);
 			scale = new Vector3(randomScale, 1, randomScale);
 			// Each decal gets a random x rotation (0 to 359 degrees) and a flat random scale (0.1
 			// to 0.7), so decals vary.
 			rotation = new Vector3(Random.Range(0f, 359f), 0, 0);
-			temp.transform.eulerAngles = rotation;
-			temp.transform.localScale = scale;
+			iceDecal.transform.eulerAngles = rotation;
+			iceDecal.transform.localScale = scale;
 			// Each spawned decal is told which ray owns it, so it can report back when it hides.
-			temp.GetComponent<IceEffect>().rayScript = this;
-			temp.GetComponent<IceEffect>().Go();
+			iceDecal.GetComponent<IceEffect>().rayScript = this;
+			iceDecal.GetComponent<IceEffect>().Go();
 		}
 	}
 
