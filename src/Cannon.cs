@@ -32,13 +32,13 @@ public class Cannon : Weapon  {
 			for (int i = 0; i < enemies.Length; i++) {
 				if(enemies[i] != null && enemies[i].enabled) {
 
-					Vector3 enemyTargetPos = enemies[i].enemyBody.ClosestPointOnBounds(firePos) - firePos;
-					InternalFireSingleExplosion(enemyTargetPos, i, true);
+					Vector3 enemyTargetDir = enemies[i].enemyBody.ClosestPointOnBounds(firePos) - firePos;
+					InternalFireSingleExplosion(enemyTargetDir, i, true);
 				} else {
 					// Empty or disabled lanes still fire, aimed at the lane's trail end, so every
 					// lane shows a shot.
-					Vector3 whiffPoint = GetBulletTrailEndByLane(i) - firePos;
-					InternalFireSingleExplosion(whiffPoint, i, true);
+					Vector3 whiffDir = GetBulletTrailEndByLane(i) - firePos;
+					InternalFireSingleExplosion(whiffDir, i, true);
 				}
 
 			}
@@ -58,7 +58,7 @@ public class Cannon : Weapon  {
 			// On a miss, the lane is placed on z by the index: lane 0 at z -5, lane 1 at 0, lane 2
 			// at +5.
 			HitExplosion(new Vector3(transform.position.x, transform.position.y, 0) + 
-			             transform.forward * maxRange + new Vector3(0,0,-5 + bulletNum * 5));
+			             transform.forward * maxRange + new Vector3(0,0,-distBetweenLanes + bulletNum * distBetweenLanes));
 			BulletTrailEffect(GetBulletTrailEndByLane(bulletNum), bulletNum);
 		}
 		else {
