@@ -34,7 +34,7 @@ public class SuppressorWeapon : MonoBehaviour  {
 	// Use this for initialization
 	void Start () {
 		isTriggerDown = false;
-		if((bool)muzzleFlash) {
+		if(muzzleFlash) {
 			muzzleFlash.enabled = false;
 		}
 
@@ -51,7 +51,7 @@ public class SuppressorWeapon : MonoBehaviour  {
 	/// </summary>
 	public void Init() {
 		isTriggerDown = false;
-		if((bool)muzzleFlash) {
+		if(muzzleFlash) {
 			muzzleFlash.enabled = false;
 		}
 		shootTime = 0;
@@ -132,7 +132,7 @@ public class SuppressorWeapon : MonoBehaviour  {
 
 
 	public virtual void ApplyHitEffect(RaycastHit hit) {
-		Vector3 position = new Vector3(hit.point.x, hit.point.y, hit.point.z);
+		Vector3 position = hit.point;
 		CFX_SpawnSystem.SpawnAndPlay(bulletImpactPrefab, position, Quaternion.identity, true);
 	}
 
@@ -151,9 +151,9 @@ public class SuppressorWeapon : MonoBehaviour  {
 		}
 	}
 
-	public void BulletTrail(Vector3 point, int dex)
+	public void BulletTrail(Vector3 point, int trailIndex)
 	{
-		trailEffects[dex].Activate(muzzleFlash.transform.position, point, 0.1f);
+		trailEffects[trailIndex].Activate(muzzleFlash.transform.position, point, 0.1f);
 	}
 
 	public void BulletTrailWhiff()
