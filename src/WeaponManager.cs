@@ -50,15 +50,13 @@ public class WeaponManager : MonoBehaviour {
 			DontDestroyOnLoad(gameObject);
 			Setup();
 		}
-		else{
-			if(instance != this){
-				Destroy(gameObject);
-				return;
-			}
+		else if(instance != this){
+			Destroy(gameObject);
+			return;
 		}
 	}
 	
-	string Blunderbuss_1Name;
+	string fallbackSecondaryWeaponName;
 	public void Empty() { }
 	
 	void Setup()
@@ -81,7 +79,7 @@ public class WeaponManager : MonoBehaviour {
 		
 		// The first secondary item is the fallback that stays unlocked when nothing else is, so
 		// the group must not be empty.
-		Blunderbuss_1Name = secondaryGroup.Items[0].Type.ToString();
+		fallbackSecondaryWeaponName = secondaryGroup.Items[0].Type.ToString();
 		
 		Weapon weapon;
 		InventoryItem invItem;
@@ -122,22 +120,22 @@ public class WeaponManager : MonoBehaviour {
 	{
 		// Only the final character is bumped and it must be a digit, e.g. "Gun_1" becomes "Gun_2"
 		// and "Gun_9" becomes "Gun_10".
-		int newLastChar = int.Parse(""+weaponName[weaponName.Length-1]);
-		newLastChar ++;
+		int lastDigit = int.Parse(""+weaponName[weaponName.Length-1]);
+		lastDigit ++;
 		
 		// "remove" last char obviously because it doesn't count toward the char-count but its for the INDEX value.
 		weaponName = weaponName.Remove(weaponName.Length-1);
-		return weaponName+newLastChar;
+		return weaponName+lastDigit;
 	}
 	
 	string GetLessPowerfulWeaponName(string weaponName)
 	{
-		int newLastChar = int.Parse(""+weaponName[weaponName.Length-1]);
-		newLastChar --;
+		int lastDigit = int.Parse(""+weaponName[weaponName.Length-1]);
+		lastDigit --;
 		
 		// "remove" last char obviously because it doesn't count toward the char-count but its for the INDEX value.
 		weaponName = weaponName.Remove(weaponName.Length-1);
-		return weaponName+newLastChar;
+		return weaponName+lastDigit;
 	}
 	
 	Weapon LoadWeapon(InventoryItemTypes invItemType)
@@ -145,13 +143,13 @@ public class WeaponManager : MonoBehaviour {
 		// Load the prefab
 		string weaponName = invItemType.ToString();
 		// The prefab under Resources/Weapons must be named exactly as the enum value.
-		GameObject temp = (GameObject)Resources.Load("Weapons/" + weaponName);
+		GameObject prefab = (GameObject)Resources.Load("Weapons/" + weaponName);
 	
 		// Make an instance
-		GameObject spawnedGameObject = (GameObject)Instantiate(temp);
+		GameObject spawnedGameObject = (GameObject)Instantiate(prefab);
 		
 		Weapon weapon = spawnedGameObject.GetComponent<Weapon>();
-				weapon.Setup(isMobileSlow);
+		weapon.Setup(isMobileSlow);
 		weapon.InvItemType = invItemType;
 		
 		GeneralUtils.RemoveCloneFromName(spawnedGameObject);
@@ -266,8 +264,8 @@ public class WeaponManager : MonoBehaviour {
 		
 		// Any other secondary displaces the fallback. InternalLockSecondaryWeapon restores it when
 		// the unlocked count drops to 0.
-		if( weaponName != Blunderbuss_1Name ) {
-			LockSecondaryWeapon(Blunderbuss_1Name);
+		if( weaponName != fallbackSecondaryWeaponName ) {
+			LockSecondaryWeapon(fallbackSecondaryWeaponName);
 		}
 	}
 	
@@ -311,7 +309,7 @@ public class WeaponManager : MonoBehaviour {
 		}
 		
 		if( NumOfUnlockedSecondaryWeapons == 0 ) {
-			UnlockSecondaryWeapon( Blunderbuss_1Name );
+			UnlockSecondaryWeapon( fallbackSecondaryWeaponName );
 		}
 	}
 	
