@@ -195,7 +195,7 @@ public class WeaponCrate : MonoBehaviour {
 	
 	private void DeactivateSecondaryWeaponIfQuantityZero() {
 		Debug.Log("InvItemType was "+WeaponManager.Instance.GetUnlockedSecondaryWeapon(toSelect).InvItemType);
-		InventoryItem item = (GlobalStorage.Instance.InventoryMaster.GetItemByType(WeaponManager.Instance.GetUnlockedSecondaryWeapon(toSelect).InvItemType));
+		InventoryItem item = GlobalStorage.Instance.InventoryMaster.GetItemByType(WeaponManager.Instance.GetUnlockedSecondaryWeapon(toSelect).InvItemType);
 		if (item.CanConsume)
 		{
 			
