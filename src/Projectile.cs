@@ -19,7 +19,7 @@ public class Projectile : MonoBehaviour {
 
 	void Awake() {
 		// Excludes PlayerProjectile so rockets do not set each other off.
-		hitLayerMask = (LayerMask)LayerMaskHelper.EverythingBut(new int[] {LayerMask.NameToLayer("Pickup"), 
+		hitLayerMask = LayerMaskHelper.EverythingBut(new int[] {LayerMask.NameToLayer("Pickup"), 
 																			LayerMask.NameToLayer("Ignore Raycast"),
 																			LayerMask.NameToLayer("Player"),
 																			LayerMask.NameToLayer("PlayerProjectile")
@@ -53,7 +53,7 @@ public class Projectile : MonoBehaviour {
 		// Ensure we only deploy once.
 		if(enabled == true) {
 			impactTriggerHandler.myTriggerEntered -= ImpactTrigger;
-			var hits = Physics.OverlapSphere(transform.position, explosionRadius, (int)hitLayerMask);
+			var hits = Physics.OverlapSphere(transform.position, explosionRadius, hitLayerMask);
 
 			GameObject explode = CFX_SpawnSystem.SpawnAndPlay(explosionEffect, transform.position, transform.rotation, true);
 			if(explode.particleSystem) {
@@ -63,7 +63,7 @@ public class Projectile : MonoBehaviour {
 			if(hits.Length > 0) {
 				StartCoroutine(WaitAndHitObjects(hits));
 			}
-			else if(hits.Length == 0) {
+			else {
 				// With nothing caught in the blast, the rocket goes back to the pool straight
 				// away.
 				gameObject.SetActive(false);
