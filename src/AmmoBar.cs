@@ -6,19 +6,16 @@ public class AmmoBar : MonoBehaviour {
 	private float lastAmmoPercent;
 	private AudioSource src;
 
-	public AmmoBar() {
-	}
-
 	public void Init(Camera cam) {
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		// Starts empty with no sound.
 		SetAmmo(0f, false);
 		mainCamera = cam.transform;
 	}
 
 	public void SetAmmo(float percent, bool doAudio) {
-		if (percent > 0f && !base.gameObject.activeSelf) {
-			base.gameObject.SetActive(true);
+		if (percent > 0f && !gameObject.activeSelf) {
+			gameObject.SetActive(true);
 		}
 		
 		// The hider covers the empty part, so its width is 1 - percent: 0.75 ammo gives scale
@@ -28,7 +25,7 @@ public class AmmoBar : MonoBehaviour {
 		// Below 2% the bar hides; the sound plays only when the value changed, so repeated empty
 		// updates stay silent.
 		if (percent < 0.02f) {
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			if (doAudio && lastAmmoPercent != percent) {
 				AudioManager.Instance.Play(SoundsGeneral.Instance.outOfAmmo);
 			}
