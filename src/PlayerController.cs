@@ -251,9 +251,9 @@ public class PlayerController : MonoBehaviour {
 
         //Lane setup
         targetLane = 1;
-        // This assigns MAX_INVINCIBILITY (3.5) to the forward speed, and the clamp in ManualUpdate
-        // then raises it to minSpeed.
-        increasingSpeed = MAX_INVINCIBILITY;
+        // This sets the forward speed to 3.5, and the clamp in ManualUpdate then raises it to
+        // minSpeed.
+        increasingSpeed = 3.5f;
 
         //Jump variables
         jumpSpeed = 0;
@@ -489,7 +489,7 @@ public class PlayerController : MonoBehaviour {
         {
             movementVector.y += (jumpSpeed * Time.deltaTime);
             if (isMajorTomEnabled)
-                jumpSpeed -= Time.deltaTime * jumpSpeed * 2.8f * (2.1f);
+                jumpSpeed -= Time.deltaTime * jumpSpeed * 2.8f * 2.1f;
             else
                 jumpSpeed -= Time.deltaTime * jumpSpeed * 2.8f; 
             if (jumpSpeed < 0)
@@ -644,7 +644,7 @@ public class PlayerController : MonoBehaviour {
         animation[ANIMATION_RUN_CROUCH2HAND].speed = multiplier;
 
         if ((state == PlayerStates.RUNNING) && characterController.isGrounded
-            && (animation[ANIMATION_RUN].time > TUMBLE_SPEED) && (xVelocity != 0f))
+            && (animation[ANIMATION_RUN].time > 0.2f) && (xVelocity != 0f))
         {
             // Times are taken modulo the clip length, so a loop wrap shows up as the current time
             // being smaller than the previous time. FootstepCheck relies on that drop.
@@ -708,9 +708,9 @@ public class PlayerController : MonoBehaviour {
         // 0. Its height is clamped between 0 and 20, which keeps it below the ceiling.
         float camZMaxPos = followCamStartingZ - targetSwayZPos * 2;
         camZMaxPos -= transform.position.y;
-        float camZClampUp = 20;
+        float camYClampUp = 20;
         float camZClampDown = -29f;
-        Vector3 targetDirection = new Vector3(followCamDiff.x + transform.position.x, Mathf.Clamp(followCamDiff.y + transform.position.y + 1, 0, camZClampUp), Mathf.Clamp(camZMaxPos, camZClampDown, 0));
+        Vector3 targetCamPos = new Vector3(followCamDiff.x + transform.position.x, Mathf.Clamp(followCamDiff.y + transform.position.y + 1, 0, camYClampUp), Mathf.Clamp(camZMaxPos, camZClampDown, 0));
 
         if (state == PlayerStates.DEAD)
         {
@@ -722,7 +722,7 @@ public class PlayerController : MonoBehaviour {
                 deathCameraOffset.y -= Time.deltaTime * 1f;
                 deathCameraOffset.x -= Time.deltaTime * 1.8f;
             }
-            targetDirection += deathCameraOffset;
+            targetCamPos += deathCameraOffset;
         }
         else if (deathCameraOffset != Vector3.zero) //Reset the death camera offset back to the position to default
         {
@@ -741,7 +741,7 @@ public class PlayerController : MonoBehaviour {
 
         // The camera follows with a frame-rate-dependent lerp factor of 4 times deltaTime, which
         // smooths jumps and lane changes.
-        followCam.transform.position = Vector3.Lerp(followCam.transform.position, targetDirection, Time.deltaTime * 4);
+        followCam.transform.position = Vector3.Lerp(followCam.transform.position, targetCamPos, Time.deltaTime * 4);
 
         AimPositionWeapon();
     }
@@ -815,9 +815,9 @@ public class PlayerController : MonoBehaviour {
                     targetLane++;
                     laneChanged = true;
 
-                    GameObject mParticle = CFX_SpawnSystem.Spawn(laneChangeParticle, transform.position, Quaternion.identity);
-                    mParticle.particleSystem.startRotation = 263f;
-                    mParticle.particleSystem.Play();
+                    GameObject laneParticle = CFX_SpawnSystem.Spawn(laneChangeParticle, transform.position, Quaternion.identity);
+                    laneParticle.particleSystem.startRotation = 263f;
+                    laneParticle.particleSystem.Play();
                 }
             }
             else
@@ -830,9 +830,9 @@ public class PlayerController : MonoBehaviour {
                     targetLane--;
                     laneChanged = true;
 
-                    GameObject mParticle = CFX_SpawnSystem.Spawn(laneChangeParticle, transform.position, Quaternion.identity);
-                    mParticle.particleSystem.startRotation = 259.8f;
-                    mParticle.particleSystem.Play();
+                    GameObject laneParticle = CFX_SpawnSystem.Spawn(laneChangeParticle, transform.position, Quaternion.identity);
+                    laneParticle.particleSystem.startRotation = 259.8f;
+                    laneParticle.particleSystem.Play();
                 }
             }
 
@@ -1082,7 +1082,7 @@ public class PlayerController : MonoBehaviour {
                 currPrimaryWeapon.PutAway();
             }
 
-            animation.CrossFade(ANIMATION_DEATH_KNOCKBACK, TUMBLE_SPEED);
+            animation.CrossFade(ANIMATION_DEATH_KNOCKBACK, 0.2f);
             // The coroutine is started by name so that UnDie can stop it by name.
             StartCoroutine ("DeathGround");
 
@@ -1113,7 +1113,7 @@ public class PlayerController : MonoBehaviour {
         yield return new WaitForSeconds(0.6f);
         if (isDeathInProgress)
         {
-            animation.CrossFade(ANIMATION_DEATH_GROUND, TUMBLE_SPEED);
+            animation.CrossFade(ANIMATION_DEATH_GROUND, 0.2f);
             isDeathInProgress = false;
         }
     }
@@ -1276,7 +1276,7 @@ public class PlayerController : MonoBehaviour {
             {
                 // With no enemy ahead, the aim point is set one unit forward so the weapon aims
                 // straight.
-                aimPoint = playerCharacter.weaponPivotStatic.position + Vector3.right; ;
+                aimPoint = playerCharacter.weaponPivotStatic.position + Vector3.right;
             }
         }
     }
@@ -1483,11 +1483,11 @@ public class PlayerController : MonoBehaviour {
         // at the end so that the player cannot steer until the trigger is exited.
         isDiverting = false; //Set to false so that player can move to an appropirate lane in random or force right/down
 
-        int playerCurr = ClosestLaneNumber(transform.position); //Returns the currnet lane that the player is in
+        int playerLane = ClosestLaneNumber(transform.position); //Returns the currnet lane that the player is in
         int diverterLane = ClosestLaneNumber(diverterPos); //Returns the diverter's lane that the player is in
 
         //If the player is in its target lane
-        if (playerCurr == targetLane)
+        if (playerLane == targetLane)
         {
             if (divertType == LaneDiverter.DivertTypes.UP)
             {
@@ -1503,14 +1503,14 @@ public class PlayerController : MonoBehaviour {
 				ChangeLanes(Random.value < 0.5f);
             }
         }
-        else if (playerCurr < diverterLane)//Player currently in the bottom/center lane and the diverter is up, will move player up
+        else if (playerLane < diverterLane)//Player currently in the bottom/center lane and the diverter is up, will move player up
         {
             // targetLane is set to the diverter's lane and then stepped one lane back toward the
             // player, which leaves the player one lane short of the diverter.
             targetLane = diverterLane;
             ChangeLanes(false);
         }
-        else if (playerCurr > diverterLane)//Player currently in the upper/center lane and the diverter is bottom, will move player down
+        else if (playerLane > diverterLane)//Player currently in the upper/center lane and the diverter is bottom, will move player down
         {
             targetLane = diverterLane;
             ChangeLanes(true);
