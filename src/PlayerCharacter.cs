@@ -160,9 +160,9 @@ public class PlayerCharacter : MonoBehaviour
 
         if (!wasEquiped)
         {
-            GameObject o = (GameObject)Instantiate((GameObject)Resources.Load("Gear/" + gearType));
-            o = ResourceLoader.RemoveCloneFromName(o);
-            Gear gear = o.GetComponent<Gear>();
+            GameObject gearObject = (GameObject)Instantiate((GameObject)Resources.Load("Gear/" + gearType));
+            gearObject = ResourceLoader.RemoveCloneFromName(gearObject);
+            Gear gear = gearObject.GetComponent<Gear>();
             AttachTypes type = gear.type;
             // A slot holds one gear. The previous occupant is destroyed and its texture restored
             // before the new one takes the slot.
@@ -170,7 +170,7 @@ public class PlayerCharacter : MonoBehaviour
             {
                 UnloadGear(type);
             }
-            attachResources[(int)type] = o;
+            attachResources[(int)type] = gearObject;
             // Texture gear only changes a body material and is not parented. Other gear is
             // parented to the head or torso bone.
             if (gear.gearTex != null)
@@ -182,10 +182,10 @@ public class PlayerCharacter : MonoBehaviour
                 switch (type)
                 {
                     case AttachTypes.HEAD:
-                        o.transform.ParentWithoutLocalTransformChanges(headAttachBone);
+                        gearObject.transform.ParentWithoutLocalTransformChanges(headAttachBone);
                         break;
                     case AttachTypes.TORSO:
-                        o.transform.ParentWithoutLocalTransformChanges(torsoAttachBone);
+                        gearObject.transform.ParentWithoutLocalTransformChanges(torsoAttachBone);
                         break;
                 }
             }
@@ -194,30 +194,28 @@ public class PlayerCharacter : MonoBehaviour
 
     public void UnloadAllGear()
     {
+        for (int i = 0; i < attachResources.Length; i++)
         {
-            for (int i = 0; i < attachResources.Length; i++)
+            GameObject attached = attachResources[i];
+            if (attached != null)
             {
-                GameObject attached = attachResources[i];
-                if (attached != null)
-                {
-                    UnloadGear((AttachTypes)i);
-                }
+                UnloadGear((AttachTypes)i);
             }
         }
     }
 
     public void UnloadGear(AttachTypes attachType)
     {
-        GameObject o = attachResources[(int)attachType];
-        if (o != null)
+        GameObject gearObject = attachResources[(int)attachType];
+        if (gearObject != null)
         {
-            Gear gear = o.GetComponent<Gear>();
+            Gear gear = gearObject.GetComponent<Gear>();
             // Only texture gear changed a material, so only it needs the default put back.
             if (gear.gearTex != null)
             {
                 SwapGearTexture(gear.type, defaultTextures[(int)attachType]);
             }
-            Destroy(o);
+            Destroy(gearObject);
             attachResources[(int)attachType] = null;
         }
     }
