@@ -70,7 +70,7 @@ public class InputManager : MonoBehaviour {
 		
 	}
 
-    public static void SetLockUntilFingerUpOrNotFingers()
+    public static void SetLockUntilFingerUpOrNoFingers()
     {
         lockUntilFingerUpOrNoFingers = true;
     }

@@ -422,7 +422,7 @@ public class PrimaryController : MonoBehaviour
 	/// </summary>
 	void Revive()
 	{	
-		InputManager.SetLockUntilFingerUpOrNotFingers();
+		InputManager.SetLockUntilFingerUpOrNoFingers();
 		runInputManagerUpdates = true;
 		dieingInProgress = false;
 		uiController.DeathRestart();

@@ -56,7 +56,7 @@ public class Tutorial : MonoBehaviour {
 		PrimaryController.playAllManualUpdates = true;
 		PrimaryController.runInputManagerUpdates = true;
 		
-		InputManager.SetLockUntilFingerUpOrNotFingers();
+		InputManager.SetLockUntilFingerUpOrNoFingers();
 
 		PrimaryController primCont = FindObjectOfType( typeof( PrimaryController ) ) as PrimaryController; 	
 		primCont.playerController.DeactivateMovementActionReadyStance();

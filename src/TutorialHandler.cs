@@ -42,7 +42,7 @@ public class TutorialHandler : MonoBehaviour {
 		HideTutorial();
 		PrimaryController.playAllManualUpdates = true;
 		// Input stays locked until fingers lift, so the ending tap does not reach gameplay.
-		InputManager.SetLockUntilFingerUpOrNotFingers();
+		InputManager.SetLockUntilFingerUpOrNoFingers();
 		this.enabled = false;
 	}
 	

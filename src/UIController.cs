@@ -205,7 +205,7 @@ public class UIController : MonoBehaviour
 			EndPause();
 			
 			// The finger that pressed resume does not count as gameplay input.
-			InputManager.SetLockUntilFingerUpOrNotFingers();
+			InputManager.SetLockUntilFingerUpOrNoFingers();
 		}
 	}
 	
