@@ -62,11 +62,7 @@ public class InputManager : MonoBehaviour {
 	// Update is called once per frame
 	public void ManualUpdate () {
 		
-#if UNITY_IPHONE || UNITY_ANDROID || UNITY_WP8
 		MainGameInput();
-#else
-		MainGameInput();
-#endif
 		
 	}
 
@@ -158,7 +154,7 @@ public class InputManager : MonoBehaviour {
 				continue;
 			}
 
-			if(((float)touch.position.x / (float)Screen.width) < 0.5f)
+			if((touch.position.x / (float)Screen.width) < 0.5f)
 			{
 
 				//Left side screen touch code here
@@ -336,7 +332,7 @@ public class InputManager : MonoBehaviour {
 		
 		if (Input.GetMouseButtonDown(0))
 		{
-			CheckButtonTouch(new TouchCustom(TouchPhase.Began, 9999, Input.mousePosition, Vector2.zero, 0f) );
+			CheckButtonTouch(new TouchCustom(TouchPhase.Began, TouchCustom.MOUSE_POINTER_FINGER_ID, Input.mousePosition, Vector2.zero, 0f) );
 		}
 		
 		if(Input.GetKeyDown(KeyCode.W) || Input.GetKeyDown(KeyCode.UpArrow) )
