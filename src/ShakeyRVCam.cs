@@ -8,7 +8,7 @@ public class ShakeyRVCam : MonoBehaviour {
 	Vector3 initialPos;
 	public float shakeIntensity = 2f;
 	public float smoothFactor = 1f;
-	bool call = true;
+	bool shakeNextFrame = true;
 	
 	// Use this for initialization
 	void Start () {
@@ -16,12 +16,12 @@ public class ShakeyRVCam : MonoBehaviour {
 	}
 	
 	void Update () {
-		if(call) {
+		if(shakeNextFrame) {
 			Shake();
 		}
 		// Roughly one frame in six (Range(0, 6) yields 0 to 5) skips the next shake, giving an
 		// uneven rhythm.
-		call = (Random.Range(0, 6) == 1) ? false : true;
+		shakeNextFrame = Random.Range(0, 6) != 1;
 	}
 	void Shake() {
 		Vector2 randomShakePos = Random.insideUnitCircle;
