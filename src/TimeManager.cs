@@ -28,7 +28,7 @@ public class TimeManager : MonoBehaviour
 	/// <summary>
 	/// Multiplies by the scale: 3 s at scale 2 returns 6. Returns 0 while paused.
 	/// </summary>
-	public static float CovertTimeToTimeIgnoringTimeScale(float t)
+	public static float ConvertTimeToTimeIgnoringTimeScale(float t)
 	{
 		if(Time.timeScale == 0)
 			return 0;
