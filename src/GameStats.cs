@@ -149,7 +149,7 @@ public class GameStats : MonoBehaviour {
 		uiController.UpdateRemainingSecondaryAmmoCount(remainingAmmo);
 	}
 
-	public void SetSecondaryWeaponButttonGraphic(Texture2D tex) {
+	public void SetSecondaryWeaponButtonGraphic(Texture2D tex) {
 		uiController.SetSecondaryWeaponButtonGraphic(tex);
 	}
 	

@@ -1185,7 +1185,7 @@ public class PlayerController : MonoBehaviour {
         {
             currSecondaryWeapon.RefillAmmo();
             playerCharacter.AttachWeapon(currSecondaryWeapon, false);
-            GameStats.instance.SetSecondaryWeaponButttonGraphic(currSecondaryWeapon.weaponGraphic);
+            GameStats.instance.SetSecondaryWeaponButtonGraphic(currSecondaryWeapon.weaponGraphic);
             GameStats.instance.UpdateRemainingSecondaryAmmo(currSecondaryWeapon.RemainingAmmoCount);
             UpdateSecondaryWeaponAmmoBar();
 
