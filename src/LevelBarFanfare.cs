@@ -18,8 +18,8 @@ public class LevelBarFanfare : MonoBehaviour
 	
 	private void Awake()
 	{
-		lvlContainerStartingPos = lvlContainer.transform.localPosition;
-		chainKillStartingPos = chainKillText.transform.localPosition;
+		lvlContainerStartingPos = lvlContainer.localPosition;
+		chainKillStartingPos = chainKillText.localPosition;
 	}
 	
 	public void LevelUp()
