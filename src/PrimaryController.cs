@@ -122,7 +122,7 @@ public class PrimaryController : MonoBehaviour
 				isSceneTesting = true;
 				// The player is moved to z 0 so it lines up with chunk objects placed by hand in
 				// the test scene.
-				playerController.transform.position = new Vector3(playerController.transform.position.x, playerController.transform.position.y, (0));
+				playerController.transform.position = new Vector3(playerController.transform.position.x, playerController.transform.position.y, 0);
 				if (levelChunkController.testAsXML) {
 					Debug.Log("Test As XML");
 					levelBuilder.testSpecificLevelChunk = Application.loadedLevelName;
@@ -131,15 +131,15 @@ public class PrimaryController : MonoBehaviour
 					Destroy(levelChunkController.gameObject);
 					levelBuilder.BuildInit();
 				} else {				
-					Enemy[] en = FindObjectsOfType(typeof(Enemy)) as Enemy[];
-					if (en != null)
+					Enemy[] sceneEnemies = FindObjectsOfType(typeof(Enemy)) as Enemy[];
+					if (sceneEnemies != null)
 					{
-						GameObject[] enemies = new GameObject[en.Length];
+						GameObject[] enemies = new GameObject[sceneEnemies.Length];
 						for (int p = 0; p < enemies.Length; ++p)
 						{
-							enemies[p] = en[p].gameObject;
-							if(en[p].gameObject.tag == "Enemy"){
-								levelBuilder.SetupEnemy(en[p]);
+							enemies[p] = sceneEnemies[p].gameObject;
+							if(sceneEnemies[p].gameObject.tag == "Enemy"){
+								levelBuilder.SetupEnemy(sceneEnemies[p]);
 							}
 							
 						}
@@ -432,12 +432,12 @@ public class PrimaryController : MonoBehaviour
 	
 	void BeginRVPickup()
 	{
-		transitionCam.gameObject.SetActive(true);
+		transitionCam.SetActive(true);
 		// The RV starts 9 units left, 3.5 down and 5 deeper than the transition camera.
 		// RVDeathPickup then drives it 40 units right.
 		Vector3 target = new Vector3(transitionCam.transform.position.x - 9, transitionCam.transform.position.y - 3.5f, transitionCam.transform.position.z + 5);
 		RVInstance.transform.position = target;
 		RVInstance.SetActive(true);
-		RVInstance.SendMessage("Init", transitionCam.gameObject);
+		RVInstance.SendMessage("Init", transitionCam);
 	}
 }
