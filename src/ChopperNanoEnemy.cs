@@ -20,7 +20,7 @@ public class ChopperNanoEnemy : Enemy {
 	public override void UpdatePlayerPosition(Vector3 playerPos, int playerClosestLane) {
 		base.UpdatePlayerPosition(playerPos, playerClosestLane);		
 		// Only start animating when in range
-		if(!animationActivated && IsVisible == true) {			
+		if(!animationActivated && IsVisible) {			
 			// Positive only when the chopper is ahead of the player; a chopper already passed
 			// never starts.
 			float playerDistanceFromChopper = transform.position.x - playerPos.x;		
