@@ -44,8 +44,8 @@ public class Curved : MonoBehaviour {
                 gameObjectsWithMaterials.Add(g);
             }
         }
-        foreach(GameObject g2 in gameObjectsWithMaterials) {
-            foreach (Material m in g2.renderer.materials) {
+        foreach(GameObject go in gameObjectsWithMaterials) {
+            foreach (Material m in go.renderer.materials) {
                 m.shader = curvedShader;
                 m.SetVector("_QOffset", offset);
             }
