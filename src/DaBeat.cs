@@ -9,7 +9,7 @@ public class DaBeat : MonoBehaviour {
 	float duration = 10;
 	float deactivateTime = 0;
 	
-	float pulseFrequency = 2;
+	float pulseInterval = 2;
 	float nextPulseTime;
 
     public void Activate() {
@@ -36,7 +36,7 @@ public class DaBeat : MonoBehaviour {
 			Deactivate();
     	} else if(Time.time >= nextPulseTime) {
 			Pulse();
-			nextPulseTime = Time.time + pulseFrequency;
+			nextPulseTime = Time.time + pulseInterval;
 		}
      }
 	
