@@ -22,7 +22,7 @@ public class DayNightLightManager : MonoBehaviour {
 	private AnimationState nightToDayAnimationState = null;
 	private AnimationState farmlandsToOilfieldsAnimationState = null;
 	private AnimationState oilfieldsToFarmlandsAnimationState = null;
-	private AnimationState activateCycleState = null;
+	private AnimationState activeCycleState = null;
 	private Light dayNightLight = null;
 	
 	private int prevZone = 1;
@@ -85,10 +85,10 @@ public class DayNightLightManager : MonoBehaviour {
 				TransitionToNewZone(zoneNum);
 			} else {
 				percentCompleteCycle = Mathf.Clamp(percentCompleteCycle, 0f, 1f);
-				if(activateCycleState != null) {
+				if(activeCycleState != null) {
 					// Example: with a 10 s clip at 50% and time at 0, each frame moves 0.1 ×
 					// deltaTime of the gap toward 5 s.
-					activateCycleState.time = Mathf.Lerp(activateCycleState.time, activateCycleState.length * percentCompleteCycle, Time.deltaTime * CYCLE_CHANGE_SPEED);
+					activeCycleState.time = Mathf.Lerp(activeCycleState.time, activeCycleState.length * percentCompleteCycle, Time.deltaTime * CYCLE_CHANGE_SPEED);
 				}
 			}
 		}
@@ -136,14 +136,14 @@ public class DayNightLightManager : MonoBehaviour {
 		if(newZone % 2 == 0) {
 			// At this point the even and odd rules give night-to-day for oilfields and
 			// day-to-night for farmland.
-			activateCycleState = nightToDayAnimationState;
+			activeCycleState = nightToDayAnimationState;
 			animationName = NIGHT_TO_DAY_ANIMATION_NAME;
 		} else {
-			activateCycleState = dayToNightAnimationState;
+			activeCycleState = dayToNightAnimationState;
 			animationName = DAY_TO_NIGHT_ANIMATION_NAME;
 		}
 		
-		activateCycleState.time = 0;
+		activeCycleState.time = 0;
 		dayNightAnimation.Play(animationName);
 	}
 	
