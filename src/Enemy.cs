@@ -212,7 +212,7 @@ public class Enemy : MonoBehaviour {
 
 				Deactivate();
 			}
-		} else if(!isVisible) {
+		} else {
 			if(playerPos.x < transform.position.x) {
 				// Wakes only when ahead by less than 100 units and inside the camera frustum.
 				if(transform.position.x - playerPos.x < 100f && IsVisibleFromCamera()) {
