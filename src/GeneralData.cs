@@ -17,7 +17,7 @@ public class GeneralData : MonoBehaviour {
 	/// <summary>
 	/// One reward entry per enemy type, sized by the number of types.
 	/// </summary>
-	public EnemyKillsRewardsObject[] enemyKillsRewards = new EnemyKillsRewardsObject[(int)Enemy.NUM_OF_ENEMY_TYPES];
+	public EnemyKillsRewardsObject[] enemyKillsRewards = new EnemyKillsRewardsObject[Enemy.NUM_OF_ENEMY_TYPES];
 	public int ComboLevelBonusNutScalar = 5;
 	public int ComboLevelBonusNutCap = 1000;
 
@@ -91,12 +91,12 @@ public class GeneralData : MonoBehaviour {
 	{
 		int index = 0;
 		int worldNum = 1;
-		int num = 1;
+		int totalDifficulty = 1;
 		int[] lvlsForWorld = GetLvlsPerDifficultyByWorld(worldNum);
 		while (lvl > lvlsForWorld[index])
 		{
 			lvl -= lvlsForWorld[index];
-			num++;
+			totalDifficulty++;
 			index++;
 			if (index >= lvlsForWorld.Length) {
 				worldNum++;
@@ -115,19 +115,19 @@ public class GeneralData : MonoBehaviour {
 				}
 			}
 		}
-		return num;
+		return totalDifficulty;
 	}
 
 	public float GetProgressToNextDifficulty (int lvl)
 	{
 		int index = 0;
 		int worldNum = 1;
-		int num = 1;
+		int difficulty = 1;
 		int[] lvlsForWorld = GetLvlsPerDifficultyByWorld(worldNum);
 		while (lvl > lvlsForWorld[index])
 		{
 			lvl -= lvlsForWorld[index];
-			num++;
+			difficulty++;
 			index++;
 			if (index >= lvlsForWorld.Length) {
 				worldNum++;
@@ -136,12 +136,12 @@ public class GeneralData : MonoBehaviour {
 					index = 0;
 					// Unlike the total difficulty, the count restarts per zone; looping zones
 					// start at the configured difficulty.
-					num = 1;
+					difficulty = 1;
 				}
 				else
 				{
 					index = 0;
-					num = startingDifficultyInLoopingZones;
+					difficulty = startingDifficultyInLoopingZones;
 					lvlsForWorld = new int[numOfDifficultsInLoopingZones];
 					for (int i = 0; i < lvlsForWorld.Length; i++) {
 						lvlsForWorld[i] = numOfLvlPerDifficultyInLoopingZones;
@@ -156,16 +156,16 @@ public class GeneralData : MonoBehaviour {
 	public int ConvertTotalDifficultyToZoneSpecificDifficulty (int totalDifficulty)
 	{
 		int worldNum = 1;
-		int lvlsForWorld = GetLvlsPerDifficultyByWorld(worldNum).Length;
-		while (totalDifficulty > lvlsForWorld)
+		int difficultiesInZone = GetLvlsPerDifficultyByWorld(worldNum).Length;
+		while (totalDifficulty > difficultiesInZone)
 		{
-			totalDifficulty -= lvlsForWorld;
+			totalDifficulty -= difficultiesInZone;
 			worldNum++;
 			if (worldNum <= ZONE_COUNT)
 			{
-				lvlsForWorld = GetLvlsPerDifficultyByWorld(worldNum).Length;
+				difficultiesInZone = GetLvlsPerDifficultyByWorld(worldNum).Length;
 			} else {
-				lvlsForWorld = numOfDifficultsInLoopingZones;
+				difficultiesInZone = numOfDifficultsInLoopingZones;
 			}
 		}
 		if (worldNum > ZONE_COUNT) {
@@ -178,16 +178,16 @@ public class GeneralData : MonoBehaviour {
 	public int GetTotalZoneNumFromTotalDifficulty (int totalDifficulty)
 	{
 		int worldNum = 1;
-		int lvlsForWorld = GetLvlsPerDifficultyByWorld(worldNum).Length;
-		while (totalDifficulty > lvlsForWorld)
+		int difficultiesInZone = GetLvlsPerDifficultyByWorld(worldNum).Length;
+		while (totalDifficulty > difficultiesInZone)
 		{
-			totalDifficulty -= lvlsForWorld;
+			totalDifficulty -= difficultiesInZone;
 			worldNum++;
 			if (worldNum <= ZONE_COUNT)
 			{
-				lvlsForWorld = GetLvlsPerDifficultyByWorld(worldNum).Length;
+				difficultiesInZone = GetLvlsPerDifficultyByWorld(worldNum).Length;
 			} else {
-				lvlsForWorld = numOfDifficultsInLoopingZones;
+				difficultiesInZone = numOfDifficultsInLoopingZones;
 			}
 		}
 		return worldNum;
