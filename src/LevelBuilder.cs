@@ -236,12 +236,12 @@ public class LevelBuilder : MonoBehaviour
 	
 	void SetCurrentDifficultyLevel()
 	{
-		GeneralData specificGeneralGD = GlobalStorage.Instance.GeneralData;
+		GeneralData generalData = GlobalStorage.Instance.GeneralData;
 
-		totalDifficulty = specificGeneralGD.GetTotalDifficultyFromLvl(GameStats.instance.ProgressLevel);
-		difficulty = specificGeneralGD.ConvertTotalDifficultyToZoneSpecificDifficulty(totalDifficulty);
+		totalDifficulty = generalData.GetTotalDifficultyFromLvl(GameStats.instance.ProgressLevel);
+		difficulty = generalData.ConvertTotalDifficultyToZoneSpecificDifficulty(totalDifficulty);
 		
-		totalWorldNum = specificGeneralGD.GetTotalZoneNumFromTotalDifficulty(totalDifficulty);
+		totalWorldNum = generalData.GetTotalZoneNumFromTotalDifficulty(totalDifficulty);
 
 		int prevWorldNum = worldNum;
 		// Maps the running zone count onto the two world folders, alternating 1,2,1,2: zone 3
@@ -253,9 +253,9 @@ public class LevelBuilder : MonoBehaviour
 			// Entering world 2 flags oilfields for the sign built with the next chunk.
 			isNewWorldOilfields = worldNum % 2 == 0;
 		}
-		numOfDifficultiesInWorld = specificGeneralGD.GetNumOfDifficultiesByTotalZone(totalWorldNum);
+		numOfDifficultiesInWorld = generalData.GetNumOfDifficultiesByTotalZone(totalWorldNum);
 
-		lastLoadedChunkDifficultyProgressPercent = specificGeneralGD.GetProgressToNextDifficulty(GameStats.instance.ProgressLevel);
+		lastLoadedChunkDifficultyProgressPercent = generalData.GetProgressToNextDifficulty(GameStats.instance.ProgressLevel);
 	}
 	
 	// fetches random level segment from stored static levels based on difficulty
@@ -377,11 +377,11 @@ public class LevelBuilder : MonoBehaviour
 		}
 
 		LevelChunkObject builtLevelChunkObj = levelChunks[levelChunkName];
-		bool immediately = false;
+		bool releasedOldChunk = false;
 		// wipe previous level
 		if(builtChunksItemsList.Count >= maxNumOfActiveChunks)
 		{
-			immediately = true;
+			releasedOldChunk = true;
 
 			ReleaseLevelChunk(builtChunksItemsList[0]);
 			builtChunksItemsList[0].Clear(); 
@@ -409,7 +409,7 @@ public class LevelBuilder : MonoBehaviour
 		if(debugLevelVariantCount > 0) // is it has more than one variant then show it in the debughud
 		{
 			// Variant numbers start at 1, so variant 1 shows as 'A', 2 as 'B'.
-			nextLevelDebugName = nextLevelDebugName + "-Var:" + (char)((ushort)'A' + nextLevelDebugVariant-1) + " Diff:" + builtLevelChunkObj.DifficultyRating;
+			nextLevelDebugName = nextLevelDebugName + "-Var:" + (char)('A' + nextLevelDebugVariant-1) + " Diff:" + builtLevelChunkObj.DifficultyRating;
 		}
 		
 		dynamicChunkItemList.Add(new List<GameObject>());
@@ -422,7 +422,7 @@ public class LevelBuilder : MonoBehaviour
 		}
 		// The flag is inverted: when an old chunk was just released, spawning waits two frames;
 		// otherwise it spawns at once.
-		StartCoroutine(WaitAndFetchNewLevel(builtLevelChunkObj, posOffset, !immediately));
+		StartCoroutine(WaitAndFetchNewLevel(builtLevelChunkObj, posOffset, !releasedOldChunk));
 		// Returns the width at once, before objects spawn, so the caller can advance levelPosX.
 		return builtLevelChunkObj.LevelChunkWidth;
 	}
