@@ -27,9 +27,9 @@ public class LevelChunkXMLGenerator : MonoBehaviour
 		string xmlString = XML_HEADER;
 		xmlString += LEVEL_DATA_STUB_OPENING_BEGIN + GenerateAttributeStub(WIDTH_TAG, chunkWidth) +  " " + GenerateAttributeStub(INCLUDE_IN_GAME_TAG, includeInGame) + " " + GenerateAttributeStub(DIFFICULTY_TAG, difficulty) + LEVEL_DATA_STUB_OPENING_END;
 
-        foreach (LevelObject so in levelObjList)
+        foreach (LevelObject levelObj in levelObjList)
         {
-            xmlString += GenerateLevelObjXMLStub(so);
+            xmlString += GenerateLevelObjXMLStub(levelObj);
         }
 
         xmlString += LEVEL_DATA_STUB_CLOSING;
@@ -73,7 +73,7 @@ public class LevelChunkXMLGenerator : MonoBehaviour
             attrValString = attrValString.Substring(1, attrValString.Length - 1);
         }
 
-        return GenerateAttributeStub(attrName, "" + attrValString);
+        return GenerateAttributeStub(attrName, attrValString);
     }
 
     private static string GenerateAttributeStub(string attrName, string attrVal)
