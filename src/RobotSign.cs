@@ -24,7 +24,6 @@ public class RobotSign : MonoBehaviour {
 	public void OnTriggerEnter(Collider c){
 		if(c.gameObject.layer == LayerMask.NameToLayer("Player")){
 			Spin();
-		} else {
 		}
 	}
 	
