@@ -34,9 +34,9 @@ public class RobotStatsBar : MonoBehaviour {
         // runs.
         barStartingPos = transform.localPosition;
 
-        Vector3 temp = barStartingPos;
-        temp.x = 3.0f;
-        transform.localPosition = temp;
+        Vector3 offscreenPos = barStartingPos;
+        offscreenPos.x = 3.0f;
+        transform.localPosition = offscreenPos;
         
         totalEnemyKillsAtCurrentKillRank = SaveData.GetTotalEnemyKillsAtCurrentKillRank( enemyType );
         this.previousEnemyKillsAtCurrentKillRank = this.totalEnemyKillsAtCurrentKillRank;
