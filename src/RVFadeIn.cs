@@ -12,7 +12,7 @@ public class RVFadeIn : MonoBehaviour {
 	
 	
 	
-	private float visibility;
+	private float transparency;
 	public float decayRate = 30;
 	
 
@@ -41,15 +41,15 @@ public class RVFadeIn : MonoBehaviour {
 	}
 	
 	void FadeIn () {
-		// visibility starts at 1, which gives the 0.3 grey. It falls by decayRate per second, 30
+		// transparency starts at 1, which gives the 0.3 grey. It falls by decayRate per second, 30
 		// by default, so it drops past 0 within a few frames and snaps back to the old white.
-		newColor1 = Color.Lerp(oldColor1, slightlyTransparent, visibility);	
-		newColor2 = Color.Lerp(oldColor2, slightlyTransparent, visibility);	
+		newColor1 = Color.Lerp(oldColor1, slightlyTransparent, transparency);	
+		newColor2 = Color.Lerp(oldColor2, slightlyTransparent, transparency);	
 		
 		mat1.SetColor("_Color", newColor1);
 		mat2.SetColor("_Color", newColor2);
 		
-		if (visibility <= 0) {
+		if (transparency <= 0) {
 			
 			if (internalObj != null) {
 				internalObj.SetActive(false);
@@ -61,7 +61,7 @@ public class RVFadeIn : MonoBehaviour {
 			mat2.shader = solidShader;
 			this.enabled = false;
 		} else {
-			visibility -= decayRate * Time.deltaTime;
+			transparency -= decayRate * Time.deltaTime;
 		}
 	}
 	
@@ -69,11 +69,11 @@ public class RVFadeIn : MonoBehaviour {
 		
 		mat1.shader = transparentShader;
 		mat2.shader = transparentShader;
-		Color color = new Color(.3f, .3f, .3f, .3f);
+		Color color = slightlyTransparent;
 		mat1.SetColor("_Color", color);
 		mat2.SetColor("_Color", color);
 		
-		visibility = 1;
+		transparency = 1;
 		
 	}
 	
