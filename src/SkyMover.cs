@@ -42,9 +42,9 @@ public class SkyMover : MonoBehaviour {
 		float xVal = Mathf.Clamp(scrollVal, 0f, 1f);
 		float yVal = EnemyManager.instance.playerController.yHeightForSky;
 		
-		Vector2 v2 = new Vector2(xVal, yVal);
+		Vector2 offset = new Vector2(xVal, yVal);
 		
-		SetTextureOffsets(v2);
+		SetTextureOffsets(offset);
     }
 	
 	/// <summary>
@@ -55,8 +55,8 @@ public class SkyMover : MonoBehaviour {
 		SetTextureOffsets(Vector2.zero);
 	}
 	
-	private void SetTextureOffsets(Vector2 v2) {
-		scrollBG.mainTextureOffset = v2;
-		scrollBG.SetTextureOffset("_Texture2", v2);	
+	private void SetTextureOffsets(Vector2 offset) {
+		scrollBG.mainTextureOffset = offset;
+		scrollBG.SetTextureOffset("_Texture2", offset);	
 	}
 }
