@@ -30,12 +30,12 @@ public class TankBotEnemy : Enemy {
 	private bool isLaserActivated;
 	private float laserChargeTimeElapsed;
 	
-	private bool hasLaserBeenDischared;
+	private bool hasLaserBeenDischarged;
 	
 	private Vector3 indicatorStartingLocalScale;
 	private Vector3 redBallStartingLocalScale;
 	
-	private Vector3 laserBodyScaleStartingLocalScale;
+	private Vector3 laserBodyStartingLocalScale;
 	
 	private bool isLaserCast;
 	private float timeLaserWasOn;
@@ -46,7 +46,7 @@ public class TankBotEnemy : Enemy {
 		base.Awake();
 
 		redBallStartingLocalScale = redBall.localScale;
-		laserBodyScaleStartingLocalScale = laserBodyTransform.localScale;
+		laserBodyStartingLocalScale = laserBodyTransform.localScale;
 		indicatorStartingLocalScale = indicator.transform.localScale;
 		
 		startingColor = indicator.GetComponent<tk2dSprite>().color;
@@ -75,7 +75,7 @@ public class TankBotEnemy : Enemy {
 
 		redBall.localScale = redBallStartingLocalScale;
 		redBall.renderer.enabled = false;
-		laserBodyTransform.localScale = laserBodyScaleStartingLocalScale;
+		laserBodyTransform.localScale = laserBodyStartingLocalScale;
 
 		laserLineRenderer.enabled = false;
 
@@ -85,7 +85,7 @@ public class TankBotEnemy : Enemy {
 		isLaserActivated = false;
 		laserChargeTimeElapsed = 0f;
 		
-		hasLaserBeenDischared = false;
+		hasLaserBeenDischarged = false;
 		
 		indicator.gameObject.SetActive(false);
 		
@@ -108,10 +108,10 @@ public class TankBotEnemy : Enemy {
 	public override void UpdatePlayerPosition(Vector3 playerPos, int playerClosestLane) {
 		base.UpdatePlayerPosition(playerPos, playerClosestLane);
 		
-		// hasLaserBeenDischared makes the laser a one-shot per Init; activation also needs the
+		// hasLaserBeenDischarged makes the laser a one-shot per Init; activation also needs the
 		// enemy on screen.
 		if(!isLaserActivated 
-		   && !hasLaserBeenDischared 
+		   && !hasLaserBeenDischarged 
 		   && IsVisible) {
 			
 			float dx = transform.position.x- playerPos.x;
@@ -199,7 +199,7 @@ public class TankBotEnemy : Enemy {
 
 	private void FireLaser() {
 		isLaserActivated = false;
-		hasLaserBeenDischared = true;
+		hasLaserBeenDischarged = true;
 
 		redBall.renderer.enabled = false;
 
