@@ -3,7 +3,7 @@ using System.Collections;
 
 public class Tutorial : MonoBehaviour {
 
-	private bool hitFound = false;
+	private bool touchBegan = false;
 	private bool enableInput = false;
 	
 	void Awake() {
@@ -16,7 +16,7 @@ public class Tutorial : MonoBehaviour {
 	/// Close turns all of them back on.
 	/// </summary>
 	public void Activate() {
-		hitFound = false;
+		touchBegan = false;
 		enableInput = false;
 		enabled = true;
 		StartCoroutine(WaitAndEnableInput ());	
@@ -73,9 +73,9 @@ public class Tutorial : MonoBehaviour {
 			if(Input.touches.Length > 0) {
 				foreach(Touch t in Input.touches) {
 					if(t.phase == TouchPhase.Began) {
-						hitFound = true;	
+						touchBegan = true;	
 					} else if(t.phase == TouchPhase.Ended) {
-						if(hitFound) {
+						if(touchBegan) {
 							// Closing needs a touch that began after input was enabled, so
 							// releasing the press that opened the overlay doesn't close it.
 							StartCoroutine(Close());
