@@ -5,7 +5,7 @@ public class TutorialTriggerEnd : MonoBehaviour {
 	public void Awake() {
 		
 		// Reaching this object at all marks the gameplay tutorial as complete.
-		SaveData.SetGameplayTutorialComplete();;
+		SaveData.SetGameplayTutorialComplete();
 
 	}
 }
